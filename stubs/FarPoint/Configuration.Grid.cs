@@ -25,7 +25,6 @@ namespace FarPoint.Win.Spread
     public partial class Row
     {
         internal readonly SheetView Sheet;
-        internal readonly Dictionary<int, object> Values = new Dictionary<int, object>();
         internal Row(SheetView sheet) { Sheet = sheet; }
         public int Index { get { return Sheet.RowList.IndexOf(this); } }
         public object Tag { get; set; }
@@ -41,20 +40,6 @@ namespace FarPoint.Win.Spread
         public ICellType CellType { get; set; }
         public string Label { get; set; }
         public string DataField { get; set; }
-        public object Tag { get; set; }
-    }
-
-    public partial class Cell
-    {
-        private readonly SheetView sheet;
-        private readonly int row, column;
-        internal Cell(SheetView sheet, int row, int column) { this.sheet = sheet; this.row = row; this.column = column; }
-        public object Value
-        {
-            get { object v; return sheet.RowList[row].Values.TryGetValue(column, out v) ? v : null; }
-            set { sheet.RowList[row].Values[column] = value; sheet.OnChanged(); }
-        }
-        public string Text { get { return Value == null ? "" : Value.ToString(); } }
     }
 
     public partial class Rows : IEnumerable
@@ -77,9 +62,17 @@ namespace FarPoint.Win.Spread
 
     public partial class Cells
     {
-        private readonly SheetView sheet;
-        internal Cells(SheetView sheet) { this.sheet = sheet; }
-        public Cell this[int row, int column] { get { return new Cell(sheet, row, column); } }
+        /// <summary>Moves each cell to the row <paramref name="map"/> gives for its row; a negative row drops the cell.</summary>
+        internal void MapRows(Func<int, int> map)
+        {
+            List<KeyValuePair<(int, int), Cell>> old = cells.ToList();
+            cells.Clear();
+            foreach (KeyValuePair<(int, int), Cell> pair in old)
+            {
+                int row = map(pair.Key.Item1);
+                if (row >= 0) cells[(row, pair.Key.Item2)] = pair.Value;
+            }
+        }
     }
 
     public partial class SheetView
@@ -92,7 +85,7 @@ namespace FarPoint.Win.Spread
         {
             Rows = new Rows(this);
             Columns = new Columns(this);
-            Cells = new Cells(this);
+            Cells = new Cells();
         }
 
         public Rows Rows { get; private set; }
@@ -107,7 +100,7 @@ namespace FarPoint.Win.Spread
             set
             {
                 while (RowList.Count < value) RowList.Add(new Row(this));
-                if (RowList.Count > value) RowList.RemoveRange(value, RowList.Count - value);
+                if (RowList.Count > value) { Cells.MapRows(r => r < value ? r : -1); RowList.RemoveRange(value, RowList.Count - value); }
                 OnChanged();
             }
         }
@@ -126,6 +119,7 @@ namespace FarPoint.Win.Spread
         /// <summary>Takes the row at fromIndex out and puts it back at toIndex; the rows between shift by one.</summary>
         public void MoveRow(int fromIndex, int toIndex, bool moveContent)
         {
+            if (moveContent) Cells.MapRows(r => r == fromIndex ? toIndex : fromIndex < toIndex ? (r > fromIndex && r <= toIndex ? r - 1 : r) : (r >= toIndex && r < fromIndex ? r + 1 : r));
             Row row = RowList[fromIndex];
             RowList.RemoveAt(fromIndex);
             RowList.Insert(toIndex, row);
@@ -134,6 +128,7 @@ namespace FarPoint.Win.Spread
 
         public void RemoveRows(int index, int count)
         {
+            Cells.MapRows(r => r < index ? r : r < index + count ? -1 : r - count);
             RowList.RemoveRange(index, count);
             if (ActiveRowIndex >= RowList.Count) ActiveRowIndex = Math.Max(0, RowList.Count - 1);
             OnChanged();
@@ -142,7 +137,8 @@ namespace FarPoint.Win.Spread
         /// <summary>Clears every cell value and row tag; the row and column counts stay.</summary>
         public void ClearRange()
         {
-            foreach (Row row in RowList) { row.Values.Clear(); row.Tag = null; }
+            Cells.Clear();
+            foreach (Row row in RowList) row.Tag = null;
             OnChanged();
         }
 
@@ -152,7 +148,7 @@ namespace FarPoint.Win.Spread
         }
     }
 
-    /// <summary>The spread control: shows its active sheet in a DataGridView.</summary>
+    /// <summary>The spread control: shows its active sheet in a DataGridView in virtual mode.</summary>
     public partial class FpSpread : Control
     {
         private readonly DataGridView grid = new DataGridView();
@@ -167,18 +163,28 @@ namespace FarPoint.Win.Spread
             ActiveSheet = new SheetView();
             ActiveSheet.Changed += (s, e) => Fill();
             grid.Dock = DockStyle.Fill;
+            grid.VirtualMode = true;
             grid.AllowUserToAddRows = false;
             grid.AllowUserToDeleteRows = false;
             grid.RowHeadersVisible = false;
+            grid.CellValueNeeded += (s, e) =>
+            {
+                if (e.RowIndex >= ActiveSheet.RowCount || e.ColumnIndex >= ActiveSheet.ColumnCount) return;
+                ICellType type = ActiveSheet.Columns[e.ColumnIndex].CellType;
+                object value = ActiveSheet.Cells[e.RowIndex, e.ColumnIndex].Value;
+                e.Value = type != null ? type.Format(value) : Convert.ToString(value);
+            };
+            grid.CellValuePushed += (s, e) =>
+            {
+                ITextEditor editor = ActiveSheet.Columns[e.ColumnIndex].CellType as ITextEditor;
+                string text = e.Value as string;
+                ActiveSheet.Cells[e.RowIndex, e.ColumnIndex].Value = editor != null ? editor.Parse(text) : string.IsNullOrEmpty(text) ? null : text;
+            };
             grid.CellClick += (s, e) => { if (e.RowIndex >= 0) { Activate(e.RowIndex, e.ColumnIndex); RaiseCellClick(e.RowIndex, e.ColumnIndex); } };
             grid.CurrentCellChanged += (s, e) => { if (!filling && grid.CurrentCell != null) Activate(grid.CurrentCell.RowIndex, grid.CurrentCell.ColumnIndex); };
             grid.CellEndEdit += (s, e) =>
             {
-                if (filling) return;
-                object value = grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
-                ICellType type = ActiveSheet.Columns[e.ColumnIndex].CellType;
                 Activate(e.RowIndex, e.ColumnIndex);
-                ActiveSheet.Cells[e.RowIndex, e.ColumnIndex].Value = type is ITextEditor ? ((ITextEditor)type).Parse(value as string) : value;
                 if (EditModeOff != null) EditModeOff(this, EventArgs.Empty);
             };
             Controls.Add(grid);
@@ -193,36 +199,36 @@ namespace FarPoint.Win.Spread
             if (CellClick != null) CellClick(this, new CellClickEventArgs(row, column));
         }
 
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            Fill();
+        }
+
         private void Activate(int row, int column)
         {
             ActiveSheet.ActiveRowIndex = row;
             ActiveSheet.ActiveColumnIndex = column;
         }
 
+        /// <summary>Brings the grid's columns and row count in line with the sheet and repaints it.</summary>
         private void Fill()
         {
             filling = true;
             try
             {
                 SheetView sheet = ActiveSheet;
-                while (grid.Columns.Count > sheet.ColumnCount) grid.Columns.RemoveAt(grid.Columns.Count - 1);
-                for (int c = 0; c < sheet.ColumnCount; c++)
+                grid.RowCount = 0;
+                grid.Columns.Clear();
+                foreach (Column col in sheet.Columns)
                 {
-                    bool button = sheet.Columns[c].CellType is ButtonCellType;
-                    if (c < grid.Columns.Count && (grid.Columns[c] is DataGridViewButtonColumn) != button) grid.Columns.RemoveAt(c);
-                    if (c >= grid.Columns.Count || (grid.Columns[c] is DataGridViewButtonColumn) != button)
-                        grid.Columns.Insert(c, button ? (DataGridViewColumn)new DataGridViewButtonColumn() : new DataGridViewTextBoxColumn());
-                    Column col = sheet.Columns[c];
-                    grid.Columns[c].HeaderText = col.Label ?? col.DataField;
-                    grid.Columns[c].ReadOnly = col.Locked || !(col.CellType == null || col.CellType is ITextEditor);
+                    DataGridViewColumn column = col.CellType is ButtonCellType ? (DataGridViewColumn)new DataGridViewButtonColumn() : new DataGridViewTextBoxColumn();
+                    column.HeaderText = col.Label ?? col.DataField;
+                    column.ReadOnly = col.Locked || !(col.CellType == null || col.CellType is ITextEditor);
+                    grid.Columns.Add(column);
                 }
-                grid.RowCount = sheet.RowCount;
-                for (int r = 0; r < sheet.RowCount; r++)
-                    for (int c = 0; c < sheet.ColumnCount; c++)
-                    {
-                        ICellType type = sheet.Columns[c].CellType;
-                        grid.Rows[r].Cells[c].Value = type is ButtonCellType ? ((ButtonCellType)type).Text : type == null ? sheet.Cells[r, c].Text : type.Format(sheet.Cells[r, c].Value);
-                    }
+                if (grid.Columns.Count > 0) grid.RowCount = sheet.RowCount;
+                grid.Invalidate();
             }
             finally { filling = false; }
         }

@@ -106,6 +106,28 @@ namespace cyviRix.Prm.AddIns.Configuration.CaseRequiredProcedureCodesAddIn
             }
         }
 
+        protected override void InitSpread()
+        {
+            base.InitSpread();
+            caseTypeCol = HookFindColumn("CaseType", CaseType_SelectionChanged);
+            accountTypeCol = HookFindColumn("AccountType", AccountType_SelectionChanged);
+            clinicalNoteTypeCol = HookFindColumn("ClinicalNoteType", ClinicalNoteType_SelectionChanged);
+            procedureCodeCol = HookFindColumn("ProcedureCode", ProcedureCode_SelectionChanged);
+            visitNumberCol = Spread.GetColumnIndex("VisitNumber");
+            ((PrmColumnTextBox)Spread.Columns[visitNumberCol].CellType).EditingStopped += VisitNumber_EditingStopped;
+            matchFailedMessageCol = Spread.GetColumnIndex("MatchFailedMessage");
+            ((PrmColumnTextBox)Spread.Columns[matchFailedMessageCol].CellType).EditingStopped += MatchFailedMessage_EditingStopped;
+            onMatchCol = Spread.GetColumnIndex("OnMatch");
+            ((PrmColumnComboBox)Spread.Columns[onMatchCol].CellType).EditorValueChanged += OnMatch_EditorValueChanged;
+        }
+
+        private int HookFindColumn(string columnName, EventHandler selectionChanged)
+        {
+            int colIndex = Spread.GetColumnIndex(columnName);
+            ((FindTextControl)((PrmColumnFindControl)Spread.Columns[colIndex].CellType).FindControl).SelectionChanged += selectionChanged;
+            return colIndex;
+        }
+
         protected override void NewRowAdded(int rowIndex)
         {
             Spread.Cells[rowIndex, onMatchCol].Value = 1;
