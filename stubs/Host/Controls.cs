@@ -92,8 +92,8 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 		public bool Modified { get => modified; set { if (modified != value) { modified = value; OnModifiedChanged(EventArgs.Empty); } } }
 		public virtual bool OKButtonInitEnabled => true;
 		public virtual void InitDOControl(PrmDataObject dataObject) { DataObject = dataObject; }
-		public virtual void LoadData() { }
-		public virtual bool SaveData(bool bBypassRequiredCheck) { return true; }
+		public virtual void LoadData() { LoadBoundValues(); }
+		public virtual bool SaveData(bool bBypassRequiredCheck) { SaveBoundValues(); return true; }
 		protected virtual void OnModifiedChanged(EventArgs e) { }
 	}
 
