@@ -131,7 +131,6 @@ namespace cyviRix.Prm.AddIns
                 if (visit != null)
                 {
                     patient = visit.Patient;
-                    appointment = visit.Appointment;
                 }
             }
             get

@@ -7,6 +7,8 @@
 //   options: --last L --first F --dob YYYY-MM-DD --sex M|F --external-id ID --mrn MRN --visit
 //            --data TEXT --out DIR --practice NAME=VALUE --graphic-note NAME=CONTENTTYPE
 //            --consent-form NAME=TEXT
+//   issue 8: configure FILE [--fhir-field NAME=CONTEXTTYPE] | filter | superbill CODE... | assessment [--data XML]
+//            | slider [--appointment TYPE=YYYY-MM-DD --account NAME --employer NAME] | sosp | message [FILE...]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,11 +56,14 @@ namespace AddInHost {
 			Visit visit = Get("visit") != null ? context.Add(new Visit { Patient = patient }) : null;
 			foreach (string note in All("graphic-note")) context.Add(new ListGraphicNote { Name = Key(note), AttachmentContentType = Value(note) });
 			foreach (string form in All("consent-form")) context.Add(new ListConsentForm { Name = Key(form), Text = Value(form) });
+			foreach (string field in All("fhir-field")) context.Add(new ListFhirLaunchParameterField { Name = Key(field), ContextType = Value(field), FhirLaunchParameterFieldUid = new Guid(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(field))) });
 			foreach (string setting in All("practice")) PrmApplication.ApplicationContext.CurrentUser.SetPracticeSetting(Key(setting), Value(setting));
 			ListAddIn addIn = context.Add(new ListAddIn { Name = arguments[0], Data = Get("data", ""), AttachmentTypeUid = Guid.NewGuid() });
 
 			string className = arguments[0].Contains(".") ? arguments[0] : "cyviRix.Prm.AddIns." + arguments[0];
+			if (arguments[1] == "message") className = typeof(cyviRix.Prm.ApproveAttachmentMessage.MessageImplementationFactory).FullName;
 			Type type = Assembly.Load("cyviRix.Prm.AddIns").GetType(className, true);
+			if (arguments[1] == "message") { MessageAA(context, patient, visit, main); return; }
 			object instance = Activator.CreateInstance(type);
 			if (instance is IAddIn plugIn) plugIn.Init(addIn, main);
 			if (instance is IAddInPatient p) p.Patient = patient;
@@ -71,6 +76,11 @@ namespace AddInHost {
 				case "vitals": Vitals((IAddInVitals)instance); break;
 				case "card": Card((IAddInCardReader)instance); break;
 				case "configure": Configure((IAddInConfiguration)instance, main); break;
+				case "filter": Console.WriteLine("AppointmentTypeIDs " + string.Join(",", ((IAddInAppointmentTypeFilter)instance).AppointmentTypeIDs)); break;
+				case "superbill": Superbill((IAddInSuperbillChargeProcessor)instance, context); break;
+				case "assessment": Assessment((IAssessmentForm)instance, context, visit ?? context.Add(new Visit { Patient = patient }), main); break;
+				case "slider": Slider((IAddInSlider)instance, context, patient, visit); break;
+				case "sosp": Console.WriteLine("ServicesPerformed " + string.Join(",", ((IAddInSOSP)instance).ServicesPerformed) + Environment.NewLine + "ServicesOrdered " + string.Join(",", ((IAddInSOSP)instance).ServicesOrdered)); break;
 				default: throw new ArgumentException("unknown call " + arguments[1]);
 			}
 			(instance as IDisposable)?.Dispose();
@@ -144,6 +154,65 @@ namespace AddInHost {
 			if (result != DialogResult.OK) return;
 			Console.WriteLine(addIn.ConfigurationData);
 			if (file != null) File.WriteAllText(file, addIn.ConfigurationData ?? "");
+		}
+
+		// The superbill of a visit with one line per code argument (procedures 99201-99215 are in the host's list).
+		static void Superbill(IAddInSuperbillChargeProcessor processor, ObjectContext context) {
+			for (int code = 99201; code <= 99215; code++) context.Add(new ListProcedure { Code = code.ToString(), Name = "Office visit " + code });
+			Superbill superbill = context.Add(new Superbill());
+			foreach (string code in arguments.Skip(2))
+				context.Add(new SuperbillProcedure { SuperbillUid = superbill.SuperbillUid, Procedure = new ListProcedureFactory(context).FindFirst("Code={0}", code), ProcedureServiceDateStart = DateTime.Today, ProcedureServiceDateEnd = DateTime.Today, Units = 1 });
+			processor.Superbill = superbill;
+			Console.WriteLine("ProcessCharges returned " + processor.ProcessCharges().ToString().ToLowerInvariant());
+			foreach (SuperbillProcedure line in superbill.SuperbillProcedureSuperbill)
+				Console.WriteLine("line " + (line.Procedure?.Code ?? "(none)") + " units " + line.Units + " order " + line.DisplayOrder + " service " + line.ProcedureServiceDateStart.ToShortDateString());
+		}
+
+		// The visit note's assessment form in a window with OK (SaveData; false keeps it open) and Cancel; --data is the saved form data.
+		static void Assessment(IAssessmentForm form, ObjectContext context, Visit visit, Form main) {
+			visit.Patient.Person.Gender.RowUid = Get("sex", "F") == "M" ? SystemGuid.ListGenderMale : SystemGuid.ListGenderFemale;
+			VisitAssessmentForm vaf = context.Add(new VisitAssessmentForm { Data = Get("data") });
+			form.InitParams(context.Add(new VisitNote { Visit = visit }), context, null);
+			form.LoadData(vaf);
+			using (Form window = new Form { Text = "Assessment", ClientSize = new System.Drawing.Size(420, 260) }) {
+				Button ok = new Button { Text = "OK", Dock = DockStyle.Bottom }, cancel = new Button { Text = "Cancel", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
+				((Control)form).Dock = DockStyle.Fill;
+				window.Controls.Add((Control)form);
+				window.Controls.Add(ok);
+				window.Controls.Add(cancel);
+				window.AcceptButton = ok;
+				window.CancelButton = cancel;
+				ok.Click += (s, e) => { if (form.SaveData(false, vaf)) window.DialogResult = DialogResult.OK; };
+				DialogResult result = window.ShowDialog(main);
+				Console.WriteLine("assessment " + result + Environment.NewLine + "Data " + vaf.Data + Environment.NewLine + "Text " + vaf.Text);
+			}
+		}
+
+		// --appointment TYPE=YYYY-MM-DD, --account NAME and --employer NAME give the patient an appointment, its account and an employer.
+		static void Slider(IAddInSlider slider, ObjectContext context, Patient patient, Visit visit) {
+			foreach (string employer in All("employer")) patient.Person.PersonEmployerPerson.Add(context.Add(new PersonEmployer { Employer = new Employer { Corporation = new Corporation { Name = employer } } }));
+			Appointment appointment = Get("appointment") == null ? null : context.Add(new Appointment {
+				Patient = patient, AppointmentType = context.Add(new AppointmentType { Name = Key(Get("appointment")) }), StartDateTime = DateTime.Parse(Value(Get("appointment"))),
+				Account = Get("account") == null ? null : context.Add(new Account { Name = Get("account") }) });
+			if (visit != null) { visit.Appointment = appointment; visit.Account = appointment?.Account; slider.Visit = visit; }
+			else if (appointment != null) slider.Appointment = appointment;
+			Console.WriteLine(slider.Html);
+		}
+
+		// An Approve Attachment message for the patient with one attachment per argument (a file), opened in the message window.
+		static void MessageAA(ObjectContext context, Patient patient, Visit visit, Form main) {
+			ListMessageType type = context.Add(new ListMessageType { Name = "Approve Attachment", MessageTypeUid = cyviRix.Prm.BusinessObject.MessageAA.MessageType, ImplementationFactoryClass = typeof(cyviRix.Prm.ApproveAttachmentMessage.MessageImplementationFactory).AssemblyQualifiedName });
+			RelAttachmentGroup group = context.Add(new RelAttachmentGroup { PersonUid = patient.PersonUid, Visit = visit });
+			foreach (string file in arguments.Skip(2)) group.AttachmentGroup.AttachmentAttachmentGroup.Add(context.Add(new Attachment { Name = Path.GetFileName(file), Buffer = File.ReadAllBytes(file) }));
+			cyviRix.Prm.ApproveAttachmentMessage.Message message = context.Add(new cyviRix.Prm.ApproveAttachmentMessage.Message { MessageType = type, PersonUid = patient.PersonUid, Header = "Approve attachments for " + patient.Person.FullName });
+			cyviRix.Prm.BusinessObject.MessageAA aa = (cyviRix.Prm.BusinessObject.MessageAA)type.ImplementationFactory.CreateObject(context, message.MessageUid);
+			aa.RelAttachmentGroup = group;
+			aa.Notes = Get("data", "Please review.");
+			using (cyviRix.Prm.Client.UI.Messaging.FormMessage form = new cyviRix.Prm.Client.UI.Messaging.FormMessage(context, message))
+				Console.WriteLine("FormMessage returned " + form.ShowDialog(main));
+			Console.WriteLine("approved " + aa.Approved + ", rejected " + aa.Rejected + ", reason \"" + aa.Notes + "\", detail \"" + type.ImplementationFactory.GetMessageDetail(message) + "\"");
+			foreach (Attachment attachment in context.All<Attachment>()) Console.WriteLine("attachment \"" + attachment.Name + "\" rejected " + attachment.Rejected + (group.AttachmentGroup.AttachmentAttachmentGroup.Contains(attachment) ? "" : " (moved out of the group)"));
+			foreach (MessageNote note in message.Notes) Console.WriteLine("note \"" + note.Note + "\"");
 		}
 	}
 }

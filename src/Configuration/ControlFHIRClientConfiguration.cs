@@ -93,9 +93,9 @@ namespace cyviRix.Prm.AddIns.Configuration
             dgFields.AllowUserToOrderColumns = false;
             dgFields.AllowUserToResizeColumns = false;
             dgFields.AllowUserToDeleteRows = false;
-            dgFields.Columns.Add(new DataGridViewTextBoxColumn() { Name = ROW_ID, HeaderText = "", Width = 0, ReadOnly = true, Visible = false });
+            dgFields.Columns.Add(new DataGridViewTextBoxColumn() { Name = ROW_ID, HeaderText = "", ReadOnly = true, Visible = false });
             dgFields.Columns.Add(new DataGridViewTextBoxColumn() { Name = NAME, HeaderText = "Name", Width = 120, ReadOnly = true });
-            dgFields.Columns.Add(new DataGridViewTextBoxColumn() { Name = FIELD_ID, HeaderText = "", Width = 0, ReadOnly = true, Visible = false });
+            dgFields.Columns.Add(new DataGridViewTextBoxColumn() { Name = FIELD_ID, HeaderText = "", ReadOnly = true, Visible = false });
             dgFields.Columns.Add(new DataGridViewTextBoxColumn() { Name = VALUE, HeaderText = "Value", Width = 120, ReadOnly = true });
             // SaveRow writes the strings "True" or "False" into this column. ShowDialog and the
             // selection handler turn them back into a bool with bool.TryParse.
