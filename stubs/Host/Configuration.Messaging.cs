@@ -390,6 +390,7 @@ namespace cyviRix.Prm.Client.UI.Messaging
                 editControls.Insert(0, header);
             }
             toolStripContainer.ContentPanel.Controls.Add(buttons);
+            AcceptButton = buttonOK;
             CancelButton = buttonCancel;
             buttonOK.Click += (s, e) => Save();
         }
