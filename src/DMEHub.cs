@@ -36,6 +36,11 @@ namespace cyviRix.Prm.AddIns
         {
             if (!PrmApplication.ApplicationContext.CurrentUser.ValidateLicense("DMEHub", parent, "DME Hub", "your reseller", false)) return;
 
+            OpenOrderSite();
+        }
+
+        private void OpenOrderSite()
+        {
             string address;
             if (string.IsNullOrEmpty(addIn.Data))
             {
@@ -216,7 +221,7 @@ namespace cyviRix.Prm.AddIns
 
             if (string.Compare(addIn.Data, "debug", true) == 0)
             {
-                using (FormBrowserCloseNet fb = new FormBrowserCloseNet())
+                FormBrowserCloseNet fb = new FormBrowserCloseNet();
                 {
                     fb.WebBrowser.Navigate(address, "_target", Encoding.UTF8.GetBytes(postData), "Content-Type: application/x-www-form-urlencoded");
                     fb.Show(parent);
@@ -244,11 +249,12 @@ namespace cyviRix.Prm.AddIns
                 {
                     bytes = wc.DownloadData(e.Url);
 
-                    RelAttachmentGroup relAttachmentGroup = RelAttachmentGroup.CreateAttachment(visit.Context, "DME Order " + visit.VisitDate, "DMEOrder.pdf", (addIn.AttachmentTypeUid == Guid.Empty) ? SystemGuid.AttachmentTypeAssessmentForms : addIn.AttachmentTypeUid, bytes);
+                    ObjectContext context = (visit == null) ? patient.Context : visit.Context;
+                    RelAttachmentGroup relAttachmentGroup = RelAttachmentGroup.CreateAttachment(context, "DME Order " + ((visit == null) ? NeoDate.Today : visit.VisitDate), "DMEOrder.pdf", (addIn.AttachmentTypeUid == Guid.Empty) ? SystemGuid.AttachmentTypeAssessmentForms : addIn.AttachmentTypeUid, bytes);
                     relAttachmentGroup.PersonUid = patient.PersonUid;
                     relAttachmentGroup.VisitUid = (visit == null) ? Guid.Empty : visit.VisitUid;
 
-                    AttachmentApproval aa = visit.Context.CreateObject<AttachmentApproval>(relAttachmentGroup.AttachmentGroup.AttachmentAttachmentGroup[0].AttachmentUid);
+                    AttachmentApproval aa = context.CreateObject<AttachmentApproval>(relAttachmentGroup.AttachmentGroup.AttachmentAttachmentGroup[0].AttachmentUid);
                     aa.ApprovedByUserPRMUid = PrmApplication.RuntimeContext.CurrentUserGuid;
                     aa.ApprovedDate = NeoDate.Today;
 

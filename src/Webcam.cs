@@ -361,7 +361,7 @@ namespace cyviRix.Prm.AddIns
 					// The RGB24 frame is stored bottom-up. Starting at the last row (ptr + size -
 					// stride) with a negative stride makes Bitmap read rows upward, so the image
 					// comes out upright. At 640x480, the last row starts at offset 921600 - 1920.
-					Bitmap bitmap = new Bitmap(width, height, -stride, PixelFormat.Format24bppRgb, (IntPtr)(ptr.ToInt32() + size - stride));
+					Bitmap bitmap = new Bitmap(width, height, -stride, PixelFormat.Format24bppRgb, (IntPtr)(ptr.ToInt64() + size - stride));
 					this.pictureCapture.Image = bitmap;
 					this.imageBuffer = Uty.ImageToJpgBytes(bitmap, false);
 
