@@ -18,7 +18,7 @@ namespace cyviRix.Prm.AddIns
         #region IAddInAttachment Members
 
         /// <summary>
-        /// Attaches what is on the clipboard: each copied file, else the copied image (PNG with a
+        /// Attaches what is on the clipboard: each copied file, else the copied image (as PNG, with a
         /// JPEG thumbnail), else the copied text.
         /// </summary>
         /// <returns>False when the clipboard holds none of these.</returns>
@@ -44,13 +44,34 @@ namespace cyviRix.Prm.AddIns
                     }
                 }
             }
-            else if (Clipboard.ContainsImage())
+            else if (Clipboard.ContainsData("PNG") || Clipboard.ContainsImage())
             {
-                using (Image image = Clipboard.GetImage())
-                using (MemoryStream stream = new MemoryStream())
+                // Programs that copy an image usually offer it as PNG too; that copy is taken first.
+                byte[] png = null;
+                Stream pngStream = Clipboard.GetData("PNG") as Stream;
+                if (pngStream != null)
                 {
-                    image.Save(stream, ImageFormat.Png);
-                    attachmentArrayList.Add(CreateAttachment("Clipboard Image", ".png", stream.ToArray()));
+                    using (MemoryStream stream = new MemoryStream())
+                    {
+                        pngStream.CopyTo(stream);
+                        png = stream.ToArray();
+                    }
+                }
+                else
+                {
+                    using (Image image = Clipboard.GetImage())
+                    using (MemoryStream stream = new MemoryStream())
+                    {
+                        if (image != null)
+                        {
+                            image.Save(stream, ImageFormat.Png);
+                            png = stream.ToArray();
+                        }
+                    }
+                }
+                if (png != null)
+                {
+                    attachmentArrayList.Add(CreateAttachment("Clipboard Image", ".png", png));
                 }
             }
             else if (Clipboard.ContainsText())

@@ -55,6 +55,7 @@ namespace AddInHost {
 			foreach (string note in All("graphic-note")) context.Add(new ListGraphicNote { Name = Key(note), AttachmentContentType = Value(note) });
 			foreach (string form in All("consent-form")) context.Add(new ListConsentForm { Name = Key(form), Text = Value(form) });
 			foreach (string setting in All("practice")) PrmApplication.ApplicationContext.CurrentUser.SetPracticeSetting(Key(setting), Value(setting));
+			Issue3Rows(context, patient);
 			ListAddIn addIn = context.Add(new ListAddIn { Name = arguments[0], Data = Get("data", ""), AttachmentTypeUid = Guid.NewGuid() });
 
 			string className = arguments[0].Contains(".") ? arguments[0] : "cyviRix.Prm.AddIns." + arguments[0];
@@ -71,9 +72,50 @@ namespace AddInHost {
 				case "vitals": Vitals((IAddInVitals)instance); break;
 				case "card": Card((IAddInCardReader)instance); break;
 				case "configure": Configure((IAddInConfiguration)instance, main); break;
+				case "signature": Signature((IAddInSignatureCapture)instance); break;
 				default: throw new ArgumentException("unknown call " + arguments[1]);
 			}
 			(instance as IDisposable)?.Dispose();
+		}
+
+		// Issue 3: what the user copied (--clipboard-image FILE, --clipboard-text TEXT, --clipboard-file FILE...),
+		// the signed-in user's and provider's rows (--user-id, --provider-id, --service-site-id), product
+		// parameters (--product-parameter NAME=VALUE) and the patient's --phone and --middle name.
+		static void Issue3Rows(ObjectContext context, Patient patient) {
+			if (Get("clipboard-image") != null) {
+				DataObject copied = new DataObject();
+				copied.SetImage(System.Drawing.Image.FromFile(Get("clipboard-image")));
+				copied.SetData("PNG", new MemoryStream(File.ReadAllBytes(Get("clipboard-image"))));
+				Clipboard.SetDataObject(copied, true);
+			}
+			if (Get("clipboard-text") != null) Clipboard.SetText(Get("clipboard-text"));
+			if (Get("clipboard-file") != null) { var files = new System.Collections.Specialized.StringCollection(); files.AddRange(All("clipboard-file").Select(Path.GetFullPath).ToArray()); Clipboard.SetFileDropList(files); }
+			var user = PrmApplication.ApplicationContext.CurrentUser;
+			context.Add(new ViewFindUser { RowUid = user.UserUid, FullName = user.Name, Login = user.Login, ExternalID = Get("user-id", user.Login) });
+			if (Get("provider-id") != null) {
+				ListServiceSite site = context.Add(new ListServiceSite { Name = "Main office", ExternalID = Get("service-site-id", "") });
+				Provider provider = context.Add(new Provider { ExternalID = Get("provider-id"), NPI = "1234567893", DefaultServiceSite = site, Person = context.Add(new Person { FirstName = "Ann", LastName = "Smith" }) });
+				PrmApplication.RuntimeContext.CurrentProviderGuid = provider.RowUid;
+			}
+			foreach (string parameter in All("product-parameter")) context.Add(new ListProductParameter { ParameterName = Key(parameter), StringValue = Value(parameter) });
+			if (Get("phone") != null) patient.Person.Phone1 = context.Add(new Phone { PhoneType = "home", PhoneNumber = Get("phone") });
+			patient.Person.MiddleName = Get("middle");
+		}
+
+		// Issue 3: signature TYPE TITLE [--hide-permanent yes]: opens the pad, then prints the answer and saves the signature.
+		static void Signature(IAddInSignatureCapture pad) {
+			if (Get("hide-permanent") != null) pad.HidePermanentSignature();
+			bool opened = pad.InitializePad(arguments.Count > 2 ? arguments[2] : "Patient", arguments.Count > 3 ? arguments[3] : "Signature");
+			Console.WriteLine("InitializePad returned " + opened.ToString().ToLowerInvariant());
+			if (!opened) return;
+			Console.WriteLine("SignatureAccepted " + pad.SignatureAccepted() + ", permanent " + pad.IsPermanentSignature.ToString().ToLowerInvariant());
+			using (System.Drawing.Bitmap signature = pad.GetSignature()) {
+				if (signature == null) { Console.WriteLine("no signature"); return; }
+				Directory.CreateDirectory(Get("out", "out"));
+				string file = Path.Combine(Get("out", "out"), "signature.png");
+				signature.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+				Console.WriteLine("signature " + signature.Width + "x" + signature.Height + " saved to " + file);
+			}
 		}
 
 		static IEnumerable<string> All(string name) => options.TryGetValue(name, out List<string> v) ? v : Enumerable.Empty<string>();
