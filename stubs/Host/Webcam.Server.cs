@@ -3,6 +3,7 @@
 // service (cyviRix.FrameworkBO.Util) issues the sign-on response for the token parameters. The
 // response is a SAML 2.0 Response, unsigned (the stand-in holds no signing key), base64-encoded.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using System.Xml;
@@ -15,11 +16,27 @@ namespace cyviRix.Framework.Service {
 			MethodInfo target = type.GetMethod(method, BindingFlags.Public | BindingFlags.Static);
 			if (target == null) throw new MissingMethodException(type.FullName, method);
 			try {
-				return (T)target.Invoke(null, args);
+				T result = (T)target.Invoke(null, args);
+				server?.Log.Add(new PrmServer.Call { Method = type.Name + "." + method, Arguments = args, Result = result });
+				return result;
 			} catch (TargetInvocationException ex) {
 				throw ex.InnerException;
 			}
 		}
+	}
+}
+
+namespace cyviRix.Framework.Context {
+	public partial class PrmServer {
+		/// <summary>One task the server ran: which method, with what, and its answer.</summary>
+		public class Call {
+			public string Method;
+			public object[] Arguments;
+			public object Result;
+		}
+
+		/// <summary>The server's request log.</summary>
+		public List<Call> Log { get; } = new List<Call>();
 	}
 }
 
