@@ -6,7 +6,7 @@
 //   calls:   import | display FILE | show | vitals | card SWIPE [SWIPE...] | configure FILE
 //   options: --last L --first F --dob YYYY-MM-DD --sex M|F --external-id ID --mrn MRN --visit
 //            --data TEXT --out DIR --practice NAME=VALUE --graphic-note NAME=CONTENTTYPE
-//            --consent-form NAME=TEXT
+//            --consent-form NAME=TEXT --attachment-type NAME --image-format NAME=TAG
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,6 +54,8 @@ namespace AddInHost {
 			Visit visit = Get("visit") != null ? context.Add(new Visit { Patient = patient }) : null;
 			foreach (string note in All("graphic-note")) context.Add(new ListGraphicNote { Name = Key(note), AttachmentContentType = Value(note) });
 			foreach (string form in All("consent-form")) context.Add(new ListConsentForm { Name = Key(form), Text = Value(form) });
+			foreach (string kind in All("attachment-type")) context.Add(new ListAttachmentType { Name = kind, RowUid = NameUid(kind) });
+			foreach (string format in All("image-format")) context.Add(new ListMisc { ListType = "ImageFormat", Name = Key(format), Tag = Value(format), RowUid = NameUid(format) });
 			foreach (string setting in All("practice")) PrmApplication.ApplicationContext.CurrentUser.SetPracticeSetting(Key(setting), Value(setting));
 			ListAddIn addIn = context.Add(new ListAddIn { Name = arguments[0], Data = Get("data", ""), AttachmentTypeUid = Guid.NewGuid() });
 
@@ -79,6 +81,9 @@ namespace AddInHost {
 		static IEnumerable<string> All(string name) => options.TryGetValue(name, out List<string> v) ? v : Enumerable.Empty<string>();
 		static string Key(string pair) => pair.Split(new[] { '=' }, 2)[0];
 		static string Value(string pair) => pair.Contains("=") ? pair.Split(new[] { '=' }, 2)[1] : "";
+
+		/// <summary>A list row's uid that stays the same from run to run, as a database row's would.</summary>
+		static Guid NameUid(string name) => new Guid(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(name)));
 
 		static Patient CreatePatient(ObjectContext context) {
 			Person person = context.Add(new Person {

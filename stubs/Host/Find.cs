@@ -90,6 +90,7 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 		public virtual void SetSelectedItem(SelectedItem item, object o) {
 			item.GuidKey = (o as EntityObject)?.RowUid ?? Guid.Empty;
 			item.Name = Convert.ToString(o.GetType().GetProperty("Name")?.GetValue(o, null));
+			item.Tag = Convert.ToString(o.GetType().GetProperty("Tag")?.GetValue(o, null));
 		}
 
 		public virtual void Prepopulate() { Find(null, null, Guid.Empty, null); }
