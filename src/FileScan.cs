@@ -121,7 +121,7 @@ namespace cyviRix.Prm.AddIns
                                     fileFormat = GetImageFileFormat(settings.ImageFormat);
                                     using (MemoryStream ms = device.AcquiredImage.GetAsStream(fileFormat))
                                     {
-                                        IAddIn_AttachmentInfo attachmentInfo = new IAddIn_AttachmentInfo() { buffer = ms.GetBuffer(), filename = settings.Filename, contentType = settings.ImageFormat };
+                                        IAddIn_AttachmentInfo attachmentInfo = new IAddIn_AttachmentInfo() { buffer = ms.ToArray(), filename = settings.Filename, contentType = settings.ImageFormat };
                                         attachmentInfoList.Add(attachmentInfo);
                                         device.AcquiredImage.Dispose();
                                     }
@@ -136,7 +136,7 @@ namespace cyviRix.Prm.AddIns
 
                     if (pdfms != null)
                     {
-                        IAddIn_AttachmentInfo attachmentInfo = new IAddIn_AttachmentInfo() { buffer = pdfms.GetBuffer(), filename = settings.Filename, contentType = settings.ImageFormat };
+                        IAddIn_AttachmentInfo attachmentInfo = new IAddIn_AttachmentInfo() { buffer = pdfms.ToArray(), filename = settings.Filename, contentType = settings.ImageFormat };
                         if (jpegms != null)
                         {
                             attachmentInfo.thumbnailContentType = ".jpg";
