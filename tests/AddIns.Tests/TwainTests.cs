@@ -27,7 +27,7 @@ namespace AddIns.Tests {
 		readonly string folder = Path.Combine(Path.GetTempPath(), "twain-tests-" + Guid.NewGuid().ToString("N"));
 		readonly ObjectContext context = new ObjectContext();
 		readonly ListAttachmentType referral, scanned;
-		readonly ListMisc jpeg, pdf;
+		readonly ListMisc png, pdf;
 
 		public TwainTests() {
 			Directory.CreateDirectory(folder);
@@ -38,7 +38,7 @@ namespace AddIns.Tests {
 			foreach (ListMisc row in context.All<ListMisc>().ToList()) row.Delete();
 			referral = context.Add(new ListAttachmentType { Name = "Referral Letter" });
 			scanned = context.Add(new ListAttachmentType { Name = "Scanned Document" });
-			jpeg = context.Add(new ListMisc { ListType = "ImageFormat", Name = "JPEG", Tag = "jpg" });
+			png = context.Add(new ListMisc { ListType = "ImageFormat", Name = "PNG", Tag = "png" });
 			pdf = context.Add(new ListMisc { ListType = "ImageFormat", Name = "PDF", Tag = "pdf" });
 		}
 
@@ -94,12 +94,12 @@ namespace AddIns.Tests {
 			Environment.SetEnvironmentVariable("TWAIN_PAGES", Environment.GetEnvironmentVariable("TWAIN_PAGES") + Path.PathSeparator + bad);
 			Ui.DismissNext(f => f.GetType().Name.Contains("MessageBox"));
 
-			Assert.True(Import(form => { Choose(form, "fujitsu fi-8", "JPEG", "Referral"); Click(form, "_buttonOK"); }, out IAddIn_AttachmentInfo[] infos, out Guid type));
+			Assert.True(Import(form => { Choose(form, "fujitsu fi-8", "PNG", "Referral"); Click(form, "_buttonOK"); }, out IAddIn_AttachmentInfo[] infos, out Guid type));
 
 			Assert.Equal(referral.RowUid, type);
-			Assert.Equal(new[] { "Referral Letter/jpg", "Referral Letter/jpg" }, infos.Select(i => i.filename + "/" + i.contentType));
+			Assert.Equal(new[] { "Referral Letter/png", "Referral Letter/png" }, infos.Select(i => i.filename + "/" + i.contentType));
 			Color[] colors = infos.Select(i => {
-				Assert.Equal(new byte[] { 0xFF, 0xD9 }, i.buffer.Skip(i.buffer.Length - 2));
+				Assert.Equal("IEND", Encoding.ASCII.GetString(i.buffer, i.buffer.Length - 8, 4));
 				using (Bitmap page = new Bitmap(new MemoryStream(i.buffer))) return page.GetPixel(100, 50);
 			}).ToArray();
 			Assert.True(colors[0].R > 200 && colors[0].B < 50, "first page is the red one");
@@ -115,7 +115,7 @@ namespace AddIns.Tests {
 			Assert.Equal("Scanned Document/pdf/.jpg", info.filename + "/" + info.contentType + "/" + info.thumbnailContentType);
 			string text = Encoding.ASCII.GetString(info.buffer);
 			Assert.StartsWith("%PDF-", text);
-			Assert.EndsWith("%%EOF\n", text);
+			Assert.EndsWith("%%EOF\n", text, StringComparison.Ordinal);
 			Assert.Contains("/Count 2", text);
 			using (Image thumbnail = Image.FromStream(new MemoryStream(info.thumbnailBuffer))) Assert.Equal(ImageFormat.Jpeg, thumbnail.RawFormat);
 		}
@@ -127,7 +127,7 @@ namespace AddIns.Tests {
 
 			Ui.DismissNext(f => f.GetType().Name.Contains("MessageBox"));
 			Assert.False(Import(form => {
-				Choose(form, "Fujitsu fi-7160", "JPEG", "Scanned");
+				Choose(form, "Fujitsu fi-7160", "PNG", "Scanned");
 				Environment.SetEnvironmentVariable("TWAIN_PAGES", null);
 				Click(form, "_buttonOK");
 			}, out infos, out type));
