@@ -92,7 +92,7 @@ namespace AddIns.Tests {
 			string bad = Path.Combine(folder, "bad.png");
 			File.WriteAllText(bad, "not an image");
 			Environment.SetEnvironmentVariable("TWAIN_PAGES", Environment.GetEnvironmentVariable("TWAIN_PAGES") + Path.PathSeparator + bad);
-			Ui.DismissNext(f => f.GetType().Name.Contains("MessageBox"));
+			Ui.WhenShown<Form>(box => box.Close(), "");
 
 			Assert.True(Import(form => { Choose(form, "fujitsu fi-8", "PNG", "Referral"); Click(form, "_buttonOK"); }, out IAddIn_AttachmentInfo[] infos, out Guid type));
 
@@ -125,7 +125,7 @@ namespace AddIns.Tests {
 			Assert.False(Import(form => Click(form, "_buttonCancel"), out IAddIn_AttachmentInfo[] infos, out Guid type));
 			Assert.Null(infos);
 
-			Ui.DismissNext(f => f.GetType().Name.Contains("MessageBox"));
+			Ui.WhenShown<Form>(box => box.Close(), "");
 			Assert.False(Import(form => {
 				Choose(form, "Fujitsu fi-7160", "PNG", "Scanned");
 				Environment.SetEnvironmentVariable("TWAIN_PAGES", null);
