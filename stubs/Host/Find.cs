@@ -104,10 +104,16 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 			return names;
 		}
 
-		/// <summary>The rows of the business-object table named like the find table.</summary>
+		/// <summary>The rows of the business-object table named like the find table, kept to those matching the find's context where a row has that column.</summary>
 		IEnumerable<object> Rows() {
 			Type type = FindTables.EntityType(findTableName);
-			return type == null ? Enumerable.Empty<object>() : ObjectContext.Table(type).Cast<object>().ToList();
+			if (type == null) return Enumerable.Empty<object>();
+			IEnumerable<object> rows = ObjectContext.Table(type).Cast<object>().ToList();
+			foreach (KeyValuePair<string, object> pair in xmlFindAttributes?.ControlContext ?? new ControlContext()) {
+				System.Reflection.PropertyInfo column = type.GetProperty(pair.Key);
+				if (column != null) rows = rows.Where(row => string.Equals(Convert.ToString(column.GetValue(row, null)), Convert.ToString(pair.Value), StringComparison.OrdinalIgnoreCase));
+			}
+			return rows;
 		}
 	}
 
@@ -266,7 +272,7 @@ namespace cyviRix.Prm.Client.UI.PrmGeneralControls.Find {
 			Controls.Add(checkIncludeHidden);
 			Controls.Add(checkOnlyUserDefined);
 			Controls.Add(checkUserDefined);
-			textName.TextChanged += (s, e) => { if (Access != null) { Access.FindByName(textName.Text); ShowResults(); } };
+			textName.TextChanged += (s, e) => { if (Access != null) Search(); };
 		}
 
 		public FindDBAccess Access { get; internal set; }
