@@ -97,7 +97,7 @@ namespace AddIns.Tests {
 			File.WriteAllBytes(Path.Combine(dir, "scan.png"), Png(20, 20));
 			StringCollection files = new StringCollection { Path.Combine(dir, "note.txt"), Path.Combine(dir, "gone.pdf"), Path.Combine(dir, "scan.png") };
 			Clipboard.SetFileDropList(files);
-			Ui.DismissNext(f => f.Text == "Importing Error");  // the missing file is reported and skipped
+			Ui.WhenShown<Form>(f => f.Close(), "Importing Error");  // the missing file is reported and skipped
 			Assert.True(Import(addIn, out infos));
 			Assert.Equal(new[] { "note/.txt/9/", "scan/.png/" + new FileInfo(Path.Combine(dir, "scan.png")).Length + "/.jpg" },
 				infos.Select(i => i.filename + "/" + i.contentType + "/" + i.buffer.Length + "/" + i.thumbnailContentType));
