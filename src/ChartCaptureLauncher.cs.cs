@@ -8,7 +8,7 @@ namespace cyviRix.Prm.AddIns
     using System.Web;
     using System.Windows.Forms;
 
-    public class ChartCaptureLauncher : IAddInForm, IAddInPatient, IAddIn, IDisposable
+    public class ChartCaptureLauncher : IAddInForm, IAddInPatient, IAddIn, IDisposable, IAddInVisit, IAddInAppointment
     {
         private string customerNumber;
         private int expireInMinutes = 20;

@@ -12,7 +12,7 @@ using System.Windows.Forms;
 
 namespace cyviRix.Prm.AddIns
 {
-    public class PatientURLLauncher : IAddInForm, IAddInPatient, IAddIn, IDisposable
+    public class PatientURLLauncher : IAddInForm, IAddInPatient, IAddIn, IDisposable, IAddInVisit, IAddInAppointment
     {
         private System.Windows.Forms.Control parent;
 

@@ -331,5 +331,28 @@ namespace AddIns.Tests {
 			Assert.Equal(PrmApplication.ApplicationContext.CurrentUser.UserUid, approval.ApprovedByUserPRMUid);
 			Assert.Empty(Application.OpenForms.OfType<FormBrowserCloseNet>());
 		}
+			[Fact]
+		public void DmeHubLaunchedForAPatientAloneFilesTheOrderUnderTheDefaultType() {
+			Patient patient = NewPatient();
+			patient.Person.Phone2 = new Phone { PhoneNumber = "555-0300" };
+			string order = Path.Combine(dir, "dmehub.echosign.com", "document", "solo.pdf");
+			Directory.CreateDirectory(Path.GetDirectoryName(order));
+			File.WriteAllText(order, "%PDF-1.4 solo");
+			DMEHub hub = new DMEHub();
+			hub.Init(AddIn("file://" + dir + "/solo.html"), null);
+			hub.Patient = patient;
+			string post = null;
+			Ui.WhenShown<FormBrowserCloseNet>(form => {
+				post = Encoding.UTF8.GetString(form.WebBrowser.PostData);
+				form.WebBrowser.Navigate(new Uri(order).AbsoluteUri);
+			});
+			typeof(DMEHub).GetMethod("OpenOrderSite", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hub, null);
+
+			Assert.EndsWith("&providerjson=", post);  // no visit: no rendering provider
+			RelAttachmentGroup saved = ObjectContext.Table(typeof(RelAttachmentGroup)).Cast<RelAttachmentGroup>().Single(r => r.PersonUid == patient.PersonUid);
+			Assert.Equal((Guid.Empty, SystemGuid.AttachmentTypeAssessmentForms), (saved.VisitUid, saved.AttachmentGroup.AttachmentTypeUid));
+			Guid attachmentUid = saved.AttachmentGroup.AttachmentAttachmentGroup.Single().AttachmentUid;
+			Assert.NotNull(context.GetObjectFromTable<AttachmentApproval>(attachmentUid, ObjectContext.LoadRules.TableAndView));
+		}
 	}
 }
