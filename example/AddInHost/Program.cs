@@ -6,7 +6,7 @@
 //   calls:   import | display FILE | show | vitals | card SWIPE [SWIPE...] | configure FILE
 //   options: --last L --first F --dob YYYY-MM-DD --sex M|F --external-id ID --mrn MRN --visit
 //            --data TEXT --out DIR --practice NAME=VALUE --graphic-note NAME=CONTENTTYPE
-//            --consent-form NAME=TEXT
+//            --consent-form NAME=TEXT --attachment-type NAME --image-format NAME=TAG
 //   issue 8: configure FILE [--fhir-field NAME=CONTEXTTYPE] | filter | superbill CODE... | assessment [--data XML]
 //            | slider [--appointment TYPE=YYYY-MM-DD --account NAME --employer NAME] | sosp | message [FILE...]
 using System;
@@ -56,8 +56,11 @@ namespace AddInHost {
 			Visit visit = Get("visit") != null ? context.Add(new Visit { Patient = patient }) : null;
 			foreach (string note in All("graphic-note")) context.Add(new ListGraphicNote { Name = Key(note), AttachmentContentType = Value(note) });
 			foreach (string form in All("consent-form")) context.Add(new ListConsentForm { Name = Key(form), Text = Value(form) });
-			foreach (string field in All("fhir-field")) context.Add(new ListFhirLaunchParameterField { Name = Key(field), ContextType = Value(field), FhirLaunchParameterFieldUid = new Guid(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(field))) });
+			foreach (string kind in All("attachment-type")) context.Add(new ListAttachmentType { Name = kind, RowUid = NameUid(kind) });
+			foreach (string format in All("image-format")) context.Add(new ListMisc { ListType = "ImageFormat", Name = Key(format), Tag = Value(format), RowUid = NameUid(format) });
+			foreach (string field in All("fhir-field")) context.Add(new ListFhirLaunchParameterField { Name = Key(field), ContextType = Value(field), FhirLaunchParameterFieldUid = NameUid(field) });
 			foreach (string setting in All("practice")) PrmApplication.ApplicationContext.CurrentUser.SetPracticeSetting(Key(setting), Value(setting));
+			Issue3Rows(context, patient);
 			ListAddIn addIn = context.Add(new ListAddIn { Name = arguments[0], Data = Get("data", ""), AttachmentTypeUid = Guid.NewGuid() });
 
 			string className = arguments[0].Contains(".") ? arguments[0] : "cyviRix.Prm.AddIns." + arguments[0];
@@ -76,6 +79,7 @@ namespace AddInHost {
 				case "vitals": Vitals((IAddInVitals)instance); break;
 				case "card": Card((IAddInCardReader)instance); break;
 				case "configure": Configure((IAddInConfiguration)instance, main); break;
+				case "signature": Signature((IAddInSignatureCapture)instance); break;
 				case "filter": Console.WriteLine("AppointmentTypeIDs " + string.Join(",", ((IAddInAppointmentTypeFilter)instance).AppointmentTypeIDs)); break;
 				case "superbill": Superbill((IAddInSuperbillChargeProcessor)instance, context); break;
 				case "assessment": Assessment((IAssessmentForm)instance, context, visit ?? context.Add(new Visit { Patient = patient }), main); break;
@@ -86,9 +90,52 @@ namespace AddInHost {
 			(instance as IDisposable)?.Dispose();
 		}
 
+		// Issue 3: what the user copied (--clipboard-image FILE, --clipboard-text TEXT, --clipboard-file FILE...),
+		// the signed-in user's and provider's rows (--user-id, --provider-id, --service-site-id), product
+		// parameters (--product-parameter NAME=VALUE) and the patient's --phone and --middle name.
+		static void Issue3Rows(ObjectContext context, Patient patient) {
+			if (Get("clipboard-image") != null) {
+				DataObject copied = new DataObject();
+				copied.SetImage(System.Drawing.Image.FromFile(Get("clipboard-image")));
+				copied.SetData("PNG", new MemoryStream(File.ReadAllBytes(Get("clipboard-image"))));
+				Clipboard.SetDataObject(copied, true);
+			}
+			if (Get("clipboard-text") != null) Clipboard.SetText(Get("clipboard-text"));
+			if (Get("clipboard-file") != null) { var files = new System.Collections.Specialized.StringCollection(); files.AddRange(All("clipboard-file").Select(Path.GetFullPath).ToArray()); Clipboard.SetFileDropList(files); }
+			var user = PrmApplication.ApplicationContext.CurrentUser;
+			context.Add(new ViewFindUser { RowUid = user.UserUid, FullName = user.Name, Login = user.Login, ExternalID = Get("user-id", user.Login) });
+			if (Get("provider-id") != null) {
+				ListServiceSite site = context.Add(new ListServiceSite { Name = "Main office", ExternalID = Get("service-site-id", "") });
+				Provider provider = context.Add(new Provider { ExternalID = Get("provider-id"), NPI = "1234567893", DefaultServiceSite = site, Person = context.Add(new Person { FirstName = "Ann", LastName = "Smith" }) });
+				PrmApplication.RuntimeContext.CurrentProviderGuid = provider.RowUid;
+			}
+			foreach (string parameter in All("product-parameter")) context.Add(new ListProductParameter { ParameterName = Key(parameter), StringValue = Value(parameter) });
+			if (Get("phone") != null) patient.Person.Phone1 = context.Add(new Phone { PhoneType = "home", PhoneNumber = Get("phone") });
+			patient.Person.MiddleName = Get("middle");
+		}
+
+		// Issue 3: signature TYPE TITLE [--hide-permanent yes]: opens the pad, then prints the answer and saves the signature.
+		static void Signature(IAddInSignatureCapture pad) {
+			if (Get("hide-permanent") != null) pad.HidePermanentSignature();
+			bool opened = pad.InitializePad(arguments.Count > 2 ? arguments[2] : "Patient", arguments.Count > 3 ? arguments[3] : "Signature");
+			Console.WriteLine("InitializePad returned " + opened.ToString().ToLowerInvariant());
+			if (!opened) return;
+			Console.WriteLine("SignatureAccepted " + pad.SignatureAccepted() + ", permanent " + pad.IsPermanentSignature.ToString().ToLowerInvariant());
+			using (System.Drawing.Bitmap signature = pad.GetSignature()) {
+				if (signature == null) { Console.WriteLine("no signature"); return; }
+				Directory.CreateDirectory(Get("out", "out"));
+				string file = Path.Combine(Get("out", "out"), "signature.png");
+				signature.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+				Console.WriteLine("signature " + signature.Width + "x" + signature.Height + " saved to " + file);
+			}
+		}
+
 		static IEnumerable<string> All(string name) => options.TryGetValue(name, out List<string> v) ? v : Enumerable.Empty<string>();
 		static string Key(string pair) => pair.Split(new[] { '=' }, 2)[0];
 		static string Value(string pair) => pair.Contains("=") ? pair.Split(new[] { '=' }, 2)[1] : "";
+
+		/// <summary>A list row's uid that stays the same from run to run, as a database row's would.</summary>
+		static Guid NameUid(string name) => new Guid(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(name)));
 
 		static Patient CreatePatient(ObjectContext context) {
 			Person person = context.Add(new Person {
@@ -202,8 +249,8 @@ namespace AddInHost {
 		// An Approve Attachment message for the patient with one attachment per argument (a file), opened in the message window.
 		static void MessageAA(ObjectContext context, Patient patient, Visit visit, Form main) {
 			ListMessageType type = context.Add(new ListMessageType { Name = "Approve Attachment", MessageTypeUid = cyviRix.Prm.BusinessObject.MessageAA.MessageType, ImplementationFactoryClass = typeof(cyviRix.Prm.ApproveAttachmentMessage.MessageImplementationFactory).AssemblyQualifiedName });
-			RelAttachmentGroup group = context.Add(new RelAttachmentGroup { PersonUid = patient.PersonUid, Visit = visit });
-			foreach (string file in arguments.Skip(2)) group.AttachmentGroup.AttachmentAttachmentGroup.Add(context.Add(new Attachment { Name = Path.GetFileName(file), Buffer = File.ReadAllBytes(file) }));
+			RelAttachmentGroup group = context.Add(new RelAttachmentGroup { PersonUid = patient.PersonUid, Visit = visit, AttachmentGroup = context.Add(new AttachmentGroup()) });
+			foreach (string file in arguments.Skip(2)) group.AttachmentGroup.AttachmentAttachmentGroup.Add(context.Add(new AttachmentAttachmentGroup { Attachment = context.Add(new Attachment { FileName = Path.GetFileName(file), Data = File.ReadAllBytes(file) }) }));
 			cyviRix.Prm.ApproveAttachmentMessage.Message message = context.Add(new cyviRix.Prm.ApproveAttachmentMessage.Message { MessageType = type, PersonUid = patient.PersonUid, Header = "Approve attachments for " + patient.Person.FullName });
 			cyviRix.Prm.BusinessObject.MessageAA aa = (cyviRix.Prm.BusinessObject.MessageAA)type.ImplementationFactory.CreateObject(context, message.MessageUid);
 			aa.RelAttachmentGroup = group;
@@ -211,7 +258,7 @@ namespace AddInHost {
 			using (cyviRix.Prm.Client.UI.Messaging.FormMessage form = new cyviRix.Prm.Client.UI.Messaging.FormMessage(context, message))
 				Console.WriteLine("FormMessage returned " + form.ShowDialog(main));
 			Console.WriteLine("approved " + aa.Approved + ", rejected " + aa.Rejected + ", reason \"" + aa.Notes + "\", detail \"" + type.ImplementationFactory.GetMessageDetail(message) + "\"");
-			foreach (Attachment attachment in context.All<Attachment>()) Console.WriteLine("attachment \"" + attachment.Name + "\" rejected " + attachment.Rejected + (group.AttachmentGroup.AttachmentAttachmentGroup.Contains(attachment) ? "" : " (moved out of the group)"));
+			foreach (Attachment attachment in context.All<Attachment>()) Console.WriteLine("attachment \"" + attachment.FileName + "\" rejected " + attachment.Rejected + (group.AttachmentGroup.AttachmentAttachmentGroup.Any(l => l.Attachment == attachment) ? "" : " (moved out of the group)"));
 			foreach (MessageNote note in message.Notes) Console.WriteLine("note \"" + note.Note + "\"");
 		}
 	}

@@ -111,7 +111,7 @@ namespace cyviRix.Prm.BusinessObject
         {
             string html = "<p>" + System.Net.WebUtility.HtmlEncode(Notes ?? "") + "</p>";
             if (RelAttachmentGroup != null)
-                html += "<ul>" + string.Concat(RelAttachmentGroup.AttachmentGroup.AttachmentAttachmentGroup.Select(a => "<li>" + System.Net.WebUtility.HtmlEncode(a.Name) + "</li>")) + "</ul>";
+                html += "<ul>" + string.Concat(RelAttachmentGroup.AttachmentGroup.AttachmentAttachmentGroup.Select(a => "<li>" + System.Net.WebUtility.HtmlEncode(a.Attachment.FileName) + "</li>")) + "</ul>";
             return html;
         }
     }
@@ -144,27 +144,21 @@ namespace cyviRix.Prm.BusinessObject
         public ProviderFactory(ObjectContext context) : base(context) { }
     }
 
-    /// <summary>Links a group of attachments to a patient and, optionally, a visit or an order.</summary>
-    public partial class RelAttachmentGroup : EntityObject
+    /// <summary>The group's visit and the order it is linked to.</summary>
+    public partial class RelAttachmentGroup
     {
-        public Guid RelAttachmentGroupUid { get { return RowUid; } }
-        public Guid PersonUid { get; set; }
         public Visit Visit { get; set; }
         public Guid OrderUid { get; set; }
-        public AttachmentGroup AttachmentGroup { get; set; } = new AttachmentGroup();
     }
 
-    public partial class AttachmentGroup : EntityObject
+    /// <summary>A group's attachment link read as the attachment itself (foreach (Attachment a in group.AttachmentAttachmentGroup)).</summary>
+    public partial class AttachmentAttachmentGroup
     {
-        public List<Attachment> AttachmentAttachmentGroup { get; } = new List<Attachment>();
+        public static explicit operator Attachment(AttachmentAttachmentGroup link) { return link.Attachment; }
     }
 
-    public partial class Attachment : EntityObject
+    public partial class Attachment
     {
-        public Guid AttachmentUid { get { return RowUid; } }
-        public string Name { get; set; }
-        public string ContentType { get; set; }
-        public byte[] Buffer { get; set; }
         public bool Approved { get; set; }
         public bool Rejected { get; set; }
     }
@@ -524,7 +518,7 @@ namespace cyviRix.Prm.Client.UI.Attachments
             Controls.Add(list);
             Controls.Add(name);
             Controls.Add(warnings);
-            list.SelectedIndexChanged += (s, e) => name.Text = CurrentAttachment == null ? "" : CurrentAttachment.Name;
+            list.SelectedIndexChanged += (s, e) => name.Text = CurrentAttachment == null ? "" : CurrentAttachment.FileName;
             name.TextChanged += (s, e) => { if (CurrentAttachment != null && !IsReadOnly) Modified = true; };
         }
 
@@ -547,7 +541,7 @@ namespace cyviRix.Prm.Client.UI.Attachments
             context = objectContext;
             dataModel = loadType == LoadUidType.RelAttachmentGroupUid
                 ? objectContext.GetObjectFromTable<RelAttachmentGroup>(loadUid, ObjectContext.LoadRules.TableAndView)
-                : objectContext.All<RelAttachmentGroup>().FirstOrDefault(g => g.AttachmentGroup.AttachmentAttachmentGroup.Any(a => a.AttachmentUid == loadUid));
+                : objectContext.All<RelAttachmentGroup>().FirstOrDefault(g => g.AttachmentGroup != null && g.AttachmentGroup.AttachmentAttachmentGroup.Any(a => a.AttachmentUid == loadUid));
         }
 
         public void InitEntityObject(IEntityObject entityObject)
@@ -560,8 +554,8 @@ namespace cyviRix.Prm.Client.UI.Attachments
         {
             list.Items.Clear();
             if (RelAttachmentGroup == null) return;
-            foreach (Attachment attachment in RelAttachmentGroup.AttachmentGroup.AttachmentAttachmentGroup) list.Items.Add(attachment);
-            list.DisplayMember = "Name";
+            foreach (AttachmentAttachmentGroup link in RelAttachmentGroup.AttachmentGroup.AttachmentAttachmentGroup) list.Items.Add(link.Attachment);
+            list.DisplayMember = "FileName";
             if (list.Items.Count > 0) list.SelectedIndex = 0;
         }
 
@@ -580,7 +574,7 @@ namespace cyviRix.Prm.Client.UI.Attachments
                 MessageBox.Show(this, "The attachment name is required.", "Required Field Error");
                 return false;
             }
-            CurrentAttachment.Name = name.Text;
+            CurrentAttachment.FileName = name.Text;
             return base.SaveData(bBypassRequiredCheck);
         }
 
@@ -629,10 +623,10 @@ namespace cyviRix.Prm.Client.UI.PrmGeneralControls.Misc.DocumentLinking
         {
             foreach (RelAttachmentGroup group in context.All<RelAttachmentGroup>())
             {
-                Attachment attachment = group.AttachmentGroup.AttachmentAttachmentGroup.FirstOrDefault(a => a.AttachmentUid == attachmentUid);
-                if (attachment == null) continue;
-                attachment.Rejected = true;
-                group.AttachmentGroup.AttachmentAttachmentGroup.Remove(attachment);
+                AttachmentAttachmentGroup link = group.AttachmentGroup == null ? null : group.AttachmentGroup.AttachmentAttachmentGroup.FirstOrDefault(a => a.AttachmentUid == attachmentUid);
+                if (link == null) continue;
+                link.Attachment.Rejected = true;
+                group.AttachmentGroup.AttachmentAttachmentGroup.Remove(link);
             }
         }
     }

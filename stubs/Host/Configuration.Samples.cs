@@ -130,7 +130,6 @@ namespace cyviRix.Prm.BusinessObject
     }
 
     public partial class AppointmentType : EntityObject { public string Name { get; set; } }
-    public partial class Account : EntityObject { public string Name { get; set; } }
     public partial class Corporation : EntityObject { public string Name { get; set; } }
     public partial class Employer : EntityObject { public Corporation Corporation { get; set; } }
     public partial class PersonEmployer : EntityObject { public Employer Employer { get; set; } }
@@ -152,7 +151,6 @@ namespace cyviRix.Prm.BusinessObject
     public partial class Visit
     {
         public Guid AppointmentUid { get { return Appointment == null ? Guid.Empty : Appointment.RowUid; } }
-        public Account Account { get; set; }
         public Guid AccountUid { get { return Account == null ? Guid.Empty : Account.RowUid; } }
     }
 
