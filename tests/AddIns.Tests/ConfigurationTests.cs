@@ -319,8 +319,8 @@ namespace AddIns.Tests {
 			Assert.Equal("Patient: Ann Lee<br>Employer: Acme<br>Appointment: Follow up " + date + "<br>Account: Blue", new SampleFNCAddInSlider { Visit = visit }.Html);
 		}
 
-		/// <summary>An Approve Attachment message for a patient with two attachments; <paramref name="answer"/> acts on the open message window before OK.</summary>
-		Message OpenMessage(Action<FormMessage> answer, out cyviRix.Prm.BusinessObject.MessageAA aa) {
+		/// <summary>An Approve Attachment message for a patient with two attachments (changed by <paramref name="setup"/>); <paramref name="answer"/> acts on the open message window before OK.</summary>
+		Message OpenMessage(Action<FormMessage> answer, out cyviRix.Prm.BusinessObject.MessageAA aa, Action<Message, cyviRix.Prm.BusinessObject.MessageAA> setup = null) {
 			ListMessageType type = context.Add(new ListMessageType { MessageTypeUid = cyviRix.Prm.BusinessObject.MessageAA.MessageType, ImplementationFactoryClass = typeof(cyviRix.Prm.ApproveAttachmentMessage.MessageImplementationFactory).AssemblyQualifiedName });
 			Visit visit = Visit("F");
 			RelAttachmentGroup group = context.Add(new RelAttachmentGroup { PersonUid = visit.Patient.PersonUid, Visit = visit, AttachmentGroup = context.Add(new AttachmentGroup()) });
@@ -330,9 +330,47 @@ namespace AddIns.Tests {
 			aa = (cyviRix.Prm.BusinessObject.MessageAA)type.ImplementationFactory.CreateObject(context, message.MessageUid);
 			aa.RelAttachmentGroup = group;
 			aa.Notes = "Please review";
+			setup?.Invoke(message, aa);
 			Ui.WhenShown<FormMessage>(form => { answer(form); Find<Button>(form, "buttonOK").PerformClick(); });
 			using (FormMessage form = new FormMessage(context, message)) Assert.Equal(DialogResult.OK, form.ShowDialog());
 			return message;
+		}
+
+		[Fact]
+		public void TranscriptionIsMergedIntoTheVisitNoteAndTheNoteCompletedOnApproval() {
+			Guid user = PrmApplication.RuntimeContext.CurrentUserGuid;
+			if (new ProviderFactory(context).FindObject(user) == null) context.Add(new Provider { RowUid = user, AutoCheckNoteComplete = true });
+			Visit visit = Visit("M");
+			visit.ProviderUid = user;
+			visit.NoteText = "Exam. ";
+			Message message = OpenMessage(form => {
+				Assert.IsType<cyviRix.Prm.ApproveAttachmentMessage.EditMessageAAControlTranscription>(form.EditControls[1]);
+				Find<CheckBox>(form, "prmCheckBoxApprove").Checked = true;
+				Assert.True(Find<CheckBox>(form, "prmCheckBoxComplete").Checked);
+			}, out cyviRix.Prm.BusinessObject.MessageAA aa, (m, a) => {
+				a.RelAttachmentGroup = null;
+				a.VoiceAttachment = context.Add(new VoiceAttachment { Transcription = "Knee stable." });
+				a.VoiceAttachment.VisitVoiceAttachment.Add(visit);
+			});
+			Assert.True(aa.Approved);
+			Assert.Equal("Exam. Knee stable.", visit.NoteText);
+			Assert.True(visit.IsCompleted);
+			Assert.False(visit.IsDBNullValue("CompletedDate"));
+			Assert.Equal(new[] { "The attachment was merged and approved." }, message.Notes.Select(n => n.Note));
+		}
+
+		[Fact]
+		public void DirectMailWithoutPatientLocksThePatientOnceReconciled() {
+			OpenMessage(form => {
+				form.Reconcile(AttachmentReconciledArgs.ReconcileType.Medication);
+				Assert.True(Find<FindTextControl>(form, "_findTextPatient").ReadOnly);
+			}, out cyviRix.Prm.BusinessObject.MessageAA aa, (m, a) => {
+				m.PersonUid = Guid.Empty;
+				m.MessageSubTypeUid = SystemGuid.DirectMailWithAttachmentMessageSubType;
+				a.HasClinicalDocument = a.ElectronicSummaryOfCareReceived = true;
+			});
+			Assert.NotNull(aa.MedicationsReconciledDate);
+			Assert.Null(aa.ProblemsReconciledDate);
 		}
 
 		[Fact]
