@@ -1,4 +1,5 @@
 using cyviRix.Prm.Client.UI.BaseControls;
+using cyviRix.Jalderia.AddIns;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -15,6 +15,7 @@ using cyviRix.Prm.Client.Interfaces;
 using cyviRix.Prm.Client.UI.BaseControls;
 using cyviRix.Prm.Client.Data;
 using cyviRix.Prm.Client.UtilityLibrary;
+using cyviRix.Jalderia.AddIns;
 using System.Drawing;
 using System.IO;
 using System.Drawing.Imaging;

@@ -204,7 +204,7 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 		public bool ReadOnly { get => !button.Enabled; set => button.Enabled = !value; }
 		public ControlContext ControlContext { get; } = new ControlContext();
 		public SelectedItemsCollection SelectedItems => selectedItems;
-		public Guid SelectedGuid => selectedItems.Count > 0 ? selectedItems[0].GuidKey : Guid.Empty;
+		public Guid SelectedGuid { get => selectedItems.Count > 0 ? selectedItems[0].GuidKey : Guid.Empty; set => LoadData(value); }
 		public string SelectedName => selectedItems.Count > 0 ? selectedItems[0].Name : null;
 		public string SelectedTag => selectedItems.Count > 0 ? selectedItems[0].Tag : null;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using cyviRix.Jalderia.Client.UI.BaseControls;
+using cyviRix.Prm.AddIns;
 
 namespace cyviRix.Jalderia.AddIns
 {
