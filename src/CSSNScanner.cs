@@ -172,7 +172,7 @@ namespace cyviRix.Prm.AddIns
 
                 if (rv >= 0)
                 {
-                    parentForm.SetStatusText("Scan complete");
+                    parentForm?.SetStatusText("Scan complete");
 
                     Image imageLeft;
                     Image imageRight;
@@ -205,7 +205,7 @@ namespace cyviRix.Prm.AddIns
                             attachmentTypeUid = addIn.AttachmentTypeUid;
                         }
 
-                        parentForm.SetStatusText("");
+                        parentForm?.SetStatusText("");
                     }
                 }
             }
@@ -320,7 +320,7 @@ namespace cyviRix.Prm.AddIns
         /// </summary>
         public void Dispose()
         {
-            parentForm.SetStatusText("");
+            parentForm?.SetStatusText("");
             cssnScannercount--;
         }
 

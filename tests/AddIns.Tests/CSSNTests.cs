@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using cyviRix.Jalderia.AddIns;
+using cyviRix.Prm.AddIns;
+using cyviRix.Prm.BusinessObject;
+using cyviRix.Prm.Client.Interfaces;
+using cyviRix.Prm.Client.UI.BaseControls;
+using Neo.Core;
+using Xunit;
+
+namespace AddIns.Tests {
+	/// <summary>Card scanning: the licence check, then (behind it) the settings, the scanner choice, the scan and the review.</summary>
+	public class CSSNTests : IDisposable {
+		readonly string dir = Path.Combine(Path.GetTempPath(), "cssn-tests-" + Guid.NewGuid().ToString("N"));
+		const string Config = "config=custom;scanorientation=horizontal;cardsize=default;cardsizehorizontal=360;cardsizevertical=220;"
+			+ "resolution=medium;dpi=300;saveorientation={0};imageonly=false;forcetwain=false;autocrop=false;color=true;wait=3";
+
+		public CSSNTests() { Directory.CreateDirectory(dir); }
+
+		public void Dispose() {
+			foreach (string name in new[] { "CSSN_FRONT_IMAGE", "CSSN_BACK_IMAGE", "CSSN_SCANNERS" }) Environment.SetEnvironmentVariable(name, null);
+			Directory.Delete(dir, true);
+		}
+
+		/// <summary>A card on the scanner: front and back images and the text the OCR reads from it.</summary>
+		void PutCard(Color front, Color back, params string[] text) {
+			Environment.SetEnvironmentVariable("CSSN_FRONT_IMAGE", Image(Path.Combine(dir, "front.png"), front));
+			Environment.SetEnvironmentVariable("CSSN_BACK_IMAGE", Image(Path.Combine(dir, "back.png"), back));
+			File.WriteAllLines(Path.Combine(dir, "front.txt"), text);
+		}
+
+		static string Image(string file, Color color) {
+			using (Bitmap b = new Bitmap(360, 220)) {
+				using (Graphics g = Graphics.FromImage(b)) g.Clear(color);
+				b.Save(file, ImageFormat.Png);
+			}
+			return file;
+		}
+
+		static ListAddIn AddIn(string name, string data) {
+			return new ObjectContext().Add(new ListAddIn { Name = name, Data = data });
+		}
+
+		static object Invoke(object target, string method, params object[] args) {
+			Type type = target as Type ?? target.GetType();
+			return type.GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).Invoke(target is Type ? null : target, args);
+		}
+
+		static FieldInfo Field(Type type, string name) {
+			for (; type != null; type = type.BaseType) {
+				FieldInfo f = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+				if (f != null) return f;
+			}
+			return null;
+		}
+
+		static Type AddInType(string name) { return typeof(CSSNScanner).Assembly.GetType("cyviRix.Prm.AddIns." + name, true); }
+
+		static CSSNTwainInterfaceBase CreateScanner(string device, Type addIn, bool forceTwain = false) {
+			return (CSSNTwainInterfaceBase)Invoke(AddInType("CSSNScannerFactory"), "CreateScanner", device, addIn, false, forceTwain);
+		}
+
+		/// <summary>Initializes the scanner as Import does; the SDK refuses the placeholder key (its message is
+		/// answered), and the test goes on behind that check with the libraries the rest of Initialize makes.</summary>
+		static void InitializeBehindLicence(CSSNTwainInterfaceBase scanner, string data) {
+			CSSNCore.LicenseKey = "CSSN_LICENSE_KEY";
+			Ui.DismissNext(f => f.Text == "");
+			Assert.True(scanner.Initialize(null, new CSSNAddInData(data)) < 0);
+			void Set(string name, object value) { Field(scanner.GetType(), name)?.SetValue(scanner, value); }
+			Set("imageFaceFile", Path.GetTempFileName());
+			Set("barcode", new NetScanW.CBarCodeClass());
+			Set("barCodeEx", new NetScanWex.CBarCodeClass());
+			Set("idData", new NetScanW.IdDataClass());
+			Set("idDataEx", new NetScanWex.IdDataClass());
+			Set("med", new NetMedicSdkCOM.MedClass());
+		}
+
+		/// <summary>The review step of Import, run on a scan: the dialog is answered by <paramref name="answer"/>.</summary>
+		class Review<T> : IDisposable where T : CSSNScanner, new() {
+			readonly T addIn = new T();
+			public readonly List<IAddIn_AttachmentInfo> Attachments = new List<IAddIn_AttachmentInfo>();
+			public Dictionary<string, object> Data;
+
+			public bool Run(CSSNTwainInterfaceBase scanner, string config, Action<CSSNFormOCRImageDataMapping> answer) {
+				Field(typeof(CSSNScanner), "scannerList").SetValue(addIn, Activator.CreateInstance(AddInType("CSSNControlScannerList"), AddIn(typeof(T).Name, config).AddInUid));
+				IAddIn_AttachmentInfo card = new IAddIn_AttachmentInfo();
+				card.filename = "card";
+				Attachments.Add(card);
+				Ui.WhenShown(answer);
+				object[] args = { Attachments, Data, scanner, card, new Dictionary<string, object>(Data), null, null };
+				bool result = (bool)typeof(CSSNScanner).GetMethod("OCRComplete", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(addIn, args);
+				Data = (Dictionary<string, object>)args[1];
+				return result;
+			}
+
+			public void Dispose() { addIn.Dispose(); }
+		}
+
+		static void Click(Form form, string button) { ((Button)Field(form.GetType(), button).GetValue(form)).PerformClick(); }
+
+		static Size SizeOf(byte[] jpeg) {
+			using (Image image = System.Drawing.Image.FromStream(new MemoryStream(jpeg))) return image.Size;
+		}
+
+		[Fact]
+		public void ImportStopsAtTheLicenceCheck() {
+			foreach (Type kind in new[] { typeof(CSSNDriverLicenseImport), typeof(CSSNInsuranceCardImport) }) {
+				CSSNScanner addIn = (CSSNScanner)Activator.CreateInstance(kind);
+				addIn.Init(AddIn("CSSN", ""), null);
+				Guid type = Guid.Empty;
+				Assert.False(addIn.Import(out IAddIn_AttachmentInfo[] infos, ref type, out bool summary, out Dictionary<string, object> data));
+				Assert.Null(infos);
+				addIn.Dispose();
+			}
+		}
+
+		[Fact]
+		public void DriverLicenseScanAndReviewGiveCardAndPhoto() {
+			PutCard(Color.LightBlue, Color.Gray, "NameFirst=JOHN", "NameLast=SMITH", "Address=12  MAIN ST", "City=COLUMBUS", "State=OH",
+				"Zip=43004-1234", "Sex=M", "license=SM123456", "DateOfBirth=05-14-1985", "Barcode=ANSI 636023", "Face=10,40,100,120");
+			string config = string.Format(Config, "horizontal");
+			using (CSSNTwainInterfaceBase scanner = CreateScanner("ScanShell 800DX", typeof(CSSNDriverLicenseImport)))
+			using (Review<CSSNDriverLicenseImport> review = new Review<CSSNDriverLicenseImport>()) {
+				InitializeBehindLicence(scanner, config);
+				Assert.True(scanner.ScanDocument(out review.Data) >= 0);
+				Assert.Equal("John", review.Data["FirstName"]);
+				Assert.Equal(new DateTime(1985, 5, 14), review.Data["Birthdate"]);
+				Assert.True((bool)review.Data["BarcodeRead"]);
+				Assert.Equal(new Size(100, 120), ((Bitmap)review.Data["AttachmentImage"]).Size);
+				Assert.Equal(new Size(720, 220), scanner.ImageSideAB.Size);
+
+				Assert.True(review.Run(scanner, config, form => {
+					Assert.Equal("Driver License OCR Mapping", form.Text);
+					Click(form, "buttonRotateImage90");
+					form.OKButton.PerformClick();
+				}));
+				Assert.Equal("43004", review.Data["Zip"]);
+				Assert.Equal(1, review.Data["PhotoIndex"]);
+				Assert.Equal(new[] { "Driver License.jpg", "patient photo.jpg" }, review.Attachments.Select(a => a.filename));
+				Assert.Equal(new Size(220 + 360, 360), SizeOf(review.Attachments[0].buffer));
+				Assert.Equal(new Size(100, 120), SizeOf(review.Attachments[1].buffer));
+				Assert.Equal("jpg", review.Attachments[1].thumbnailContentType);
+			}
+		}
+
+		[Fact]
+		public void InsuranceCardScanIsSwappedStackedAndReviewed() {
+			PutCard(Color.White, Color.Yellow, "FrontSide=1", "NameFirst=MARY", "NameLast=JONES", "PlanProvider=Aetna", "PlanType=PPO",
+				"MemberID=W123", "GroupNumber=G456", "CopayOV=$20", "CopaySP=$40", "CopayUC=$75", "AddressStreet=PO BOX 1234", "AddressCity=HARTFORD", "AddressState=CT", "AddressZip=06156-0001");
+			Environment.SetEnvironmentVariable("CSSN_SCANNERS", "Canon DR-C225");
+			string config = string.Format(Config, "vertical");
+			using (CSSNTwainInterfaceBase scanner = CreateScanner("Canon DR-C225", typeof(CSSNInsuranceCardImport)))
+			using (Review<CSSNInsuranceCardImport> review = new Review<CSSNInsuranceCardImport>()) {
+				InitializeBehindLicence(scanner, config);
+				Assert.True(scanner.ScanDocument(out review.Data) >= 0);
+				Assert.Equal("Aetna/PPO", review.Data["Insurance_Provider"]);
+				Assert.Equal("1234", review.Data["Claims_POBOX"]);
+				Assert.Equal(Color.Yellow.ToArgb(), scanner.ImageSideA.GetPixel(5, 5).ToArgb());
+				Assert.Equal(new Size(360, 440), scanner.ImageSideAB.Size);
+
+				Assert.True(review.Run(scanner, config, form => form.OKButton.PerformClick()));
+				Assert.Equal("W123", review.Data["ID_Number"]);
+				Assert.Equal("G456", review.Data["Group_Number"]);
+				Assert.Equal("$75", review.Data["Other_Copay"]);
+				Assert.Equal("PO Box 1234", review.Data["Insurance_Address"]);
+				Assert.Equal("06156", review.Data["Insurance_Zip"]);
+				Assert.Equal(new[] { "Insurance Card.jpg" }, review.Attachments.Select(a => a.filename));
+			}
+		}
+	}
+}
