@@ -10,7 +10,9 @@ using cyviRix.Jalderia.AddIns;
 using cyviRix.Prm.AddIns;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Prm.Client.Interfaces;
+using cyviRix.Prm.Client.Data;
 using cyviRix.Prm.Client.UI.BaseControls;
+using cyviRix.Prm.Client.UI.PrmGeneralControls.Find;
 using Neo.Core;
 using Xunit;
 
@@ -171,6 +173,110 @@ namespace AddIns.Tests {
 				Assert.Equal("PO Box 1234", review.Data["Insurance_Address"]);
 				Assert.Equal("06156", review.Data["Insurance_Zip"]);
 				Assert.Equal(new[] { "Insurance Card.jpg" }, review.Attachments.Select(a => a.filename));
+			}
+		}
+
+		/// <summary>Opens the "CSSNScanner" find as the host does; its control brings ListScanner up to the installed scanners.</summary>
+		static ControlFindGeneric FindScanners() {
+			ControlFindGeneric find = FindTables.CreateControl(null, new SelectedItemsCollection(), "CSSNScanner", new ReadXmlFindAttributes { FindTableName = "CSSNScanner" });
+			((ControlFindScanner)find).RefrshScannerList();
+			return find;
+		}
+
+		static string[] Scanners(string machine) {
+			return new ListScannerFactory(null).FindAllObjects().Where(s => s.MachineName == machine).Select(s => s.Name).OrderBy(n => n).ToArray();
+		}
+
+		[Fact]
+		public void FindScannerSyncsThisMachinesScanners() {
+			ObjectContext context = new ObjectContext();
+			string other = "PC-" + Guid.NewGuid().ToString("N");
+			context.Add(new ListScanner { Name = "Old Scanner", MachineName = Environment.MachineName });
+			context.Add(new ListScanner { Name = "Kept", MachineName = other });
+			context.Add(new ListScanner { Name = "Nameless", MachineName = "" });
+			Environment.SetEnvironmentVariable("CSSN_SCANNERS", "ScanShell 800DX;Canon DR-C225");
+			ControlFindGeneric find = FindScanners();
+			Assert.Equal(new[] { "Canon DR-C225", "ScanShell 800DX" }, Scanners(Environment.MachineName));
+			Assert.Equal(new[] { "Kept" }, Scanners(other));
+			Assert.Empty(Scanners(""));
+			find.Access.FindByName("scan");
+			find.ShowResults();
+			Assert.Equal(1, find.Spread.RowCount);
+
+			Environment.SetEnvironmentVariable("CSSN_SCANNERS", null);
+			FindScanners();
+			Assert.Empty(Scanners(Environment.MachineName));
+		}
+
+		static object Get(object target, string name) { return target.GetType().GetProperty(name).GetValue(target, null); }
+
+		[Fact]
+		public void ScannerSettingsLoadChangeAndSave() {
+			Environment.SetEnvironmentVariable("CSSN_SCANNERS", "Canon DR-C225");
+			FindScanners();
+			Guid canon = new ListScannerFactory(null).FindFirst("Name={0} and MachineName={1}", "Canon DR-C225", Environment.MachineName).RowUid;
+			ListAddIn row = AddIn("CSSN Insurance Card", "config=custom;scanorientation=vertical;cardsize=custom;cardsizecustomhorizontal=300;"
+				+ "cardsizecustomvertical=250;resolution=high;saveorientation=vertical;scanneruid" + Environment.MachineName + "=" + canon);
+			Control list = (Control)Activator.CreateInstance(AddInType("CSSNControlScannerList"), row.AddInUid);
+			string loaded = null;
+			using (FormEdit form = new FormEdit("CSSN Scanner List", Guid.Empty, list)) {
+				Ui.WhenShown<FormEdit>(f => {
+					loaded = Invoke(list, "Data") as string;
+					((RadioButton)Field(list.GetType(), "rbConfigDefault").GetValue(list)).Checked = true;
+					((Button)f.AcceptButton).PerformClick();
+				});
+				Assert.Equal(DialogResult.OK, form.ShowDialog());
+			}
+			CSSNAddInData before = new CSSNAddInData(loaded);
+			Assert.Equal("300", before.GetProperty("cardsizehorizontal"));
+			Assert.Equal("250", before.GetProperty("cardsizevertical"));
+			Assert.Equal("600", before.GetProperty("dpi"));
+			Assert.Equal("Canon DR-C225", Get(list, "ScannerName"));
+
+			Invoke(list, "SaveConfigData");
+			CSSNAddInData saved = new CSSNAddInData(row.Data);
+			Assert.Equal("default", saved.GetProperty("config"));
+			Assert.Equal("horizontal", saved.GetProperty("scanorientation"));
+			Assert.Equal("360", saved.GetProperty("cardsizehorizontal"));
+			Assert.Equal("300", saved.GetProperty("dpi"));
+			Assert.Equal(canon.ToString(), saved.GetProperty("scanneruid" + Environment.MachineName));
+		}
+
+		[Fact]
+		public void FactoryChoosesTheScannerByDeviceAndCardType() {
+			Assert.Equal("CSSNScanShellDL", CreateScanner("ScanShell 800DX", typeof(CSSNDriverLicenseImport)).GetType().Name);
+			Assert.Equal("CSSNScanShellMedical", CreateScanner("scanshell 3100", typeof(CSSNInsuranceCardImport)).GetType().Name);
+			Assert.Equal("CSSNTwainInterfaceDL", CreateScanner("ScanShell 800DX", typeof(CSSNDriverLicenseImport), true).GetType().Name);
+			Assert.Equal("CSSNTwainInterfaceMedical", CreateScanner("Canon DR-C225", typeof(CSSNInsuranceCardImport)).GetType().Name);
+		}
+
+		[Fact]
+		public void AddInDataParsesAndWritesKeyValuePairs() {
+			CSSNAddInData data = new CSSNAddInData(" dpi = 300 ;imageonly=true;;wait");
+			Assert.Equal("300", data.GetProperty("dpi"));
+			Assert.Equal("", data.GetProperty("wait"));
+			Assert.Equal("", data.GetProperty("missing"));
+			Assert.True(data.SetProperty("dpi", "600"));
+			Assert.False(data.SetProperty("", "x"));
+			data.RemoveProperty("imageonly");
+			Assert.Equal("dpi=600;wait=", data.GetPropertiesString());
+			Assert.Equal("", new CSSNAddInData(null).GetPropertiesString());
+		}
+
+		[Fact]
+		public void ScanStopsWithoutAScannerOrAReadableCard() {
+			string config = string.Format(Config, "horizontal");
+			using (CSSNTwainInterfaceBase scanner = CreateScanner("ScanShell 800DX", typeof(CSSNDriverLicenseImport))) {
+				InitializeBehindLicence(scanner, config);
+				Ui.DismissNext(f => f.Text == "");
+				Assert.True(scanner.ScanDocument(out Dictionary<string, object> data) < 0);
+				Assert.Null(data);
+
+				PutCard(Color.White, Color.White);
+				File.Delete(Path.Combine(dir, "front.txt"));
+				Ui.DismissNext(f => f.Text == "");
+				Assert.True(scanner.ScanDocument(out data) < 0);
+				Assert.Null(data);
 			}
 		}
 	}
