@@ -3,7 +3,7 @@
 // and prints the result.
 //
 //   AddInHost <AddInClass> <call> [arguments] [options]
-//   calls:   import | display FILE | show | vitals | card SWIPE [SWIPE...] | configure FILE
+//   calls:   import | display FILE | show | vitals | card SWIPE [SWIPE...] | configure FILE | find TABLE [TEXT]
 //   options: --last L --first F --dob YYYY-MM-DD --sex M|F --external-id ID --mrn MRN --visit
 //            --data TEXT --out DIR --practice NAME=VALUE --graphic-note NAME=CONTENTTYPE
 //            --consent-form NAME=TEXT --attachment-type NAME --image-format NAME=TAG
@@ -75,6 +75,7 @@ namespace AddInHost {
 				case "card": Card((IAddInCardReader)instance); break;
 				case "configure": Configure((IAddInConfiguration)instance, main); break;
 				case "signature": Signature((IAddInSignatureCapture)instance); break;
+				case "find": Find(arguments[2], arguments.Count > 3 ? arguments[3] : ""); break;
 				default: throw new ArgumentException("unknown call " + arguments[1]);
 			}
 			(instance as IDisposable)?.Dispose();
@@ -118,6 +119,15 @@ namespace AddInHost {
 				signature.Save(file, System.Drawing.Imaging.ImageFormat.Png);
 				Console.WriteLine("signature " + signature.Width + "x" + signature.Height + " saved to " + file);
 			}
+		}
+
+		// Issue 5: find TABLE [TEXT]: the find table's control as the client's find dialog makes it, TEXT typed, the rows listed.
+		static void Find(string table, string text) {
+			var find = cyviRix.Prm.Client.UI.BaseControls.FindTables.CreateControl(null, new cyviRix.Prm.Client.Data.SelectedItemsCollection(), table,
+				new cyviRix.Prm.Client.UI.BaseControls.ReadXmlFindAttributes { FindTableName = table });
+			find.Access.FindByName(text);
+			find.ShowResults();
+			for (int row = 0; row < find.Spread.RowCount; row++) Console.WriteLine("found " + find.Spread.Cells[row, 0].Text);
 		}
 
 		static IEnumerable<string> All(string name) => options.TryGetValue(name, out List<string> v) ? v : Enumerable.Empty<string>();

@@ -12,7 +12,9 @@ namespace cyviRix.Jalderia.Client.UI.BaseControls {
 	public partial class JalderiaPanel : PrmPanel { public JalderiaPanel(IContainer container) : base(container) { } }
 	public partial class JalderiaCheckBox : PrmCheckBox { }
 	public partial class JalderiaRadioButton : PrmRadioButton { }
-	public partial class JalderiaSplitter : PrmSplitter { }
+	public partial class JalderiaSplitter : PrmSplitter {
+		public new enum VisualStyles { Default, Standard, Mozilla }
+	}
 
 	public partial class JalderiaLinkLabel : LinkLabel {
 		public JalderiaLinkLabel(IContainer container) { container?.Add(this); }
@@ -21,7 +23,9 @@ namespace cyviRix.Jalderia.Client.UI.BaseControls {
 }
 
 namespace cyviRix.Jalderia.Client.UI.BaseControls.Standard {
-	public partial class JalderiaSplitContainer : PrmSplitContainer { }
+	public partial class JalderiaSplitContainer : PrmSplitContainer {
+		public new cyviRix.Jalderia.Client.UI.BaseControls.JalderiaSplitter.VisualStyles VisualStyle { get; set; }
+	}
 }
 
 namespace cyviRix.Jalderia.Client.Components.Scanner {
