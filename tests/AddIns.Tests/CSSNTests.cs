@@ -72,7 +72,7 @@ namespace AddIns.Tests {
 		/// answered), and the test goes on behind that check with the libraries the rest of Initialize makes.</summary>
 		static void InitializeBehindLicence(CSSNTwainInterfaceBase scanner, string data) {
 			CSSNCore.LicenseKey = "CSSN_LICENSE_KEY";
-			Ui.DismissNext(f => f.Text == "");
+			Ui.WhenShown<Form>(f => f.DialogResult = DialogResult.OK, "");
 			Assert.True(scanner.Initialize(null, new CSSNAddInData(data)) < 0);
 			void Set(string name, object value) { Field(scanner.GetType(), name)?.SetValue(scanner, value); }
 			Set("imageFaceFile", Path.GetTempFileName());
@@ -268,13 +268,13 @@ namespace AddIns.Tests {
 			string config = string.Format(Config, "horizontal");
 			using (CSSNTwainInterfaceBase scanner = CreateScanner("ScanShell 800DX", typeof(CSSNDriverLicenseImport))) {
 				InitializeBehindLicence(scanner, config);
-				Ui.DismissNext(f => f.Text == "");
+				Ui.WhenShown<Form>(f => f.DialogResult = DialogResult.OK, "");
 				Assert.True(scanner.ScanDocument(out Dictionary<string, object> data) < 0);
 				Assert.Null(data);
 
 				PutCard(Color.White, Color.White);
 				File.Delete(Path.Combine(dir, "front.txt"));
-				Ui.DismissNext(f => f.Text == "");
+				Ui.WhenShown<Form>(f => f.DialogResult = DialogResult.OK, "");
 				Assert.True(scanner.ScanDocument(out data) < 0);
 				Assert.Null(data);
 			}
