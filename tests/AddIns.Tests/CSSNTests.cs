@@ -139,6 +139,7 @@ namespace AddIns.Tests {
 
 				Assert.True(review.Run(scanner, config, form => {
 					Assert.Equal("Driver License OCR Mapping", form.Text);
+					((CheckBox)Field(form.GetType(), "cbCropPhoto").GetValue(form)).Checked = true;
 					Click(form, "buttonRotateImage90");
 					form.OKButton.PerformClick();
 				}));
@@ -146,7 +147,7 @@ namespace AddIns.Tests {
 				Assert.Equal(1, review.Data["PhotoIndex"]);
 				Assert.Equal(new[] { "Driver License.jpg", "patient photo.jpg" }, review.Attachments.Select(a => a.filename));
 				Assert.Equal(new Size(220 + 360, 360), SizeOf(review.Attachments[0].buffer));
-				Assert.Equal(new Size(100, 120), SizeOf(review.Attachments[1].buffer));
+				Assert.NotEqual(new Size(100, 120), SizeOf(review.Attachments[1].buffer));
 				Assert.Equal("jpg", review.Attachments[1].thumbnailContentType);
 			}
 		}
@@ -166,7 +167,8 @@ namespace AddIns.Tests {
 				Assert.Equal(Color.Yellow.ToArgb(), scanner.ImageSideA.GetPixel(5, 5).ToArgb());
 				Assert.Equal(new Size(360, 440), scanner.ImageSideAB.Size);
 
-				Assert.True(review.Run(scanner, config, form => form.OKButton.PerformClick()));
+				Assert.True(review.Run(scanner, config, form => { Click(form, "buttonSwapImages"); form.OKButton.PerformClick(); }));
+				Assert.Equal(Color.White.ToArgb(), scanner.ImageSideA.GetPixel(5, 5).ToArgb());
 				Assert.Equal("W123", review.Data["ID_Number"]);
 				Assert.Equal("G456", review.Data["Group_Number"]);
 				Assert.Equal("$75", review.Data["Other_Copay"]);
