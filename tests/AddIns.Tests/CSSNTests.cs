@@ -153,18 +153,18 @@ namespace AddIns.Tests {
 		}
 
 		[Fact]
-		public void InsuranceCardScanIsSwappedStackedAndReviewed() {
+		public void InsuranceCardScanIsSwappedGrayStackedAndReviewed() {
 			PutCard(Color.White, Color.Yellow, "FrontSide=1", "NameFirst=MARY", "NameLast=JONES", "PlanProvider=Aetna", "PlanType=PPO",
 				"MemberID=W123", "GroupNumber=G456", "CopayOV=$20", "CopaySP=$40", "CopayUC=$75", "AddressStreet=PO BOX 1234", "AddressCity=HARTFORD", "AddressState=CT", "AddressZip=06156-0001");
 			Environment.SetEnvironmentVariable("CSSN_SCANNERS", "Canon DR-C225");
-			string config = string.Format(Config, "vertical");
+			string config = string.Format(Config, "vertical").Replace("color=true", "color=false");
 			using (CSSNTwainInterfaceBase scanner = CreateScanner("Canon DR-C225", typeof(CSSNInsuranceCardImport)))
 			using (Review<CSSNInsuranceCardImport> review = new Review<CSSNInsuranceCardImport>()) {
 				InitializeBehindLicence(scanner, config);
 				Assert.True(scanner.ScanDocument(out review.Data) >= 0);
 				Assert.Equal("Aetna/PPO", review.Data["Insurance_Provider"]);
 				Assert.Equal("1234", review.Data["Claims_POBOX"]);
-				Assert.Equal(Color.Yellow.ToArgb(), scanner.ImageSideA.GetPixel(5, 5).ToArgb());
+				Assert.Equal(Color.FromArgb(170, 170, 170).ToArgb(), scanner.ImageSideA.GetPixel(5, 5).ToArgb());
 				Assert.Equal(new Size(360, 440), scanner.ImageSideAB.Size);
 
 				Assert.True(review.Run(scanner, config, form => { Click(form, "buttonSwapImages"); form.OKButton.PerformClick(); }));
