@@ -120,6 +120,15 @@ namespace AddIns.Tests {
 				Assert.Null(infos);
 				addIn.Dispose();
 			}
+			using (CSSNScanner first = new CSSNDriverLicenseImport())
+			using (CSSNScanner second = new CSSNInsuranceCardImport()) {
+				second.Init(AddIn("CSSN", ""), null);
+				bool inUse = false;
+				Ui.WhenShown<Form>(f => { inUse = true; f.DialogResult = DialogResult.OK; }, "");
+				Guid type = Guid.Empty;
+				Assert.False(second.Import(out IAddIn_AttachmentInfo[] infos, ref type, out bool summary, out Dictionary<string, object> data));
+				Assert.True(inUse);
+			}
 		}
 
 		[Fact]
