@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Linq;
-using Midmark.IQconnect.EMRSDK;
+using Midmark.IQconnect;
 using Midmark.IQconnect.Models;
 using cyviRix.Prm.BusinessObject;
 using cyviRix.Prm.Client.UI.BaseControls;

@@ -108,6 +108,9 @@ namespace cyviRix.Prm.AddIns
 
         static MidmarkVersion? version = null;
 
+        /// <summary>Earlier spirometry reports kept for a test; a new spirometry import clears them.</summary>
+        public static List<DeviceReport> SpiroHistoricalReports { get; set; }
+
         public MidmarkUtil()
         {
         }

@@ -184,7 +184,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             using (Neo.Core.ObjectContext ctx = PrmApplication.ApplicationContext.CreateDefaultObjectContext())
             {
                 string filter = ".midmark_spiro";
-                MidmarkUtil.SelectAndSaveHistoricalReports(attachmentInfos?[0], ctx, patient.PersonUid, filter, deviceReports);
+                MidmarkUtil.SelectAndSaveHistoricalReports(attachmentInfos?[0], ctx, patient.PersonUid, filter, deviceReports, false);
             }
 
             //Set up domain and helper to interact with main thread
