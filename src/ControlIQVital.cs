@@ -57,12 +57,9 @@ namespace cyviRix.Prm.AddIns
             double dWeightInKgs;
 
             if (Units == WeightUnits.Lbs)
-            {
-                dWeightInKgs = Weight;
-                this.vitalInfo.Weight(out dWeightInKgs);
-            }
-            else
                 dWeightInKgs = Weight / 2.2;
+            else
+                dWeightInKgs = Weight;
 
             this.vitalInfo.WeightKgs = dWeightInKgs;
 
@@ -79,20 +76,20 @@ namespace cyviRix.Prm.AddIns
         {
             if (Units == TemperatureUnits.Fahrenheit)
             {
-                double dTempF = (9.0 / 5.0) * TempDeg + 32;
-                this.vitalInfo.TemperatureC = TempDeg;
-                this.vitalInfo.ValidTemperature = true;
-
-                textTemperatureF.Text = dTempF.ToString("0.0");
-                textTemperatureC.Text = TempDeg.ToString("0.0");
-            }
-            else if (Units == TemperatureUnits.Centigrade)
-            {
                 double dTempC = (5.0 / 9.0) * (TempDeg - 32);
                 this.vitalInfo.TemperatureC = dTempC;
                 this.vitalInfo.ValidTemperature = true;
-                textTemperatureC.Text = dTempC.ToString("0.0");
+
                 textTemperatureF.Text = TempDeg.ToString("0.0");
+                textTemperatureC.Text = dTempC.ToString("0.0");
+            }
+            else if (Units == TemperatureUnits.Centigrade)
+            {
+                double dTempF = (9.0 / 5.0) * TempDeg + 32;
+                this.vitalInfo.TemperatureC = TempDeg;
+                this.vitalInfo.ValidTemperature = true;
+                textTemperatureC.Text = TempDeg.ToString("0.0");
+                textTemperatureF.Text = dTempF.ToString("0.0");
             }
         }
 

@@ -55,7 +55,7 @@ namespace cyviRix.Prm.AddIns
             using (ObjectContext ctx = PrmApplication.ApplicationContext.CreateDefaultObjectContext())
             {
                 Guid[] attachUids;
-                if (!MidmarkUtil.SelectAttachments(Guid.Empty, ctx, patient.PersonUid, "midmark_spiro", out attachUids, true))
+                if (!MidmarkUtil.SelectAttachments(Guid.Empty, ctx, patient.PersonUid, ".midmark_spiro", out attachUids, true))
                     return;
 
                 FetchSpecification fetch = new FetchSpecification(typeof(RawAttachment));

@@ -3,7 +3,7 @@
 // and prints the result.
 //
 //   AddInHost <AddInClass> <call> [arguments] [options]
-//   calls:   import | display FILE | show | vitals | card SWIPE [SWIPE...] | configure FILE
+//   calls:   import | display FILE | show | vitals | card SWIPE [SWIPE...] | configure FILE | formedit
 //   options: --last L --first F --dob YYYY-MM-DD --sex M|F --external-id ID --mrn MRN --visit
 //            --data TEXT --out DIR --practice NAME=VALUE --graphic-note NAME=CONTENTTYPE
 //            --consent-form NAME=TEXT
@@ -71,6 +71,7 @@ namespace AddInHost {
 				case "vitals": Vitals((IAddInVitals)instance); break;
 				case "card": Card((IAddInCardReader)instance); break;
 				case "configure": Configure((IAddInConfiguration)instance, main); break;
+				case "formedit": EditControl((Control)instance, main); break;
 				default: throw new ArgumentException("unknown call " + arguments[1]);
 			}
 			(instance as IDisposable)?.Dispose();
@@ -133,6 +134,17 @@ namespace AddInHost {
 				foreach (string field in new[] { "LastName", "FirstName", "AccountNo", "ExpirationYear", "ExpirationMonth", "ExpirationDate", "Track1", "Track2" })
 					Console.WriteLine(field + " = " + typeof(IAddInCardReader).GetProperty(field).GetValue(reader, null));
 				reader.reset();
+			}
+		}
+
+		/// <summary>An edit control in the client's FormEdit; afterwards the vital signs it carries.</summary>
+		static void EditControl(Control control, Form main) {
+			using (cyviRix.Prm.Client.UI.BaseControls.FormEdit form = new cyviRix.Prm.Client.UI.BaseControls.FormEdit(control.GetType().Name, Guid.Empty, control)) {
+				Console.WriteLine("ShowDialog returned " + form.ShowDialog(main));
+				PropertyInfo vital = control.GetType().GetProperties().FirstOrDefault(p => p.PropertyType == typeof(VitalInfo));
+				VitalInfo vitals = (VitalInfo)vital?.GetValue(control, null);
+				if (vitals == null) return;
+				foreach (PropertyInfo property in vitals.GetType().GetProperties().OrderBy(p => p.Name)) Console.WriteLine(property.Name + " = " + property.GetValue(vitals, null));
 			}
 		}
 

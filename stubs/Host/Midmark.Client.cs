@@ -49,6 +49,8 @@ namespace cyviRix.Framework.Xml {
 }
 
 namespace cyviRix.Prm.Client.Interfaces {
+	/// <summary>Serializable: the Midmark helpers hand attachment records across application domains.</summary>
+	[Serializable]
 	public partial struct IAddIn_AttachmentInfo {
 		public DateTime Date;
 		public string DiscreteData;
