@@ -188,7 +188,7 @@ namespace cyviRix.Prm.BusinessObject {
 		public int MidmarkCode { get; set; }
 	}
 
-	/// <summary>One answered questionnaire of a patient (a history group), with its answers.</summary>
+	/// <summary>One answered questionnaire of a patient (a history group), with its answers; PatientUid is the patient's person uid.</summary>
 	public partial class PatientHistory : Neo.Core.EntityObject {
 		public Guid PatientUid { get; set; }
 		public Guid HistoryGroupUid { get; set; }
@@ -224,7 +224,7 @@ namespace cyviRix.Prm.BusinessObject {
 		public Neo.Core.IEntityObjectList<PatientHistory> Find(string where, params object[] args) {
 			DateTime activeBy = (DateTime)args[1], inactiveAfter = (DateTime)args[3];
 			return new Neo.Core.EntityObjectList<PatientHistory>((patient.Context ?? new Neo.Core.ObjectContext()).All<PatientHistory>()
-				.Where(h => h.PatientUid == patient.PatientUid && h.HistoryGroupUid == (Guid)args[0] && h.ActiveDate <= activeBy && (h.InactiveDate == null || h.InactiveDate > inactiveAfter)));
+				.Where(h => h.PatientUid == patient.PersonUid && h.HistoryGroupUid == (Guid)args[0] && h.ActiveDate <= activeBy && (h.InactiveDate == null || h.InactiveDate > inactiveAfter)));
 		}
 	}
 
