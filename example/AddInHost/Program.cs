@@ -31,7 +31,7 @@ namespace AddInHost {
 				else arguments.Add(args[i]);
 			}
 			if (arguments.Count < 2) {
-				Console.Error.WriteLine("usage: AddInHost <AddInClass> <import|display FILE|show|vitals|card SWIPE...|configure FILE> [options]");
+				Console.Error.WriteLine("usage: AddInHost <AddInClass> <import|display FILE|show|vitals|card SWIPE...|configure FILE|formedit> [options]");
 				return 2;
 			}
 			Application.EnableVisualStyles();
