@@ -13,7 +13,6 @@ using Neo.Core.Qualifiers;
 
 namespace Neo.Core {
 	public enum GetObjectsRules { Filter_RefreshIfModified, FindOrCreate }
-	public enum SortDirection { Ascending, Descending, Asc = Ascending, Desc = Descending }
 
 	public partial class PropertyComparer {
 		public PropertyComparer(string property, SortDirection direction) { Property = property; Direction = direction; }
@@ -128,14 +127,12 @@ namespace Neo.Core.Qualifiers {
 }
 
 namespace cyviRix.Prm.BusinessObject {
-	/// <summary>A stored attachment of a person (the attachment table).</summary>
-	public partial class Attachment : Neo.Core.EntityObject {
-		public Guid AttachmentUid { get => RowUid; set => RowUid = value; }
+	/// <summary>A stored attachment of a person (the attachment table); its content is Data.</summary>
+	public partial class Attachment {
 		public Guid PersonUid { get; set; }
-		public string FileName { get; set; }
 		public string FileExtension { get; set; }
 		public string AttachmentContentType { get; set; }
-		public byte[] AttachmentData { get; set; }
+		public byte[] AttachmentData { get => Data; set => Data = value; }
 		public DateTime FileDate { get; set; }
 		public string IntermediateData { get; set; }
 	}
@@ -169,14 +166,9 @@ namespace cyviRix.Prm.BusinessObject {
 		}
 	}
 
-	public partial class ListProductParameter : Neo.Core.EntityObject {
-		public string ParameterName { get; set; }
+	public partial class ListProductParameter {
 		public string XMLValue { get; set; }
 		public int Inactive { get; set; }
-	}
-
-	public partial class ListProductParameterFactory : Neo.Core.EntityFactory<ListProductParameter> {
-		public ListProductParameterFactory(Neo.Core.ObjectContext context) : base(context) { }
 	}
 
 	public partial class PracticeSettings : Neo.Core.EntityObject {
