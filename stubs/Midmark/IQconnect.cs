@@ -106,8 +106,8 @@ namespace Midmark.IQconnect {
 		public static string PlugInsFolder { get; set; }
 		public static string ReportManagersFolder { get; set; }
 
-		/// <summary>Succeeds when the device data the stand-in reads is there.</summary>
-		public static bool Initialize() { return DeviceData.Load() != null; }
+		/// <summary>Starts the SDK; which device plug-ins it finds follows the device data.</summary>
+		public static bool Initialize() { return true; }
 
 		/// <summary>The plug-ins of the devices that the device data names.</summary>
 		public static IEnumerable<DeviceInfo> GetInstalledDevices(bool refresh = true) {
