@@ -117,6 +117,7 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 
 		public FormEdit(string caption, Guid uid, Control content) {
 			this.content = content;
+			Size size = content.Size;
 			Text = caption;
 			StartPosition = FormStartPosition.CenterParent;
 			FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -126,7 +127,7 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 			content.Dock = DockStyle.Fill;
 			toolStripContainer.ContentPanel.Controls.Add(content);
 			toolStripContainer.ContentPanel.Controls.Add(buttons);
-			ClientSize = new Size(Math.Max(content.Width, 300), content.Height + buttons.Height + 24);
+			ClientSize = new Size(Math.Max(size.Width, 300), size.Height + buttons.Height + 24);
 			AcceptButton = buttonOK;
 			CancelButton = buttonCancel;
 			buttonOK.Click += OnOK;
