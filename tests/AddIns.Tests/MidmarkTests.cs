@@ -117,13 +117,13 @@ namespace AddIns.Tests {
 		[Fact]
 		public void SpirometryRefusesToStartWithoutRaceOrHeight() {
 			Visit visit = NewVisit(race: 0, cm: 0);
-			string caption = null;
-			Ui.WhenShown<Form>(f => { caption = f.Text; f.Close(); });
+			bool asked = false;
+			Ui.WhenShown<Form>(f => { asked = true; f.Close(); }, "Data Missing");
 			using (MidmarkSpiroControl spiro = new MidmarkSpiroControl(parent)) {
 				Assert.False(spiro.Start(visit.Patient, visit, true));
 				Assert.Null(spiro.Report);
 			}
-			Assert.Equal("Data Missing", caption);
+			Assert.True(asked);
 		}
 
 		[Fact]
