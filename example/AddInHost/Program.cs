@@ -4,6 +4,7 @@
 //
 //   AddInHost <AddInClass> <call> [arguments] [options]
 //   calls:   import | display FILE | show | vitals | card SWIPE [SWIPE...] | configure FILE | find TABLE [TEXT]
+//            | formedit
 //   options: --last L --first F --dob YYYY-MM-DD --sex M|F --external-id ID --mrn MRN --visit
 //            --data TEXT --out DIR --practice NAME=VALUE --graphic-note NAME=CONTENTTYPE
 //            --consent-form NAME=TEXT --attachment-type NAME --image-format NAME=TAG
@@ -31,7 +32,7 @@ namespace AddInHost {
 				else arguments.Add(args[i]);
 			}
 			if (arguments.Count < 2) {
-				Console.Error.WriteLine("usage: AddInHost <AddInClass> <import|display FILE|show|vitals|card SWIPE...|configure FILE> [options]");
+				Console.Error.WriteLine("usage: AddInHost <AddInClass> <import|display FILE|show|vitals|card SWIPE...|configure FILE|formedit> [options]");
 				return 2;
 			}
 			Application.EnableVisualStyles();
@@ -76,6 +77,7 @@ namespace AddInHost {
 				case "configure": Configure((IAddInConfiguration)instance, main); break;
 				case "signature": Signature((IAddInSignatureCapture)instance); break;
 				case "find": Find(arguments[2], arguments.Count > 3 ? arguments[3] : ""); break;
+				case "formedit": EditControl((Control)instance, main); break;
 				default: throw new ArgumentException("unknown call " + arguments[1]);
 			}
 			(instance as IDisposable)?.Dispose();
@@ -172,6 +174,7 @@ namespace AddInHost {
 			IAddIn_AttachmentInfo info = new IAddIn_AttachmentInfo { filename = Path.GetFileNameWithoutExtension(file), contentType = Path.GetExtension(file), buffer = File.ReadAllBytes(file) };
 			addIn.Display(ref info, false, out bool modified);
 			Console.WriteLine("Display modified " + modified.ToString().ToLowerInvariant());
+			Directory.CreateDirectory(Get("out", "out"));
 			if (modified) Print(info, Get("out", "out"));
 		}
 
@@ -190,6 +193,17 @@ namespace AddInHost {
 				foreach (string field in new[] { "LastName", "FirstName", "AccountNo", "ExpirationYear", "ExpirationMonth", "ExpirationDate", "Track1", "Track2" })
 					Console.WriteLine(field + " = " + typeof(IAddInCardReader).GetProperty(field).GetValue(reader, null));
 				reader.reset();
+			}
+		}
+
+		/// <summary>An edit control in the client's FormEdit; afterwards the vital signs it carries.</summary>
+		static void EditControl(Control control, Form main) {
+			using (cyviRix.Prm.Client.UI.BaseControls.FormEdit form = new cyviRix.Prm.Client.UI.BaseControls.FormEdit(control.GetType().Name, Guid.Empty, control)) {
+				Console.WriteLine("ShowDialog returned " + form.ShowDialog(main));
+				PropertyInfo vital = control.GetType().GetProperties().FirstOrDefault(p => p.PropertyType == typeof(VitalInfo));
+				VitalInfo vitals = (VitalInfo)vital?.GetValue(control, null);
+				if (vitals == null) return;
+				foreach (PropertyInfo property in vitals.GetType().GetProperties().OrderBy(p => p.Name)) Console.WriteLine(property.Name + " = " + property.GetValue(vitals, null));
 			}
 		}
 
