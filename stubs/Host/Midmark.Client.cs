@@ -1,5 +1,5 @@
 // Stand-in for the EHR client's framework members the Midmark add-ins use: the application logger,
-// the developer exception, the date type, XML attribute helpers, the attachment record's date and
+// the date type, XML attribute helpers, the attachment record's date and
 // discrete data, the multi-select attachment find and the form-edit control's overridable parts.
 using System;
 using System.ComponentModel;
@@ -13,13 +13,6 @@ namespace cyviRix.Framework.Util {
 			if (detail is Exception exception) logger.Info(message, exception);
 			else logger.Info(detail == null ? message : message + " " + detail);
 		}
-	}
-}
-
-namespace cyviRix.Framework.Exceptions {
-	/// <summary>A fault a developer must fix (a call made in the wrong state).</summary>
-	public partial class DeveloperException : Exception {
-		public DeveloperException(string message) : base(message) { }
 	}
 }
 
@@ -63,10 +56,6 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 		public void Add(string key, object value, bool filter, bool readOnly) { this[key] = value; }
 	}
 
-	public partial class PrmDOFormEditControl {
-		public virtual PrmTextBox NameTextBox => null;
-		public virtual PrmCheckBox UserDefinedCheckBox => null;
-	}
 }
 
 namespace cyviRix.Prm.Client.Data {
