@@ -15,6 +15,7 @@ using cyviRix.Prm.Client.Interfaces;
 using cyviRix.Prm.Client.UI.BaseControls;
 using cyviRix.Prm.Client.Data;
 using cyviRix.Prm.Client.UtilityLibrary;
+using cyviRix.Jalderia.AddIns;
 using System.Drawing;
 using System.IO;
 using System.Drawing.Imaging;
@@ -171,7 +172,7 @@ namespace cyviRix.Prm.AddIns
 
                 if (rv >= 0)
                 {
-                    parentForm.SetStatusText("Scan complete");
+                    parentForm?.SetStatusText("Scan complete");
 
                     Image imageLeft;
                     Image imageRight;
@@ -204,7 +205,7 @@ namespace cyviRix.Prm.AddIns
                             attachmentTypeUid = addIn.AttachmentTypeUid;
                         }
 
-                        parentForm.SetStatusText("");
+                        parentForm?.SetStatusText("");
                     }
                 }
             }
@@ -319,7 +320,7 @@ namespace cyviRix.Prm.AddIns
         /// </summary>
         public void Dispose()
         {
-            parentForm.SetStatusText("");
+            parentForm?.SetStatusText("");
             cssnScannercount--;
         }
 

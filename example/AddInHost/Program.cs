@@ -3,7 +3,8 @@
 // and prints the result.
 //
 //   AddInHost <AddInClass> <call> [arguments] [options]
-//   calls:   import | display FILE | show | vitals | card SWIPE [SWIPE...] | configure FILE
+//   calls:   import | display FILE | show | vitals | card SWIPE [SWIPE...] | configure FILE | find TABLE [TEXT]
+//            | formedit
 //   options: --last L --first F --dob YYYY-MM-DD --sex M|F --external-id ID --mrn MRN --visit
 //            --data TEXT --out DIR --practice NAME=VALUE --graphic-note NAME=CONTENTTYPE
 //            --consent-form NAME=TEXT --attachment-type NAME --image-format NAME=TAG
@@ -33,7 +34,7 @@ namespace AddInHost {
 				else arguments.Add(args[i]);
 			}
 			if (arguments.Count < 2) {
-				Console.Error.WriteLine("usage: AddInHost <AddInClass> <import|display FILE|show|vitals|card SWIPE...|configure FILE> [options]");
+				Console.Error.WriteLine("usage: AddInHost <AddInClass> <import|display FILE|show|vitals|card SWIPE...|configure FILE|formedit> [options]");
 				return 2;
 			}
 			Application.EnableVisualStyles();
@@ -80,6 +81,8 @@ namespace AddInHost {
 				case "card": Card((IAddInCardReader)instance); break;
 				case "configure": Configure((IAddInConfiguration)instance, main); break;
 				case "signature": Signature((IAddInSignatureCapture)instance); break;
+				case "find": Find(arguments[2], arguments.Count > 3 ? arguments[3] : ""); break;
+				case "formedit": EditControl((Control)instance, main); break;
 				case "filter": Console.WriteLine("AppointmentTypeIDs " + string.Join(",", ((IAddInAppointmentTypeFilter)instance).AppointmentTypeIDs)); break;
 				case "superbill": Superbill((IAddInSuperbillChargeProcessor)instance, context); break;
 				case "assessment": Assessment((IAssessmentForm)instance, context, visit ?? context.Add(new Visit { Patient = patient }), main); break;
@@ -130,6 +133,15 @@ namespace AddInHost {
 			}
 		}
 
+		// Issue 5: find TABLE [TEXT]: the find table's control as the client's find dialog makes it, TEXT typed, the rows listed.
+		static void Find(string table, string text) {
+			var find = cyviRix.Prm.Client.UI.BaseControls.FindTables.CreateControl(null, new cyviRix.Prm.Client.Data.SelectedItemsCollection(), table,
+				new cyviRix.Prm.Client.UI.BaseControls.ReadXmlFindAttributes { FindTableName = table });
+			find.Access.FindByName(text);
+			find.ShowResults();
+			for (int row = 0; row < find.Spread.RowCount; row++) Console.WriteLine("found " + find.Spread.Cells[row, 0].Text);
+		}
+
 		static IEnumerable<string> All(string name) => options.TryGetValue(name, out List<string> v) ? v : Enumerable.Empty<string>();
 		static string Key(string pair) => pair.Split(new[] { '=' }, 2)[0];
 		static string Value(string pair) => pair.Contains("=") ? pair.Split(new[] { '=' }, 2)[1] : "";
@@ -172,6 +184,7 @@ namespace AddInHost {
 			IAddIn_AttachmentInfo info = new IAddIn_AttachmentInfo { filename = Path.GetFileNameWithoutExtension(file), contentType = Path.GetExtension(file), buffer = File.ReadAllBytes(file) };
 			addIn.Display(ref info, false, out bool modified);
 			Console.WriteLine("Display modified " + modified.ToString().ToLowerInvariant());
+			Directory.CreateDirectory(Get("out", "out"));
 			if (modified) Print(info, Get("out", "out"));
 		}
 
@@ -190,6 +203,17 @@ namespace AddInHost {
 				foreach (string field in new[] { "LastName", "FirstName", "AccountNo", "ExpirationYear", "ExpirationMonth", "ExpirationDate", "Track1", "Track2" })
 					Console.WriteLine(field + " = " + typeof(IAddInCardReader).GetProperty(field).GetValue(reader, null));
 				reader.reset();
+			}
+		}
+
+		/// <summary>An edit control in the client's FormEdit; afterwards the vital signs it carries.</summary>
+		static void EditControl(Control control, Form main) {
+			using (cyviRix.Prm.Client.UI.BaseControls.FormEdit form = new cyviRix.Prm.Client.UI.BaseControls.FormEdit(control.GetType().Name, Guid.Empty, control)) {
+				Console.WriteLine("ShowDialog returned " + form.ShowDialog(main));
+				PropertyInfo vital = control.GetType().GetProperties().FirstOrDefault(p => p.PropertyType == typeof(VitalInfo));
+				VitalInfo vitals = (VitalInfo)vital?.GetValue(control, null);
+				if (vitals == null) return;
+				foreach (PropertyInfo property in vitals.GetType().GetProperties().OrderBy(p => p.Name)) Console.WriteLine(property.Name + " = " + property.GetValue(vitals, null));
 			}
 		}
 

@@ -174,7 +174,7 @@ namespace cyviRix.Prm.BusinessObject
     public partial class Visit
     {
         public bool IsCompleted { get; set; }
-        public NeoDate CompletedDate { get; set; }
+        public DateTime? CompletedDate { get; set; }
         public Guid ProviderUid { get; set; }
         public Guid RenderingProviderUid { get; set; }
         /// <summary>Set while another user edits the visit note; a locked note cannot be merged into.</summary>

@@ -193,23 +193,9 @@ namespace Neo.Core
         public void UnMarkAsLoaded(Type type) { }
     }
 
-    public partial class EntityObject
-    {
-        /// <summary>The value of a (dotted) property path, e.g. "Procedure.Code".</summary>
-        public object GetProperty(string path) { return Condition.Value(this, path); }
-
-        /// <summary>Whether the property holds no value (null, an empty NeoDate or an empty uid).</summary>
-        public bool IsDBNullValue(string path)
-        {
-            object value = GetProperty(path);
-            return value == null || value is NeoDate && !((NeoDate)value).HasValue || value is Guid && (Guid)value == Guid.Empty;
-        }
-    }
-
     public partial interface IEntityObject
     {
         void Delete();
-        object GetProperty(string path);
     }
 
     /// <summary>

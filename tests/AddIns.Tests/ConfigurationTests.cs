@@ -355,7 +355,7 @@ namespace AddIns.Tests {
 			Assert.True(aa.Approved);
 			Assert.Equal("Exam. Knee stable.", visit.NoteText);
 			Assert.True(visit.IsCompleted);
-			Assert.False(visit.IsDBNullValue("CompletedDate"));
+			Assert.NotNull(visit.CompletedDate);
 			Assert.Equal(new[] { "The attachment was merged and approved." }, message.Notes.Select(n => n.Note));
 		}
 
