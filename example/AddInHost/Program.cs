@@ -8,7 +8,7 @@
 //   options: --last L --first F --dob YYYY-MM-DD --sex M|F --external-id ID --mrn MRN --visit
 //            --data TEXT --out DIR --practice NAME=VALUE --graphic-note NAME=CONTENTTYPE
 //            --consent-form NAME=TEXT --attachment-type NAME --image-format NAME=TAG
-//   issue 8: configure FILE [--fhir-field NAME=CONTEXTTYPE] | filter | superbill CODE... | assessment [--data XML]
+//   issue 8: configure FILE [--fhir-field NAME=CONTEXTTYPE] [--find-row TABLE=NAME] | filter | superbill CODE... | assessment [--data XML]
 //            | slider [--appointment TYPE=YYYY-MM-DD --account NAME --employer NAME] | sosp | message [FILE...]
 using System;
 using System.Collections.Generic;
@@ -59,6 +59,7 @@ namespace AddInHost {
 			foreach (string form in All("consent-form")) context.Add(new ListConsentForm { Name = Key(form), Text = Value(form) });
 			foreach (string kind in All("attachment-type")) context.Add(new ListAttachmentType { Name = kind, RowUid = NameUid(kind) });
 			foreach (string format in All("image-format")) context.Add(new ListMisc { ListType = "ImageFormat", Name = Key(format), Tag = Value(format), RowUid = NameUid(format) });
+			foreach (string row in All("find-row")) { EntityObject o = (EntityObject)Activator.CreateInstance(cyviRix.Prm.Client.UI.BaseControls.FindTables.EntityType(Key(row))); o.GetType().GetProperty("Name").SetValue(o, Value(row), null); context.Add(o); }
 			foreach (string field in All("fhir-field")) context.Add(new ListFhirLaunchParameterField { Name = Key(field), ContextType = Value(field), FhirLaunchParameterFieldUid = NameUid(field) });
 			foreach (string setting in All("practice")) PrmApplication.ApplicationContext.CurrentUser.SetPracticeSetting(Key(setting), Value(setting));
 			Issue3Rows(context, patient);

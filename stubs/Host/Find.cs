@@ -215,7 +215,7 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 		public string SelectedName => selectedItems.Count > 0 ? selectedItems[0].Name : null;
 		public string SelectedTag => selectedItems.Count > 0 ? selectedItems[0].Tag : null;
 
-		public void SetSelectedItemsCollection(SelectedItemsCollection items) { selectedItems = items ?? new SelectedItemsCollection(); Refresh(); }
+		public void SetSelectedItemsCollection(SelectedItemsCollection items) { selectedItems = items ?? new SelectedItemsCollection(); text.Text = SelectedName; Refresh(); }
 		public bool ValidateRequired() { return !Required || selectedItems.Count > 0; }
 		public void BeginInit() { }
 		public void EndInit() { }
