@@ -131,6 +131,7 @@ namespace cyviRix.Prm.AddIns
                 if (visit != null)
                 {
                     patient = visit.Patient;
+                    appointment = visit.Appointment;
                 }
             }
             get

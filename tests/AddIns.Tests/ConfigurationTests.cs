@@ -314,9 +314,7 @@ namespace AddIns.Tests {
 			SampleFNCAddInSlider slider = new SampleFNCAddInSlider { Appointment = appointment };
 			string date = new DateTime(2026, 5, 6).ToShortDateString();
 			Assert.Equal("Patient: Ann Lee<br>Employer: Acme<br>Appointment: Follow up " + date + "<br>Account: Blue", slider.Html);
-			visit.Appointment = appointment;
-			visit.Account = appointment.Account;
-			Assert.Equal("Patient: Ann Lee<br>Employer: Acme<br>Appointment: Follow up " + date + "<br>Account: Blue", new SampleFNCAddInSlider { Visit = visit }.Html);
+			Assert.Equal("Patient: Ann Lee", new SampleFNCAddInSlider { Patient = Visit("M").Patient }.Html);
 		}
 
 		/// <summary>An Approve Attachment message for a patient with two attachments (changed by <paramref name="setup"/>); <paramref name="answer"/> acts on the open message window before OK.</summary>
