@@ -1,0 +1,32 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AddIns.Tests {
+	/// <summary>Answers the dialogs an add-in opens, as the user would, while the add-in's call runs.</summary>
+	static class Ui {
+		/// <summary>Once a form of type T (with that title, if given) is open, runs <paramref name="answer"/> on it, within the dialog's own message loop.</summary>
+		public static void WhenShown<T>(Action<T> answer, string title = null) where T : Form {
+			Timer timer = new Timer { Interval = 100 };
+			timer.Tick += (s, e) => {
+				T form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && (title == null || f.Text == title));
+				if (form == null) return;
+				timer.Stop();
+				timer.Dispose();
+				answer(form);
+			};
+			timer.Start();
+		}
+
+		/// <summary>The control and all the controls inside it.</summary>
+		public static System.Collections.Generic.IEnumerable<Control> All(Control control) {
+			foreach (Control child in control.Controls) {
+				yield return child;
+				foreach (Control inner in All(child)) yield return inner;
+			}
+		}
+	}
+}
