@@ -105,7 +105,7 @@ namespace cyviRix.Prm.AddIns
             IAddIn_AttachmentInfo info = default(IAddIn_AttachmentInfo);
             info.filename = "Continuity of Care Document";
             info.contentType = ".CCD";
-            ASCIIEncoding encoding = new ASCIIEncoding();
+            UTF8Encoding encoding = new UTF8Encoding(false);
             info.buffer = encoding.GetBytes(strDocument);
             attachmentInfos_local.Add(info);
             attachmentInfos = (IAddIn_AttachmentInfo[])attachmentInfos_local.ToArray(typeof(IAddIn_AttachmentInfo));
@@ -278,39 +278,39 @@ namespace cyviRix.Prm.AddIns
                     {
                         if (string.Compare(nodeActor.SelectSingleNode("HL7:ActorObjectID", nsmgr).InnerText, xmlPatientId) == 0)
                         {
-                            if (nodeActor.SelectSingleNode("//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Family", nsmgr) != null)
+                            if (nodeActor.SelectSingleNode(".//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Family", nsmgr) != null)
                             {
-                                xmlLastName = nodeActor.SelectSingleNode("//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Family", nsmgr).InnerText;
-                                xmlFirstName = nodeActor.SelectSingleNode("//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Given", nsmgr).InnerText;
+                                xmlLastName = nodeActor.SelectSingleNode(".//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Family", nsmgr).InnerText;
+                                xmlFirstName = nodeActor.SelectSingleNode(".//HL7:Person/HL7:Name/HL7:CurrentName/HL7:Given", nsmgr).InnerText;
                             }
-                            else if (nodeActor.SelectSingleNode("//HL7:Person/HL7:Name/HL7:BirthName/HL7:Family", nsmgr) != null)
+                            else if (nodeActor.SelectSingleNode(".//HL7:Person/HL7:Name/HL7:BirthName/HL7:Family", nsmgr) != null)
                             {
-                                xmlLastName = nodeActor.SelectSingleNode("//HL7:Person/HL7:Name/HL7:BirthName/HL7:Family", nsmgr).InnerText;
-                                xmlFirstName = nodeActor.SelectSingleNode("//HL7:Person/HL7:Name/HL7:BirthName/HL7:Given", nsmgr).InnerText;
+                                xmlLastName = nodeActor.SelectSingleNode(".//HL7:Person/HL7:Name/HL7:BirthName/HL7:Family", nsmgr).InnerText;
+                                xmlFirstName = nodeActor.SelectSingleNode(".//HL7:Person/HL7:Name/HL7:BirthName/HL7:Given", nsmgr).InnerText;
                             }
-                            if (nodeActor.SelectSingleNode("//HL7:Person/HL7:DateOfBirth", nsmgr) != null)
+                            if (nodeActor.SelectSingleNode(".//HL7:Person/HL7:DateOfBirth", nsmgr) != null)
                             {
-                                xmlBirthDate = nodeActor.SelectSingleNode("//HL7:Person/HL7:DateOfBirth", nsmgr).InnerText.Substring(0, 10);
+                                xmlBirthDate = nodeActor.SelectSingleNode(".//HL7:Person/HL7:DateOfBirth", nsmgr).InnerText.Substring(0, 10);
                             }
-                            if (nodeActor.SelectSingleNode("//HL7:Address/HL7:Line1", nsmgr) != null)
+                            if (nodeActor.SelectSingleNode(".//HL7:Address/HL7:Line1", nsmgr) != null)
                             {
-                                xmlAddress1 = nodeActor.SelectSingleNode("//HL7:Address/HL7:Line1", nsmgr).InnerText;
+                                xmlAddress1 = nodeActor.SelectSingleNode(".//HL7:Address/HL7:Line1", nsmgr).InnerText;
                             }
-                            if (nodeActor.SelectSingleNode("//HL7:Address/HL7:Line2", nsmgr) != null)
+                            if (nodeActor.SelectSingleNode(".//HL7:Address/HL7:Line2", nsmgr) != null)
                             {
-                                xmlAddress2 = nodeActor.SelectSingleNode("//HL7:Address/HL7:Line2", nsmgr).InnerText;
+                                xmlAddress2 = nodeActor.SelectSingleNode(".//HL7:Address/HL7:Line2", nsmgr).InnerText;
                             }
-                            if (nodeActor.SelectSingleNode("//HL7:Address/HL7:City", nsmgr) != null)
+                            if (nodeActor.SelectSingleNode(".//HL7:Address/HL7:City", nsmgr) != null)
                             {
-                                xmlCity = nodeActor.SelectSingleNode("//HL7:Address/HL7:City", nsmgr).InnerText;
+                                xmlCity = nodeActor.SelectSingleNode(".//HL7:Address/HL7:City", nsmgr).InnerText;
                             }
-                            if (nodeActor.SelectSingleNode("//HL7:Address/HL7:State", nsmgr) != null)
+                            if (nodeActor.SelectSingleNode(".//HL7:Address/HL7:State", nsmgr) != null)
                             {
-                                xmlState = nodeActor.SelectSingleNode("//HL7:Address/HL7:State", nsmgr).InnerText;
+                                xmlState = nodeActor.SelectSingleNode(".//HL7:Address/HL7:State", nsmgr).InnerText;
                             }
-                            if (nodeActor.SelectSingleNode("//HL7:Address/HL7:PostalCode", nsmgr) != null)
+                            if (nodeActor.SelectSingleNode(".//HL7:Address/HL7:PostalCode", nsmgr) != null)
                             {
-                                xmlZip = nodeActor.SelectSingleNode("//HL7:Address/HL7:PostalCode", nsmgr).InnerText;
+                                xmlZip = nodeActor.SelectSingleNode(".//HL7:Address/HL7:PostalCode", nsmgr).InnerText;
                             }
                         }
                     }
@@ -401,7 +401,7 @@ namespace cyviRix.Prm.AddIns
         {
             modified = false;
 
-            Encoding encoding = Encoding.ASCII;
+            Encoding encoding = Encoding.UTF8;
             DisplayDocument(new StringBuilder(encoding.GetString(attachmentInfo.buffer)));
         }
 

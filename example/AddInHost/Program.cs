@@ -58,6 +58,7 @@ namespace AddInHost {
 			foreach (string format in All("image-format")) context.Add(new ListMisc { ListType = "ImageFormat", Name = Key(format), Tag = Value(format), RowUid = NameUid(format) });
 			foreach (string setting in All("practice")) PrmApplication.ApplicationContext.CurrentUser.SetPracticeSetting(Key(setting), Value(setting));
 			Issue3Rows(context, patient);
+			Issue4Rows(context, patient);
 			ListAddIn addIn = context.Add(new ListAddIn { Name = arguments[0], Data = Get("data", ""), AttachmentTypeUid = Guid.NewGuid() });
 
 			string className = arguments[0].Contains(".") ? arguments[0] : "cyviRix.Prm.AddIns." + arguments[0];
@@ -66,6 +67,8 @@ namespace AddInHost {
 			if (instance is IAddIn plugIn) plugIn.Init(addIn, main);
 			if (instance is IAddInPatient p) p.Patient = patient;
 			if (instance is IAddInVisit v && visit != null) v.Visit = visit;
+			if (instance is IZipAddIn zip) { zip.ZipFileName = Get("zip"); zip.ZipPassword = Get("zip-password"); }
+			if (instance is IAddInChartDocument chart) chart.GenerateOnly = Get("generate-only") != null;
 
 			switch (arguments[1]) {
 				case "import": Import((IAddInAttachment)instance); break;
@@ -75,6 +78,7 @@ namespace AddInHost {
 				case "card": Card((IAddInCardReader)instance); break;
 				case "configure": Configure((IAddInConfiguration)instance, main); break;
 				case "signature": Signature((IAddInSignatureCapture)instance); break;
+				case "translate": Translate(instance, arguments[2]); break;
 				default: throw new ArgumentException("unknown call " + arguments[1]);
 			}
 			(instance as IDisposable)?.Dispose();
@@ -102,6 +106,23 @@ namespace AddInHost {
 			foreach (string parameter in All("product-parameter")) context.Add(new ListProductParameter { ParameterName = Key(parameter), StringValue = Value(parameter) });
 			if (Get("phone") != null) patient.Person.Phone1 = context.Add(new Phone { PhoneType = "home", PhoneNumber = Get("phone") });
 			patient.Person.MiddleName = Get("middle");
+		}
+
+		// Issue 4: the CDA section sets of the continuity-of-care documents, the HL7 partner rows
+		// (--hl7-partner NAME) and the patient's address (--address "LINE1;CITY;STATE;ZIP").
+		static void Issue4Rows(ObjectContext context, Patient patient) {
+			context.Add(new ListCDASection { RowUid = SystemGuid.CdaSectionC32, Name = "HITSP C32", TemplateIds = "2.16.840.1.113883.10.20.1;2.16.840.1.113883.3.88.11.32.1" });
+			context.Add(new ListCDASection { RowUid = SystemGuid.CdaSectionCcda, Name = "C-CDA", TemplateIds = "2.16.840.1.113883.10.20.22.1.1;2.16.840.1.113883.10.20.22.1.2" });
+			foreach (string partner in All("hl7-partner")) context.Add(new HL7Partner { ExternalId = partner, Name = partner });
+			if (Get("address") != null) {
+				string[] parts = Get("address").Split(';');
+				patient.Person.Address1 = context.Add(new Address { Address1 = parts[0], City = parts.ElementAtOrDefault(1), State = parts.ElementAtOrDefault(2), Zip = parts.ElementAtOrDefault(3) });
+			}
+		}
+
+		// Issue 4: translate FILE: hands the file's text to the class's getTransform (CCDTranslator) and prints the result.
+		static void Translate(object translator, string file) {
+			Console.WriteLine(translator.GetType().GetMethod("getTransform").Invoke(translator, new object[] { File.ReadAllText(file) }));
 		}
 
 		// Issue 3: signature TYPE TITLE [--hide-permanent yes]: opens the pad, then prints the answer and saves the signature.

@@ -1,7 +1,7 @@
 /*
  * Wraps a COM imaging SDK and maps practice patient DataRows to its patient records, using the
- * CanfieldId and CanfieldDb columns as the link. The shared sdkApp field is created and
- * initialized the first time OpenCanfieldSdk runs, and the program is opened only when it reports
+ * CanfieldId and CanfieldDb columns as the link. The shared sdkApp field is set once an
+ * initialization succeeds (OpenCanfieldSdk retries it until then), and the program is opened only when it reports
  * it is not already open. The public patient operations reach that point through OpenCanfieldSdk
  * or GetActiveCanfieldDatabase(true). A row is acted on only when its stored database name equals
  * the active database. COM failures are either logged to the trace listener and turned into a
@@ -34,7 +34,7 @@ namespace cyviRix.Prm.AddIns.CanfieldSdkApp
         protected String AppVersion;
 
         /// <summary>
-        /// Stays null until InitCanfieldSdk runs; FindCanFieldPatient and OpenCanfieldChart use it
+        /// Stays null until InitCanfieldSdk succeeds; FindCanFieldPatient and OpenCanfieldChart use it
         /// directly, so it must be set before they run.
         /// </summary>
         protected CanfieldSDKApp sdkApp;
@@ -62,14 +62,15 @@ namespace cyviRix.Prm.AddIns.CanfieldSdkApp
         {
             try
             {
-                sdkApp = new CanfieldSDKApp();
-                sdkApp.AppID = CanfieldAppId;
-                sdkApp.Initialize(AppKey, AppName, AppVendor, AppVersion);
+                CanfieldSDKApp app = new CanfieldSDKApp();
+                app.AppID = CanfieldAppId;
+                app.Initialize(AppKey, AppName, AppVendor, AppVersion);
 
                 if (CheckCanfieldVersion() < 0)
                 {
                     throw new SdkInitializeException("The installed Canfield software is an unsupported version.");
                 }
+                sdkApp = app;
             }
             catch (COMException e)
             {
