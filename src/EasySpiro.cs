@@ -110,7 +110,7 @@ namespace cyviRix.Prm.AddIns {
 			if (visit != null) {
 				VitalInfo vinfo = visit.Vital;
 				if (vinfo != null) {
-					vinfo.Height(out ht);
+					vinfo.Height(ref ht);
 					vinfo.Weight(out wt);
 				}
 			}

@@ -392,6 +392,11 @@ namespace cyviRix.Prm.AddIns
 			return fileName;
 		}
 
+		public void Display(ref IAddIn_AttachmentInfo attachmentInfo, bool readOnly, out bool modified)
+		{
+			throw new NotImplementedException("The Display method has not been implemented for " + GetType(), null);
+		}
+
 		#endregion
 
 		#region Load Methods
