@@ -306,6 +306,11 @@ namespace cyviRix.Prm.AddIns
 
 		public VitalInfo VitalInfo { get; private set; }
 
+		public override bool OKButtonInitEnabled
+		{
+			get { return false; }
+		}
+
 		#endregion
 
 		#region Control Events
@@ -316,6 +321,22 @@ namespace cyviRix.Prm.AddIns
 		public ControlSpotVitalSigns()
 		{
 			this.InitializeComponent();
+		}
+
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			VitalInfo = new VitalInfo();
+			Timer = new Timer(components) {Interval = 1000};
+			Timer.Tick += timer_Tick;
+			ArrivalEventHandler = devices_DeviceArrival;
+			RemovalEventHandler = devices_DeviceRemoval;
+			if (Connection == null)
+				Connection = new WAConnectivityATL();
+			Devices = Connection.Devices;
+			Devices.DeviceArrival += ArrivalEventHandler;
+			Devices.DeviceRemoval += RemovalEventHandler;
+			Connection.Connect();
 		}
 
 		protected override void Dispose(bool disposing)
