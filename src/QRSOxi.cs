@@ -196,7 +196,7 @@ namespace cyviRix.Prm.AddIns
 				if ((Int_Obj_Oxi_Status = Convert.ToInt16(QRSOxiObj.GetStatus())) == -1)
 					return false;
 
-				if ((Int_Obj_Oxi_spo2 > 0 && Int_Obj_Oxi_spo2 < 100)
+				if ((Int_Obj_Oxi_spo2 > 0 && Int_Obj_Oxi_spo2 <= 100)
 						&& (Int_Obj_Oxi_pulse < 301 && Int_Obj_Oxi_pulse > 0) && (Int_Obj_Oxi_Status > 0)) 
 				{
 							break;

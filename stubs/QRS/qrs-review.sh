@@ -3,8 +3,8 @@
 # Like the add-in it reads QRSECGConfig.xml in the working directory, then the command file; for
 # "SessionCommand:ReviewFromFile" it prints what it would show: the session type and the review file's name and size.
 cfg=QRSECGConfig.xml
-get() { sed -n "s|.*<$1>\(.*\)</$1>.*|\1|Ip" "$cfg" | head -n 1 | tr '\\' '/'; }
+get() { v="$(sed -n "s|.*<$1>\(.*\)</$1>.*|\1|Ip" "$cfg" | head -n 1)"; if [ -n "$MONO_IOMAP" ]; then printf %s "$v" | tr '\\' /; else printf %s "$v"; fi; }
 cmd="$(get CommandFilePath)"
 file="$(get ReviewResultFilePath)"
 grep -q '^SessionCommand:ReviewFromFile^' "$cmd" || { echo "QRS review: no review command in $cmd" >&2; exit 1; }
-echo "QRS review $*: $(grep '^SessionType:' "$cmd" | tr -d '\r') $file $(wc -c < "$file") bytes"
+printf 'QRS review %s: %s %s %s bytes\n' "$*" "$(grep '^SessionType:' "$cmd" | tr -d '\r')" "$file" "$(wc -c < "$file")"
