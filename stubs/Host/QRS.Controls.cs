@@ -1,14 +1,6 @@
-// Stand-in for the client's form-edit control base (cyviRix.Prm.Client.UI.BaseControls.PrmDOFormEditControl):
-// the name box and user-defined check box that FormEdit asks an edit control for (none by default).
+// Stand-in for designer properties of the client's labels and text boxes (cyviRix.Prm.Client.UI.BaseControls:
+// data binding, modification tracking, tool tips) that the spot-vitals control sets.
 namespace cyviRix.Prm.Client.UI.BaseControls {
-	public partial class PrmDOFormEditControl {
-		public virtual PrmTextBox NameTextBox => null;
-		public virtual PrmCheckBox UserDefinedCheckBox => null;
-	}
-}
-
-namespace cyviRix.Prm.Client.UI.BaseControls {
-	// Designer properties of the client's labels and text boxes (data binding, modification tracking, tool tips).
 	public enum CharacterCasing { None, Upper, Lower }
 	public enum InputDataFormattingType { None }
 

@@ -1,8 +1,7 @@
 // Stand-in for the parts of the EHR client that the QRS, Welch Allyn, ndd and spot-vitals add-ins use beyond the
-// core: the patient's age, the race's Melvoria code, the entity-object column access, the client's logger,
-// its date-time type and the COM registration helper.
+// core: the patient's age, the race's Melvoria code, the comparison of a date with null, the client's logger and
+// the COM registration helper.
 using System;
-using System.Reflection;
 
 namespace cyviRix.Prm.BusinessObject {
 	public partial class Patient {
@@ -23,23 +22,10 @@ namespace cyviRix.Prm.BusinessObject {
 }
 
 namespace Neo.Core {
-	public partial interface IEntityObject {
-		bool IsDBNullValue(string column);
-		object GetProperty(string column);
-	}
-
-	public partial class EntityObject {
-		/// <summary>The value of a column (a property of the row); null when it has none.</summary>
-		public object GetProperty(string column) {
-			PropertyInfo property = GetType().GetProperty(column);
-			if (property == null) throw new ArgumentException("No column " + column, nameof(column));
-			return property.GetValue(this, null);
-		}
-
-		public bool IsDBNullValue(string column) {
-			object value = GetProperty(column);
-			return value == null || value is NeoDate date && !date.HasValue;
-		}
+	public partial struct NeoDate {
+		/// <summary>Equal dates, or both empty: "date != null" asks whether the date has a value.</summary>
+		public static bool operator ==(NeoDate a, NeoDate b) => a.value == b.value;
+		public static bool operator !=(NeoDate a, NeoDate b) => a.value != b.value;
 	}
 }
 
@@ -47,15 +33,6 @@ namespace cyviRix.Framework.Util {
 	/// <summary>The client's loggers.</summary>
 	public static partial class Logging {
 		public static log4net.ILog MyLogger { get; } = log4net.LogManager.GetLogger("cyviRix.Prm");
-	}
-}
-
-namespace cyviRix.Framework.Types {
-	/// <summary>A date-time value as the client's business objects carry it.</summary>
-	public partial class PrmDateTime {
-		public PrmDateTime(DateTime value) { Value = value; }
-		public DateTime Value { get; }
-		public override string ToString() => Value.ToString("o");
 	}
 }
 
