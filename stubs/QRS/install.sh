@@ -6,8 +6,9 @@
 set -e
 dir="$(cd "${1:?usage: install.sh DIR}" && pwd)"
 here="$(cd "$(dirname "$0")" && pwd)"
-cp "$here/office-medic.sh" "$dir/Office Medic.exe"
-chmod +x "$dir/Office Medic.exe"
+# The add-in checks for "<ApplicationLocation>\Office Medic.exe" (one file name beside DIR unless MONO_IOMAP maps it)
+# and Mono starts "<ApplicationLocation>/Office Medic.exe": both names get the stand-in.
+for f in "$dir/Office Medic.exe" "$dir\\Office Medic.exe"; do cp "$here/office-medic.sh" "$f"; chmod +x "$f"; done
 lm="${MONO_REGISTRY_PATH:-/etc/mono/registry}/LocalMachine/software"
 cu="$HOME/.mono/registry/CurrentUser/software"
 mkdir -p "$lm/qrs diagnostic/cardioview 32" "$lm/qrs_diagnostic_oem/office_medic" "$cu/qrs_diagnostic_oem/office_medic"

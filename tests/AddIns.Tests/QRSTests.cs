@@ -153,6 +153,96 @@ namespace AddIns.Tests {
 		}
 
 		[Fact]
+		public void QRSECGSendsThePatientToTheEcgAndReviewsTheReport() {
+			Visit visit = new Visit { Patient = NewPatient(), Vital = new VitalInfo { HeightCms = 165, WeightKgs = 58.2 } };
+			QRSECG addIn = new QRSECG { Visit = visit };
+			addIn.Init(new ListAddIn { Name = "QRSECG" }, null);
+			Import(addIn, out bool result);
+			Assert.False(result);
+
+			// Behind the licence check: the patient data handed to the ECG SDK.
+			QRSECGSingleton.CreateInstance();
+			ECG.CMECGInterface ecg = QRSECGSingleton.QRSECGInstance;
+			Private(addIn, "ecg", ecg);
+			Call(addIn, "SetPatientData");
+			Assert.Equal("1001 Doe Jane 2 4.3.1970 165 58.2", string.Join(" ", ecg.m_patientId, ecg.m_lastName, ecg.m_firstName, ecg.m_gender, ecg.m_dob + "." + ecg.m_mob + "." + ecg.m_yob, ecg.m_height, ecg.m_weight));
+			addIn.Dispose();
+
+			// Display: the report goes to the review file and the review program is started with its command file.
+			string command = Path.Combine(dir, "command.txt"), review = Path.Combine(dir, "review.pdf"), log = Path.Combine(dir, "review.log");
+			InWorkingDirectory("QRSECGConfig.xml", "<QRSECG><ExecutableFilePath>" + Repo("stubs/QRS/qrs-review.sh") + "</ExecutableFilePath><CommandFilePath>" + command
+				+ "</CommandFilePath><ReviewResultFilePath>" + review + "</ReviewResultFilePath></QRSECG>");
+			Set("QRS_REVIEW_LOG", log);
+			IAddIn_AttachmentInfo info = new IAddIn_AttachmentInfo { filename = "ECG Report", contentType = "PDF", buffer = Encoding.ASCII.GetBytes("%PDF-1.4 ecg") };
+			addIn.Display(ref info, false, out bool modified);
+			Assert.False(modified);
+			Assert.Equal("%PDF-1.4 ecg", File.ReadAllText(review));
+			Assert.Equal(new[] { "SessionCommand:ReviewFromFile^", "SessionType:ECG^" }, File.ReadAllLines(command));
+			Assert.Equal("QRS review -a: SessionType:ECG^ " + review + " 12 bytes", File.ReadAllText(log).Trim());
+		}
+
+		[Fact]
+		public void QRSSpirometryRunsOfficeMedicForTheTestAndTheReport() {
+			QRSSpirometry addIn = new QRSSpirometry();
+			addIn.Init(new ListAddIn { Name = "QRSSpirometry" }, null);
+			Import(addIn, out bool result);
+			Assert.False(result); // no patient
+			addIn.Patient = NewPatient();
+			Import(addIn, out result);
+			Assert.False(result); // licence refused
+
+			// Behind the licence check, the steps of Import: Office Medic installed, the test command, the session, the report.
+			string personal = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+			string data = personal + @"\Diagnostic Test Data", command = data + @"\command.txt", session = data + @"\Spiro\Session.txt";
+			string report = dir + @"\1001_SPIRO_REPORT.pdf";
+			bool mapped = Environment.GetEnvironmentVariable("MONO_IOMAP") != null;
+			cleanup.AddRange(new[] { command, session, report }.Select(f => mapped ? f.Replace('\\', '/') : f));
+			string created = Directory.Exists(data) ? null : (mapped ? data.Replace('\\', '/') : data);
+			foreach (string exe in new[] { dir + "/Office Medic.exe", dir + "\\Office Medic.exe" }) {
+				cleanup.Add(exe);
+				File.Copy(Repo("stubs/QRS/office-medic.sh"), exe, true);
+				Run("chmod", "+x \"" + exe + "\"");
+			}
+			using (RegistryKey k = Registry.LocalMachine.CreateSubKey(@"Software\QRS Diagnostic\Cardioview 32")) k.SetValue("ApplicationLocation", dir);
+			Registry.LocalMachine.CreateSubKey(@"Software\QRS_Diagnostic_OEM\Office_Medic").Close();
+			Registry.CurrentUser.CreateSubKey(@"Software\QRS_Diagnostic_OEM\Office_Medic").Close();
+			try {
+				Assert.True(QRSUtility.CheckQRSRegistryValues(data));
+				using (RegistryKey k = Registry.CurrentUser.OpenSubKey(@"Software\QRS_Diagnostic_OEM\Office_Medic"))
+					Assert.Equal("1 0", k.GetValue("ExportOptions") + " " + k.GetValue("metric"));
+
+				Person person = addIn.Patient.Person;
+				QRSUtility.PrepareTestCommand(command, "1001", person.FirstName, person.LastName, QRSUtility.GetDate(person, "Birthdate"),
+					QRSUtility.GetSex(person.Gender), QRSUtility.GetRace(person.PrimaryRace), string.Format("{0:#}", 165.0), string.Format("{0:#}", 128.0), "0");
+				Assert.Equal(new[] { "SessionType:Spirometry^", "SessionCommand:Test^", "AccountNumber:1001^", "FirstName:Jane^", "LastName:Doe^",
+					"BirthDate:03/04/1970^", "Sex:F^", "Height:165^", "Weight:128^" }, File.ReadAllLines(command));
+
+				// No test done: no new session.
+				DateTime before = File.Exists(session) ? File.GetLastWriteTime(session) : new DateTime();
+				QRSUtility.ExecuteQRS(dir + @"\Office Medic.exe");
+				Assert.False(QRSUtility.GetSessionTime(session, before, out string none));
+
+				Set("QRS_SPIRO_REPORT", Input("spiro.pdf", "%PDF-1.4 spirometry"));
+				System.Threading.Thread.Sleep(20);
+				QRSUtility.ExecuteQRS(dir + @"\Office Medic.exe");
+				Assert.True(QRSUtility.GetSessionTime(session, before, out string time));
+				Assert.True(DateTime.Now - DateTime.ParseExact(time, "MM/dd/yyyy HH:mm:ss", null) < TimeSpan.FromMinutes(1));
+
+				QRSUtility.PrepareExportCommand(command, time, "1001", person.FirstName, person.LastName, report);
+				QRSUtility.ExecuteQRS(dir + @"\Office Medic.exe");
+				Assert.Equal("%PDF-1.4 spirometry", File.ReadAllText(report));
+				QRSUtility.GenerateThumbnail(QRSUtility.ImageIndex.SPIRO, out byte[] thumbnail, out string type);
+				Assert.Equal("jpg", type);
+				Assert.Equal(new byte[] { 0xFF, 0xD8 }, thumbnail.Take(2));
+			} finally {
+				Registry.LocalMachine.DeleteSubKeyTree(@"Software\QRS Diagnostic");
+				Registry.LocalMachine.DeleteSubKeyTree(@"Software\QRS_Diagnostic_OEM");
+				Registry.CurrentUser.DeleteSubKeyTree(@"Software\QRS_Diagnostic_OEM");
+				if (created != null) Run("rm", "-rf \"" + created + "\"");
+			}
+		}
+
+		[Fact]
 		public void EasySpiroHandsThePatientToEasyOnPcWhichWritesTheReport() {
 			string exchange = Path.Combine(dir, "ndd");
 			Directory.CreateDirectory(exchange);
