@@ -289,7 +289,7 @@ namespace AddIns.Tests {
 			Assert.Null(refused);
 
 			// Behind the licence check: the dialog the add-in opens, with a monitor that has no respiration reading.
-			Set("WA_SPOT_VITALS_FILE", Input("monitor.txt", "temperature=310.15\nspo2=98\npulse=70\nsystolic=12040\ndiastolic=7960\nnibphr=72\nheight=1800\nweight=80500\n"));
+			Set("WA_SPOT_VITALS_FILE", Input("monitor.txt", "temperature=310.15\nspo2=98\npulse=72\nsystolic=12040\ndiastolic=7960\nnibphr=72\nheight=1800\nweight=80500\n"));
 			ControlSpotVitalSigns control = new ControlSpotVitalSigns();
 			string[] fields = { "textTemperatureC", "textTemperatureF", "textSystolic", "textDiastolic", "textHeartrate", "textSPO2", "textHeightFt", "textHeightInches", "textHeightCM", "textWeightLbs", "textWeightOz", "textWeightKg", "textRespiration" };
 			string shown = null;
