@@ -1,8 +1,7 @@
-/* Stand-in for the two Windows INI-file functions of kernel32 that src/INIFile.cs imports
-   (GetPrivateProfileStringA / WritePrivateProfileStringA semantics, ANSI strings).
+/* Stand-in for the Windows INI-file function of kernel32 that src/INIFile.cs reads with
+   (GetPrivateProfileStringA semantics, ANSI strings; nothing calls the write function INIFile also imports).
    Built into libkernel32.so by Kernel32.targets; Mono resolves [DllImport("kernel32")] to it. */
 #include <stdio.h>
-#include <stdlib.h>
 #include <string.h>
 #include <strings.h>
 #include <ctype.h>
@@ -52,46 +51,4 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
     }
     fclose(f);
     return (int)strlen(ret);
-}
-
-/* Sets key=val in section (val NULL deletes the key, key NULL deletes the section); rewrites the file. */
-long WritePrivateProfileString(const char *section, const char *key, const char *val, const char *path)
-{
-    char line[1024], copy[1024], alt[1024], *name;
-    int in = 0, done = 0, seen = 0;
-    size_t cap = 4096, len = 0;
-    char *out = malloc(cap);
-    FILE *f = open_ini(path, "r", alt, sizeof alt);
-    if (!out) return 0;
-#define EMIT(s) do { size_t n = strlen(s); while (len + n + 1 > cap) out = realloc(out, cap *= 2); memcpy(out + len, s, n); len += n; } while (0)
-    while (f && fgets(line, sizeof line, f)) {
-        snprintf(copy, sizeof copy, "%s", line);
-        if (is_section(copy, &name)) {
-            if (in && !done && key && val) { EMIT(key); EMIT("="); EMIT(val); EMIT("\n"); done = 1; }
-            in = strcasecmp(name, section) == 0;
-            seen |= in;
-            if (in && !key) continue;
-        } else if (in) {
-            char *eq = strchr(copy, '=');
-            if (!key) continue;
-            if (eq) { *eq = 0; if (strcasecmp(trim(copy), key) == 0) {
-                if (val && !done) { EMIT(key); EMIT("="); EMIT(val); EMIT("\n"); }
-                done = 1; continue; } }
-        }
-        EMIT(line);
-        if (len && out[len - 1] != '\n') EMIT("\n");
-    }
-    if (f) fclose(f);
-    if (!done && key && val) {
-        if (!seen) { EMIT("["); EMIT(section); EMIT("]\n"); }
-        else if (in) { /* section was last in the file */ }
-        EMIT(key); EMIT("="); EMIT(val); EMIT("\n");
-    }
-#undef EMIT
-    f = open_ini(path, "w", alt, sizeof alt);
-    if (!f) { free(out); return 0; }
-    fwrite(out, 1, len, f);
-    fclose(f);
-    free(out);
-    return 1;
 }
