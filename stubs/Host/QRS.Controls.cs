@@ -2,7 +2,6 @@
 // data binding, modification tracking, tool tips) that the spot-vitals control sets.
 namespace cyviRix.Prm.Client.UI.BaseControls {
 	public enum CharacterCasing { None, Upper, Lower }
-	public enum InputDataFormattingType { None }
 
 	public partial class PrmLabel {
 		public bool AllowModifiedEvent { get; set; }
@@ -22,7 +21,6 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 			get => (CharacterCasing)base.CharacterCasing;
 			set => base.CharacterCasing = value == CharacterCasing.None ? System.Windows.Forms.CharacterCasing.Normal : (System.Windows.Forms.CharacterCasing)value;
 		}
-		public InputDataFormattingType InputDataFormatting { get; set; }
 		public bool SaveWhenModified { get; set; }
 		public string ToolTipText { get; set; }
 	}

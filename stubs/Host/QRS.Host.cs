@@ -1,6 +1,5 @@
 // Stand-in for the parts of the EHR client that the QRS, Welch Allyn, ndd and spot-vitals add-ins use beyond the
-// core: the patient's age, the race's Melvoria code, the comparison of a date with null, the client's logger and
-// the COM registration helper.
+// core: the patient's age, the race's Melvoria code, the comparison of a date with null and the COM registration helper.
 using System;
 
 namespace cyviRix.Prm.BusinessObject {
@@ -26,13 +25,6 @@ namespace Neo.Core {
 		/// <summary>Equal dates, or both empty: "date != null" asks whether the date has a value.</summary>
 		public static bool operator ==(NeoDate a, NeoDate b) => a.value == b.value;
 		public static bool operator !=(NeoDate a, NeoDate b) => a.value != b.value;
-	}
-}
-
-namespace cyviRix.Framework.Util {
-	/// <summary>The client's loggers.</summary>
-	public static partial class Logging {
-		public static log4net.ILog MyLogger { get; } = log4net.LogManager.GetLogger("cyviRix.Prm");
 	}
 }
 

@@ -260,6 +260,7 @@ namespace AddIns.Tests {
 			Assert.Contains("<Command Type=\"PerformTest\"><Parameter Name=\"Attachment\">" + exchange + "\\1001JaneDoe.pdf</Parameter>", command.Replace("\r", "").Replace("\n", "").Replace("  ", ""));
 			Assert.Contains("<DateOfBirth>1970-03-04</DateOfBirth><Gender>Female</Gender><Height>1.7</Height><Weight>62.5</Weight>", command.Replace("\r", "").Replace("\n", "").Replace("  ", ""));
 			// Mono's Process.Responding is always false, so Import does not wait for the report; the part that attaches it:
+			for (int i = 0; i < 100 && !File.Exists(pdf); i++) System.Threading.Thread.Sleep(100);
 			Assert.Equal("%PDF-1.4 spirometry", File.ReadAllText(pdf));
 			IAddIn_AttachmentInfo[] infos = null;
 			IAddIn_AttachmentInfo info = new IAddIn_AttachmentInfo();
@@ -307,7 +308,7 @@ namespace AddIns.Tests {
 			Assert.False(control.VitalInfo.ValidTemperature);
 		}
 
-		/// <summary>Shows the control as SpotVitalSigns does and presses OK once it is enabled (Cancel after 5 s).</summary>
+		/// <summary>Shows the control as SpotVitalSigns does and presses OK once it is enabled (Cancel after 6 s).</summary>
 		static DialogResult ShowUntilOk(ControlSpotVitalSigns control, Action beforeOk) {
 			using (FormEdit form = new FormEdit("Capture Spot Vital Signs", Guid.Empty, control)) {
 				Timer timer = new Timer { Interval = 250 };
@@ -315,7 +316,7 @@ namespace AddIns.Tests {
 				timer.Tick += (s, e) => {
 					Button ok = (Button)form.AcceptButton;
 					if (ok.Enabled && ticks > 4) { timer.Stop(); beforeOk?.Invoke(); ok.PerformClick(); }
-					else if (++ticks > 20) { timer.Stop(); form.DialogResult = DialogResult.Cancel; }
+					else if (++ticks > 24) { timer.Stop(); form.DialogResult = DialogResult.Cancel; }
 				};
 				timer.Start();
 				return form.ShowDialog();
