@@ -1,6 +1,6 @@
 #!/bin/sh
 # Stand-in for the QRS "Office Medic" spirometry program that QRSSpirometry starts as "<ApplicationLocation>\Office Medic.exe -a"
-# (install it there with stubs/QRS/install.sh). It reads its command file "$HOME\Diagnostic Test Data\command.txt", the name
+# (ApplicationLocation is a registry value). It reads its command file "$HOME\Diagnostic Test Data\command.txt", the name
 # the add-in writes: one file name with backslashes on Mono, or a path when MONO_IOMAP maps them (the file names below alike):
 #   SessionCommand:Test        when QRS_SPIRO_REPORT names a report file (the spirometer's test; unset = no test done),
 #                              records a session: appends "<AccountNumber> TAB <LastName> TAB <FirstName> TAB <MM/dd/yyyy HH:mm:ss>"
