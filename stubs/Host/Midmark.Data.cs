@@ -13,7 +13,6 @@ using Neo.Core.Qualifiers;
 
 namespace Neo.Core {
 	public enum GetObjectsRules { Filter_RefreshIfModified, FindOrCreate }
-	public enum SortDirection { Ascending, Descending, Asc = Ascending, Desc = Descending }
 
 	public partial class PropertyComparer {
 		public PropertyComparer(string property, SortDirection direction) { Property = property; Direction = direction; }
@@ -128,14 +127,12 @@ namespace Neo.Core.Qualifiers {
 }
 
 namespace cyviRix.Prm.BusinessObject {
-	/// <summary>A stored attachment of a person (the attachment table).</summary>
-	public partial class Attachment : Neo.Core.EntityObject {
-		public Guid AttachmentUid { get => RowUid; set => RowUid = value; }
+	/// <summary>A stored attachment of a person (the attachment table); its content is Data.</summary>
+	public partial class Attachment {
 		public Guid PersonUid { get; set; }
-		public string FileName { get; set; }
 		public string FileExtension { get; set; }
 		public string AttachmentContentType { get; set; }
-		public byte[] AttachmentData { get; set; }
+		public byte[] AttachmentData { get => Data; set => Data = value; }
 		public DateTime FileDate { get; set; }
 		public string IntermediateData { get; set; }
 	}
@@ -169,14 +166,9 @@ namespace cyviRix.Prm.BusinessObject {
 		}
 	}
 
-	public partial class ListProductParameter : Neo.Core.EntityObject {
-		public string ParameterName { get; set; }
+	public partial class ListProductParameter {
 		public string XMLValue { get; set; }
 		public int Inactive { get; set; }
-	}
-
-	public partial class ListProductParameterFactory : Neo.Core.EntityFactory<ListProductParameter> {
-		public ListProductParameterFactory(Neo.Core.ObjectContext context) : base(context) { }
 	}
 
 	public partial class PracticeSettings : Neo.Core.EntityObject {
@@ -188,7 +180,7 @@ namespace cyviRix.Prm.BusinessObject {
 		public int MidmarkCode { get; set; }
 	}
 
-	/// <summary>One answered questionnaire of a patient (a history group), with its answers.</summary>
+	/// <summary>One answered questionnaire of a patient (a history group), with its answers; PatientUid is the patient's person uid.</summary>
 	public partial class PatientHistory : Neo.Core.EntityObject {
 		public Guid PatientUid { get; set; }
 		public Guid HistoryGroupUid { get; set; }
@@ -224,7 +216,7 @@ namespace cyviRix.Prm.BusinessObject {
 		public Neo.Core.IEntityObjectList<PatientHistory> Find(string where, params object[] args) {
 			DateTime activeBy = (DateTime)args[1], inactiveAfter = (DateTime)args[3];
 			return new Neo.Core.EntityObjectList<PatientHistory>((patient.Context ?? new Neo.Core.ObjectContext()).All<PatientHistory>()
-				.Where(h => h.PatientUid == patient.PatientUid && h.HistoryGroupUid == (Guid)args[0] && h.ActiveDate <= activeBy && (h.InactiveDate == null || h.InactiveDate > inactiveAfter)));
+				.Where(h => h.PatientUid == patient.PersonUid && h.HistoryGroupUid == (Guid)args[0] && h.ActiveDate <= activeBy && (h.InactiveDate == null || h.InactiveDate > inactiveAfter)));
 		}
 	}
 

@@ -83,8 +83,8 @@ namespace Neo.Core {
 			foreach (string term in where.Split(new[] { " and ", " AND " }, StringSplitOptions.RemoveEmptyEntries)) {
 				string[] parts = term.Split('=');
 				string name = parts[0].Trim();
-				string arg = parts[1].Trim().Trim('{', '}');
-				object wanted = int.TryParse(arg, out int i) && args != null && i < args.Length ? args[i] : arg.Trim('\'');
+				string arg = parts[1].Trim();
+				object wanted = arg.StartsWith("{") && int.TryParse(arg.Trim('{', '}'), out int i) && args != null && i < args.Length ? args[i] : arg.Trim('\'');
 				PropertyInfo property = typeof(T).GetProperty(name);
 				object value = property?.GetValue(row, null);
 				if (!string.Equals(Convert.ToString(value, CultureInfo.InvariantCulture), Convert.ToString(wanted, CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase)) return false;
