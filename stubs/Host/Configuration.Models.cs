@@ -1,8 +1,8 @@
 // Stand-in for the EHR client's app-service models and framework pieces that the configuration
 // editors read and write: the FHIR client configuration and its predefined launch fields, the
 // note-processor configurations, the case-required procedure codes rows and their loader (it reads
-// exactly what ControlCaseRequiredProcedureCodesConfiguration writes), ObjectContextFactory and
-// WorkflowLog. Plain classes that XmlSerializer can write.
+// exactly what ControlCaseRequiredProcedureCodesConfiguration writes) and WorkflowLog. Plain classes
+// that XmlSerializer can write.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,18 +88,6 @@ namespace cyviRix.Prm.BusinessObject
     public partial class ListClinicalNoteType : EntityObject { public string Name { get; set; } }
     public partial class ViewPayerPlan : EntityObject { public string Name { get; set; } }
     public partial class ListLOINC : EntityObject { public string Name { get; set; } public string Code { get; set; } }
-}
-
-namespace cyviRix.Framework.NeoWrapper
-{
-    public static partial class ObjectContextFactory
-    {
-        /// <summary>An object context on the given server (the in-memory tables here).</summary>
-        public static ObjectContext CreateDefaultObjectContext(PrmServer server, object options)
-        {
-            return new ObjectContext();
-        }
-    }
 }
 
 namespace cyviRix.Framework.Reporting
