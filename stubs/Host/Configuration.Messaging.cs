@@ -208,9 +208,17 @@ namespace cyviRix.Prm.BusinessObject
         public string FileName { get; set; }
     }
 
+    /// <summary>The document-management view: one row per attachment of each attachment group, filtered by the condition.</summary>
     public partial class ViewDocumentManagementFactory : EntityFactory<ViewDocumentManagement>
     {
         public ViewDocumentManagementFactory(ObjectContext context) : base(context) { }
+
+        public new EntityObjectList<ViewDocumentManagement> Find(string where, params object[] args)
+        {
+            return new EntityObjectList<ViewDocumentManagement>(context.All<RelAttachmentGroup>().Where(g => g.AttachmentGroup != null)
+                .SelectMany(g => g.AttachmentGroup.AttachmentAttachmentGroup.Select(l => new ViewDocumentManagement { RelAttachmentGroupUid = g.RowUid, AttachmentUid = l.AttachmentUid, FileName = l.Attachment.FileName, Context = context }))
+                .Where(v => Condition.Matches(v, where, args)));
+        }
     }
 
     public partial class RelVisitMedication : EntityObject { }

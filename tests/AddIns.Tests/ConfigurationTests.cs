@@ -377,7 +377,9 @@ namespace AddIns.Tests {
 				Assert.Equal("Attachments", form.Controls.Find("_tabPageAttachment", true).Single().Text);
 				Assert.Equal("Please review", Find<TextBox>(form, "_textBoxReason").Text);
 				Find<CheckBox>(form, "prmCheckBoxApprove").Checked = true;
+				Find<Button>(form, "prmButtonSendDocument").PerformClick();
 			}, out cyviRix.Prm.BusinessObject.MessageAA aa);
+			Assert.Contains(cyviRix.Prm.Client.UI.PrmGeneralControls.Misc.SendDocuments.Service.SendDocumentManagementDocuments.Outbox, d => d.AttachmentUid == aa.RelAttachmentGroup.AttachmentGroup.AttachmentAttachmentGroup[1].AttachmentUid);
 			Assert.True(aa.Approved);
 			Assert.False(aa.Rejected);
 			Assert.Equal(new[] { "The attachment was approved." }, message.Notes.Select(n => n.Note));
