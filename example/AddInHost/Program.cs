@@ -38,7 +38,7 @@ namespace AddInHost {
 				return 2;
 			}
 			Application.EnableVisualStyles();
-			Form main = new Form { Text = "AddInHost", Width = 400, Height = 120 };
+			Form main = new Form { Text = "AddInHost", Width = 400, Height = 120, StartPosition = FormStartPosition.CenterScreen };
 			main.Shown += (s, e) => { try { Run(main); } catch (Exception ex) { Console.WriteLine("error: " + ex); exitCode = 1; } main.Close(); };
 			Application.Run(main);
 			return exitCode;
