@@ -2,14 +2,18 @@
 // class name as the client does, calls Init with its own window, sets Patient/Visit, calls the entry
 // and prints the result.
 //
-//   AddInHost <AddInClass> <call> [arguments] [options]
+//   AddInHost <AddInClass> <call> [arguments] [options]   (a class name without dots is taken from cyviRix.Prm.AddIns)
 //   calls:   import | display FILE | show | vitals | card SWIPE [SWIPE...] | configure FILE | find TABLE [TEXT]
-//            | formedit
-//   options: --last L --first F --dob YYYY-MM-DD --sex M|F --external-id ID --mrn MRN --visit
-//            --data TEXT --out DIR --practice NAME=VALUE --graphic-note NAME=CONTENTTYPE
-//            --consent-form NAME=TEXT --attachment-type NAME --image-format NAME=TAG
-//   issue 8: configure FILE [--fhir-field NAME=CONTEXTTYPE] [--find-row TABLE=NAME] | filter | superbill CODE... | assessment [--data XML]
-//            | slider [--appointment TYPE=YYYY-MM-DD --account NAME --employer NAME] | sosp | message [FILE...]
+//            | formedit | signature TYPE TITLE | translate FILE | filter | superbill CODE... | assessment
+//            | slider | sosp | message [FILE...]
+//   options: --last L --first F --middle M --dob YYYY-MM-DD --sex M|F --external-id ID --mrn MRN --phone P
+//            --address "LINE1;CITY;STATE;ZIP" --visit --data TEXT --out DIR --practice NAME=VALUE
+//            --graphic-note NAME=CONTENTTYPE --consent-form NAME=TEXT --attachment-type NAME
+//            --image-format NAME=TAG --clipboard-image FILE --clipboard-text TEXT --clipboard-file FILE
+//            --user-id ID --provider-id ID --service-site-id ID --product-parameter NAME=VALUE
+//            --hl7-partner NAME --zip FILE --zip-password PW --generate-only yes --hide-permanent yes
+//            --fhir-field NAME=CONTEXTTYPE --find-row TABLE=NAME
+//            --appointment TYPE=YYYY-MM-DD --account NAME --employer NAME   (the README says what each does)
 using System;
 using System.Collections.Generic;
 using System.IO;
