@@ -193,11 +193,6 @@ namespace cyviRix.Prm.BusinessObject
     public partial class ViewOutstandingOrdersFactory : EntityFactory<ViewOutstandingOrders>
     {
         public ViewOutstandingOrdersFactory(ObjectContext context) : base(context) { }
-
-        public new IEntityObjectList<ViewOutstandingOrders> Find(string where, params object[] args)
-        {
-            return new EntityObjectList<ViewOutstandingOrders>(context.All<ViewOutstandingOrders>().Where(o => Condition.Matches(o, where, args)));
-        }
     }
 
     /// <summary>A document of the document-management view: one attachment of an attachment group.</summary>

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace Neo.Core {
 	public partial interface IEntityObject {
@@ -67,29 +68,108 @@ namespace Neo.Core {
 		public void Dispose() { }
 	}
 
-	/// <summary>Factory over one entity table: find by uid, by a simple "A={0} and B={1}" condition, or create.</summary>
+	/// <summary>Factory over one entity table: find by uid, by a Neo condition such as "Name={0} and MachineName={1}", or create.</summary>
 	public partial class EntityFactory<T> where T : EntityObject, new() {
 		protected readonly ObjectContext context;
 		public EntityFactory(ObjectContext context) { this.context = context ?? new ObjectContext(); }
 
 		public T FindObject(Guid uid) { return context.GetObjectFromTable<T>(uid, ObjectContext.LoadRules.TableAndView); }
 		public EntityObjectList<T> FindAllObjects() { return new EntityObjectList<T>(context.All<T>()); }
-		public EntityObjectList<T> Find(string where, params object[] args) { return new EntityObjectList<T>(context.All<T>().Where(o => Matches(o, where, args))); }
+		public EntityObjectList<T> Find(string where, params object[] args) { return new EntityObjectList<T>(context.All<T>().Where(o => Condition.Matches(o, where, args))); }
 		public T FindFirst(string where, params object[] args) { return Find(where, args).FirstOrDefault(); }
 		public T CreateObject() { return context.CreateObject<T>(Guid.Empty); }
+	}
 
-		static bool Matches(T row, string where, object[] args) {
-			if (string.IsNullOrEmpty(where)) return true;
-			foreach (string term in where.Split(new[] { " and ", " AND " }, StringSplitOptions.RemoveEmptyEntries)) {
-				string[] parts = term.Split('=');
-				string name = parts[0].Trim();
-				string arg = parts[1].Trim();
-				object wanted = arg.StartsWith("{") && int.TryParse(arg.Trim('{', '}'), out int i) && args != null && i < args.Length ? args[i] : arg.Trim('\'');
-				PropertyInfo property = typeof(T).GetProperty(name);
-				object value = property?.GetValue(row, null);
-				if (!string.Equals(Convert.ToString(value, CultureInfo.InvariantCulture), Convert.ToString(wanted, CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase)) return false;
+	/// <summary>
+	/// Evaluates a Neo find condition on one row: comparisons (=, !=, &lt;, &lt;=, &gt;, &gt;=) of dotted
+	/// property paths with {n} parameters or literals, joined by and/or, with parentheses.
+	/// </summary>
+	public static partial class Condition
+	{
+		public static bool Matches(object row, string where, object[] args)
+		{
+			if (string.IsNullOrWhiteSpace(where)) return true;
+			List<string> tokens = Regex.Matches(where, @"\(|\)|!=|<=|>=|=|<|>|'[^']*'|[^\s()=<>!]+").Cast<Match>().Select(m => m.Value).ToList();
+			int position = 0;
+			return Or(row, tokens, ref position, args);
+		}
+
+		public static object Value(object row, string path)
+		{
+			object value = row;
+			foreach (string name in path.Split('.'))
+			{
+				if (value == null) return null;
+				PropertyInfo property = value.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+				value = property == null ? null : property.GetValue(value, null);
 			}
-			return true;
+			return value;
+		}
+
+		private static bool Or(object row, List<string> tokens, ref int position, object[] args)
+		{
+			bool result = And(row, tokens, ref position, args);
+			while (position < tokens.Count && tokens[position].Equals("or", StringComparison.OrdinalIgnoreCase))
+			{
+				position++;
+				result |= And(row, tokens, ref position, args);
+			}
+			return result;
+		}
+
+		private static bool And(object row, List<string> tokens, ref int position, object[] args)
+		{
+			bool result = Term(row, tokens, ref position, args);
+			while (position < tokens.Count && tokens[position].Equals("and", StringComparison.OrdinalIgnoreCase))
+			{
+				position++;
+				result &= Term(row, tokens, ref position, args);
+			}
+			return result;
+		}
+
+		private static bool Term(object row, List<string> tokens, ref int position, object[] args)
+		{
+			if (tokens[position] == "(")
+			{
+				position++;
+				bool inner = Or(row, tokens, ref position, args);
+				position++;
+				return inner;
+			}
+			object left = Value(row, tokens[position]);
+			string op = tokens[position + 1];
+			object right = Operand(tokens[position + 2], args);
+			position += 3;
+			int order = Compare(left, right);
+			switch (op)
+			{
+				case "=": return order == 0;
+				case "!=": return order != 0;
+				case "<": return order < 0;
+				case "<=": return order <= 0;
+				case ">": return order > 0;
+				default: return order >= 0;
+			}
+		}
+
+		private static object Operand(string token, object[] args)
+		{
+			Match parameter = Regex.Match(token, @"^\{(\d+)\}$");
+			if (parameter.Success) return args[int.Parse(parameter.Groups[1].Value)];
+			return token.Trim('\'');
+		}
+
+		private static int Compare(object left, object right)
+		{
+			if (left is NeoDate) left = ((NeoDate)left).HasValue ? (object)((NeoDate)left).Value : null;
+			if (right is NeoDate) right = ((NeoDate)right).HasValue ? (object)((NeoDate)right).Value : null;
+			if (left == null || right == null) return left == null && right == null ? 0 : left == null ? -1 : 1;
+			decimal l, r;
+			if (left is DateTime || right is DateTime) return Convert.ToDateTime(left, CultureInfo.InvariantCulture).CompareTo(Convert.ToDateTime(right, CultureInfo.InvariantCulture));
+			if (decimal.TryParse(Convert.ToString(left, CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture, out l)
+				&& decimal.TryParse(Convert.ToString(right, CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture, out r)) return l.CompareTo(r);
+			return string.Compare(Convert.ToString(left, CultureInfo.InvariantCulture), Convert.ToString(right, CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase);
 		}
 	}
 
