@@ -78,28 +78,21 @@ namespace Neo.Core {
 }
 
 namespace Neo.Core.Qualifiers {
-	/// <summary>Conditions joined by AND: "A = {0} AND B != {1}" (a null value means "is null"), or a column in a set of values.</summary>
+	/// <summary>A Neo condition with its parameters ("A = {0} AND B != {1}"; a null parameter means "is null"), and columns that must lie in a set of values.</summary>
 	public partial class Qualifier {
-		readonly List<Tuple<string, string, object[]>> conditions = new List<Tuple<string, string, object[]>>();
+		string format;
+		object[] parameters;
+		readonly List<Tuple<string, object[]>> sets = new List<Tuple<string, object[]>>();
 
-		public static Qualifier Format(string format, object[] parameters) {
-			Qualifier q = new Qualifier();
-			foreach (string term in format.Split(new[] { " AND ", " and " }, StringSplitOptions.RemoveEmptyEntries)) {
-				string op = term.Contains("!=") ? "!=" : "=";
-				string[] parts = term.Split(new[] { op }, StringSplitOptions.None);
-				int index = int.Parse(parts[1].Trim().Trim('{', '}'), CultureInfo.InvariantCulture);
-				q.Add(parts[0].Trim(), op, parameters[index]);
-			}
-			return q;
-		}
+		public static Qualifier Format(string format, object[] parameters) { return new Qualifier { format = format, parameters = parameters }; }
 
-		internal void Add(string column, string op, params object[] values) { conditions.Add(Tuple.Create(column, op, values)); }
+		internal void AddSet(string column, object[] values) { sets.Add(Tuple.Create(column, values)); }
 
 		public bool Matches(object row) {
-			foreach (var c in conditions) {
-				string value = Text(Value(row, c.Item1));
-				bool any = c.Item3.Any(v => v == null ? value == null : string.Equals(value, Text(v), StringComparison.OrdinalIgnoreCase));
-				if (any == (c.Item2 == "!=")) return false;
+			if (!Neo.Core.Condition.Matches(row, format, parameters)) return false;
+			foreach (var set in sets) {
+				string value = Text(Value(row, set.Item1));
+				if (!set.Item2.Any(v => v == null ? value == null : string.Equals(value, Text(v), StringComparison.OrdinalIgnoreCase))) return false;
 			}
 			return true;
 		}
@@ -117,9 +110,8 @@ namespace Neo.Core.Qualifiers {
 		/// <summary>The conditions appended so far, as one qualifier (the spelling is the client's).</summary>
 		public Qualifier Qualifer {
 			get {
-				Qualifier q = new Qualifier();
-				for (int i = 0; i < columns.Count; i++) q.Add(columns[i], "=", values[i]);
-				foreach (var set in sets) q.Add(set.Item1, "=", set.Item2);
+				Qualifier q = Qualifier.Format(QualifierFormat, values.ToArray());
+				foreach (var set in sets) q.AddSet(set.Item1, set.Item2);
 				return q;
 			}
 		}
