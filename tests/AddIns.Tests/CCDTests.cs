@@ -35,11 +35,6 @@ namespace AddIns.Tests {
 			return context.Add(new Patient { Person = person, ExternalID = externalId, MedicalRecordNumber = "MRN-" + externalId });
 		}
 
-		static bool Import(IAddInAttachment addIn, out IAddIn_AttachmentInfo[] infos) {
-			Guid type = Guid.NewGuid();
-			return addIn.Import(out infos, ref type, out bool summary, out Dictionary<string, object> data);
-		}
-
 		static string Temp(string name, string text) {
 			string folder = Path.Combine(Path.GetTempPath(), "ccd-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
@@ -73,7 +68,7 @@ namespace AddIns.Tests {
 			string zip = Temp("ccd.zip", null);
 			C32_CCD addIn = new C32_CCD { Patient = patient, ZipFileName = zip, ZipPassword = "s3cret" };
 			Ui.WhenShown<FormCCD>(dialog => { dialog.radioGenerate.Checked = true; dialog.txtPurpose.Text = "Referral to cardiology"; Click(dialog, "OK"); });
-			Assert.True(Import(addIn, out IAddIn_AttachmentInfo[] infos));
+			Assert.True(Ui.Import(addIn, out IAddIn_AttachmentInfo[] infos, out _));
 			IAddIn_AttachmentInfo info = Assert.Single(infos);
 			Assert.Equal("Continuity of Care Document", info.filename);
 			Assert.Equal(".CCD", info.contentType);
@@ -97,7 +92,7 @@ namespace AddIns.Tests {
 		[Fact]
 		public void GenerateOnlyUsesTheClassSectionAndShowsTheServerErrorsInsteadOfAttaching() {
 			CCDA_CCD ccda = new CCDA_CCD { Patient = NewPatient("Doe", "Jane", new DateTime(1970, 1, 1), "E-1"), GenerateOnly = true };
-			Assert.True(Import(ccda, out IAddIn_AttachmentInfo[] infos));
+			Assert.True(Ui.Import(ccda, out IAddIn_AttachmentInfo[] infos, out _));
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml(Encoding.UTF8.GetString(infos[0].buffer));
 			Assert.Equal(new[] { "2.16.840.1.113883.10.20.22.1.1", "2.16.840.1.113883.10.20.22.1.2" }, doc.SelectNodes("/h:ClinicalDocument/h:templateId/@root", Ns(doc)).Cast<XmlNode>().Select(n => n.Value));
@@ -105,7 +100,7 @@ namespace AddIns.Tests {
 			string shown = null, caption = null;
 			Ui.WhenShown<FormCCDBrowser>(browser => { shown = Shown(browser); caption = browser.Text; browser.Close(); });
 			C32_CCD noBirthDate = new C32_CCD { Patient = NewPatient("Roe", "Rick", null, "E-2"), GenerateOnly = true };
-			Assert.False(Import(noBirthDate, out infos));
+			Assert.False(Ui.Import(noBirthDate, out infos, out _));
 			Assert.Equal("Error: Continuity of Care Document - Rick Roe", caption);
 			Assert.Contains("date of birth is required", shown);
 		}
@@ -121,7 +116,7 @@ namespace AddIns.Tests {
 			ConsumeFile(file);
 			Ui.WhenShown<FormCCDBrowser>(browser => { comparison = Shown(browser); warning = browser.prmControlWarning1.Text; Click(browser, "Import"); }, "Confirmation: Continuity of Care Document - Jane Doe");
 			Ui.WhenShown<FormCCDBrowser>(browser => { document = Shown(browser); browser.buttonOK.PerformClick(); }, "C32 HITSP Continuity of Care Document (C32 CCD)- Jane Doe");
-			Assert.True(Import(new SOCDocument { Patient = patient }, out IAddIn_AttachmentInfo[] infos));
+			Assert.True(Ui.Import(new SOCDocument { Patient = patient }, out IAddIn_AttachmentInfo[] infos, out _));
 			Assert.Equal(xml, Encoding.UTF8.GetString(Assert.Single(infos).buffer));
 			string[] rows = comparison.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
 			Assert.Contains("ExternalID | 1001 | 1001 | Ok", rows);
@@ -142,7 +137,7 @@ namespace AddIns.Tests {
 			string comparison = null;
 			ConsumeFile(file);
 			Ui.WhenShown<FormCCDBrowser>(browser => { comparison = Shown(browser); Click(browser, "Cancel"); }, "Confirmation: Continuity of Care Record - Jane Doe");
-			Assert.False(Import(new SOCDocument { Patient = patient }, out IAddIn_AttachmentInfo[] infos));
+			Assert.False(Ui.Import(new SOCDocument { Patient = patient }, out IAddIn_AttachmentInfo[] infos, out _));
 			string[] rows = comparison.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
 			Assert.Equal("Field | CCR Data | PRM Data | Verification Status", rows[0]);
 			Assert.Contains("Last Name | Doe | Doe | Ok", rows);
@@ -155,12 +150,12 @@ namespace AddIns.Tests {
 		public void ImportIsFalseOnCancelAndOnAFileThatIsNeitherCcdNorCcr() {
 			Patient patient = NewPatient("Doe", "Jane", new DateTime(1970, 1, 1), "1001");
 			Ui.WhenShown<FormCCD>(dialog => Click(dialog, "Cancel"));
-			Assert.False(Import(new C32_CCD { Patient = patient }, out IAddIn_AttachmentInfo[] infos));
+			Assert.False(Ui.Import(new C32_CCD { Patient = patient }, out IAddIn_AttachmentInfo[] infos, out _));
 
 			string refusal = null;
 			ConsumeFile(Temp("note.xml", "<note><to>Jane</to></note>"));
 			Ui.WhenShown<Form>(box => { refusal = Convert.ToString(box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box)); box.Close(); }, "");
-			Assert.False(Import(new SOCDocument { Patient = patient }, out infos));
+			Assert.False(Ui.Import(new SOCDocument { Patient = patient }, out infos, out _));
 			Assert.Contains("not a valid HITSP/C32(CCD) or CCR document", refusal);
 		}
 
@@ -207,7 +202,7 @@ namespace AddIns.Tests {
 			string message = null;
 			Ui.WhenShown<Form>(box => { message = Convert.ToString(box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box)); box.Close(); }, "");
 			CanfieldMirror mirror = new CanfieldMirror { Patient = NewPatient("Doe", "Jane", new DateTime(1970, 1, 1), "1001") };
-			Assert.False(Import(mirror, out IAddIn_AttachmentInfo[] infos));
+			Assert.False(Ui.Import(mirror, out IAddIn_AttachmentInfo[] infos, out _));
 			Assert.StartsWith("Not able to start Canfield - Mirror  application.", message);
 
 			CanfieldSdkHelper helper = new CanfieldSdkHelper("TestApp", "1.0.0");

@@ -64,8 +64,7 @@ namespace AddIns.Tests {
 		}
 
 		static IAddIn_AttachmentInfo[] Import(IAddInAttachment addIn, out bool result) {
-			Guid type = Guid.NewGuid();
-			result = addIn.Import(out IAddIn_AttachmentInfo[] infos, ref type, out bool summary, out Dictionary<string, object> data);
+			result = Ui.Import(addIn, out IAddIn_AttachmentInfo[] infos, out Guid type);
 			Assert.Equal(Guid.Empty, type);
 			return infos;
 		}

@@ -14,12 +14,6 @@ using Xunit;
 
 namespace AddIns.Tests {
 	public class StartTests {
-		static IAddIn_AttachmentInfo[] Import(IAddInAttachment addIn, out bool result, out Guid type) {
-			type = Guid.NewGuid();
-			result = addIn.Import(out IAddIn_AttachmentInfo[] infos, ref type, out bool summary, out Dictionary<string, object> data);
-			return infos;
-		}
-
 		static string Folder() {
 			string folder = Path.Combine(Path.GetTempPath(), "addins-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
@@ -44,7 +38,7 @@ namespace AddIns.Tests {
 			FileImport addIn = new FileImport();
 			addIn.Init(new ListAddIn(), null);
 			PickFiles(image, text);
-			IAddIn_AttachmentInfo[] infos = Import(addIn, out bool result, out Guid type);
+			bool result = Ui.Import(addIn, out IAddIn_AttachmentInfo[] infos, out Guid type);
 			Assert.True(result);
 			Assert.Equal(Guid.Empty, type);
 			Assert.Equal(new[] { "knee/.png", "notes/.txt" }, infos.Select(i => i.filename + "/" + i.contentType).OrderBy(s => s));
@@ -68,7 +62,7 @@ namespace AddIns.Tests {
 				PickFiles(big, small);
 				bool refused = false;
 				Ui.WhenShown<Form>(form => { refused = true; form.Close(); }, "Document Not Imported");
-				IAddIn_AttachmentInfo[] infos = Import(addIn, out bool result, out Guid type);
+				bool result = Ui.Import(addIn, out IAddIn_AttachmentInfo[] infos, out Guid type);
 				Assert.True(result);
 				Assert.True(refused);
 				Assert.Equal(new[] { "small" }, infos.Select(i => i.filename));
@@ -82,7 +76,7 @@ namespace AddIns.Tests {
 			FileImport addIn = new FileImport();
 			addIn.Init(new ListAddIn(), null);
 			Ui.WhenShown<Form>(form => Ui.All(form).OfType<Button>().First(b => b.Text == "Cancel").PerformClick(), "Attach a file");
-			Import(addIn, out bool result, out Guid type);
+			bool result = Ui.Import(addIn, out IAddIn_AttachmentInfo[] infos, out Guid type);
 			Assert.False(result);
 		}
 
@@ -90,7 +84,7 @@ namespace AddIns.Tests {
 		public void VoiceCaptureGivesOneDictationAttachment() {
 			IAddInAttachment addIn = new VoiceCapture();
 			addIn.Init(new ListAddIn(), null);
-			IAddIn_AttachmentInfo[] infos = Import(addIn, out bool result, out Guid type);
+			bool result = Ui.Import(addIn, out IAddIn_AttachmentInfo[] infos, out Guid type);
 			Assert.True(result);
 			Assert.Equal(SystemGuid.AttachmentType_Dictation, type);
 			Assert.Equal(new[] { "voice/wav" }, infos.Select(i => i.filename + "/" + i.contentType));
@@ -104,12 +98,12 @@ namespace AddIns.Tests {
 			GraphicNote addIn = new GraphicNote();
 			addIn.Init(new ListAddIn(), null);
 			Ui.WhenShown<FormFind>(form => { Ui.All(form).OfType<TextBox>().First(t => t.Visible).Text = "Zz f"; form.AcceptButton.PerformClick(); });
-			IAddIn_AttachmentInfo[] infos = Import(addIn, out bool result, out Guid type);
+			bool result = Ui.Import(addIn, out IAddIn_AttachmentInfo[] infos, out Guid type);
 			Assert.True(result);
 			Assert.Equal(("Zz face", face.RowUid, ".facenote"), (infos[0].filename, infos[0].graphicNoteUid, infos[0].contentType));
 
 			Ui.WhenShown<FormFind>(form => form.CancelButton.PerformClick());
-			Import(addIn, out result, out type);
+			result = Ui.Import(addIn, out infos, out type);
 			Assert.False(result);
 		}
 
@@ -122,7 +116,7 @@ namespace AddIns.Tests {
 			addIn.Init(context.Add(new ListAddIn()), null);
 			addIn.Patient = context.Add(new Patient { Person = person });
 			Ui.WhenShown<FormFind>(form => { Ui.All(form).OfType<TextBox>().First(t => t.Visible).Text = "Surgery"; form.AcceptButton.PerformClick(); });
-			IAddIn_AttachmentInfo[] infos = Import(addIn, out bool result, out Guid type);
+			bool result = Ui.Import(addIn, out IAddIn_AttachmentInfo[] infos, out Guid type);
 			Assert.True(result);
 			Assert.Equal("Surgery consent", infos.Single().filename);
 			Assert.Contains("Signed by Ann Lee", System.Text.Encoding.UTF8.GetString(infos[0].buffer));

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using cyviRix.Prm.Client.Interfaces;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -19,6 +20,12 @@ namespace AddIns.Tests {
 				answer(form);
 			};
 			timer.Start();
+		}
+
+		/// <summary>Calls the add-in's Import as the client does, handing it an attachment type it may change; <paramref name="type"/> is what it handed back.</summary>
+		public static bool Import(IAddInAttachment addIn, out IAddIn_AttachmentInfo[] infos, out Guid type) {
+			type = Guid.NewGuid();
+			return addIn.Import(out infos, ref type, out bool summary, out System.Collections.Generic.Dictionary<string, object> data);
 		}
 
 		/// <summary>The control and all the controls inside it.</summary>

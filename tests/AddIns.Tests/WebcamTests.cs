@@ -46,11 +46,6 @@ namespace AddIns.Tests {
 			}
 		}
 
-		static bool Import(IAddInAttachment addIn, out IAddIn_AttachmentInfo[] infos) {
-			Guid type = Guid.Empty;
-			return addIn.Import(out infos, ref type, out bool summary, out Dictionary<string, object> data);
-		}
-
 		Patient NewPatient(string middle = "Kate", string phone = "(555) 123-4567", bool birthdate = true) {
 			Person person = context.Add(new Person { FirstName = "Mary Ann", MiddleName = middle, LastName = "O'Brien", Email1 = "mary@example.test",
 				Birthdate = birthdate ? new DateTime(1980, 2, 29) : (DateTime?)null, Gender = context.Add(new ListGender { ANSICode = "F", Name = "Female" }),
@@ -72,14 +67,14 @@ namespace AddIns.Tests {
 			copied.SetData("PNG", new MemoryStream(png));
 			Clipboard.SetDataObject(copied, true);
 
-			Assert.True(Import(addIn, out IAddIn_AttachmentInfo[] infos));
+			Assert.True(Ui.Import(addIn, out IAddIn_AttachmentInfo[] infos, out _));
 			IAddIn_AttachmentInfo image = Assert.Single(infos);
 			Assert.Equal(("Clipboard Image", ".png", ".jpg"), (image.filename, image.contentType, image.thumbnailContentType));
 			using (Image decoded = Image.FromStream(new MemoryStream(image.buffer))) Assert.Equal(new Size(40, 30), decoded.Size);
 			Assert.Equal(new byte[] { 0xFF, 0xD8 }, image.thumbnailBuffer.Take(2));
 
 			Clipboard.SetText("pain 3/10, résumé");
-			Assert.True(Import(addIn, out infos));
+			Assert.True(Ui.Import(addIn, out infos, out _));
 			IAddIn_AttachmentInfo text = Assert.Single(infos);
 			Assert.Equal(("Clipboard Text", ".txt", "pain 3/10, résumé"), (text.filename, text.contentType, Encoding.UTF8.GetString(text.buffer)));
 			Assert.Null(text.thumbnailBuffer);
@@ -90,7 +85,7 @@ namespace AddIns.Tests {
 			ClipboardImport addIn = new ClipboardImport();
 			addIn.Init(AddIn(""), null);
 			Clipboard.Clear();
-			Assert.False(Import(addIn, out IAddIn_AttachmentInfo[] infos));
+			Assert.False(Ui.Import(addIn, out IAddIn_AttachmentInfo[] infos, out _));
 			Assert.Null(infos);
 
 			File.WriteAllText(Path.Combine(dir, "note.txt"), "BP 120/80");
@@ -98,7 +93,7 @@ namespace AddIns.Tests {
 			StringCollection files = new StringCollection { Path.Combine(dir, "note.txt"), Path.Combine(dir, "gone.pdf"), Path.Combine(dir, "scan.png") };
 			Clipboard.SetFileDropList(files);
 			Ui.WhenShown<Form>(f => f.Close(), "Importing Error");  // the missing file is reported and skipped
-			Assert.True(Import(addIn, out infos));
+			Assert.True(Ui.Import(addIn, out infos, out _));
 			Assert.Equal(new[] { "note/.txt/9/", "scan/.png/" + new FileInfo(Path.Combine(dir, "scan.png")).Length + "/.jpg" },
 				infos.Select(i => i.filename + "/" + i.contentType + "/" + i.buffer.Length + "/" + i.thumbnailContentType));
 		}
