@@ -136,6 +136,11 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 		public bool IsResizable { set { FormBorderStyle = value ? FormBorderStyle.Sizable : FormBorderStyle.FixedDialog; } }
 		public Control EditControl => content;
 
+		/// <summary>Keeps the form within its MinimumSize, as the client's Windows form does (a Mono form does not).</summary>
+		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified) {
+			base.SetBoundsCore(x, y, Math.Max(width, MinimumSize.Width), Math.Max(height, MinimumSize.Height), specified);
+		}
+
 		protected override void OnLoad(EventArgs e) {
 			base.OnLoad(e);
 			PrmDOUserControl control = content as PrmDOUserControl;

@@ -91,6 +91,7 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 			item.GuidKey = (o as EntityObject)?.RowUid ?? Guid.Empty;
 			item.Name = Convert.ToString(o.GetType().GetProperty("Name")?.GetValue(o, null));
 			item.Tag = Convert.ToString(o.GetType().GetProperty("Tag")?.GetValue(o, null));
+			item.ExternalId = Convert.ToString((o.GetType().GetProperty("Code") ?? o.GetType().GetProperty("ExternalId"))?.GetValue(o, null));
 		}
 
 		public virtual void Prepopulate() { Find(null, null, Guid.Empty, null); }

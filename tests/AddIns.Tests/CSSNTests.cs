@@ -223,34 +223,39 @@ namespace AddIns.Tests {
 
 		[Fact]
 		public void ScannerSettingsLoadChangeAndSave() {
-			Environment.SetEnvironmentVariable("CSSN_SCANNERS", "Canon DR-C225");
+			Environment.SetEnvironmentVariable("CSSN_SCANNERS", "ScanShell 800DX;Canon DR-C225");
 			FindScanners();
 			Guid canon = new ListScannerFactory(null).FindFirst("Name={0} and MachineName={1}", "Canon DR-C225", Environment.MachineName).RowUid;
+			Guid scanShell = new ListScannerFactory(null).FindFirst("Name={0} and MachineName={1}", "ScanShell 800DX", Environment.MachineName).RowUid;
 			ListAddIn row = AddIn("CSSN Insurance Card", "config=custom;scanorientation=vertical;cardsize=custom;cardsizecustomhorizontal=300;"
 				+ "cardsizecustomvertical=250;resolution=high;saveorientation=vertical;scanneruid" + Environment.MachineName + "=" + canon);
 			Control list = (Control)Activator.CreateInstance(AddInType("CSSNControlScannerList"), row.AddInUid);
 			string loaded = null;
+			bool collapsed = true;
 			using (FormEdit form = new FormEdit("CSSN Scanner List", Guid.Empty, list)) {
 				Ui.WhenShown<FormEdit>(f => {
 					loaded = Invoke(list, "Data") as string;
 					((RadioButton)Field(list.GetType(), "rbConfigDefault").GetValue(list)).Checked = true;
+					((FindTextControl)Field(list.GetType(), "findDevice").GetValue(list)).LoadData(scanShell);
+					collapsed = f.Height < f.MinimumSize.Height;
 					((Button)f.AcceptButton).PerformClick();
 				});
 				Assert.Equal(DialogResult.OK, form.ShowDialog());
 			}
+			Assert.False(collapsed);
 			CSSNAddInData before = new CSSNAddInData(loaded);
 			Assert.Equal("300", before.GetProperty("cardsizehorizontal"));
 			Assert.Equal("250", before.GetProperty("cardsizevertical"));
 			Assert.Equal("600", before.GetProperty("dpi"));
-			Assert.Equal("Canon DR-C225", Get(list, "ScannerName"));
+			Assert.Equal("ScanShell 800DX", Get(list, "ScannerName"));
 
 			Invoke(list, "SaveConfigData");
 			CSSNAddInData saved = new CSSNAddInData(row.Data);
 			Assert.Equal("default", saved.GetProperty("config"));
-			Assert.Equal("horizontal", saved.GetProperty("scanorientation"));
-			Assert.Equal("360", saved.GetProperty("cardsizehorizontal"));
+			Assert.Equal("autodetect", saved.GetProperty("scanorientation"));
+			Assert.Equal("220", saved.GetProperty("cardsizehorizontal"));
 			Assert.Equal("300", saved.GetProperty("dpi"));
-			Assert.Equal(canon.ToString(), saved.GetProperty("scanneruid" + Environment.MachineName));
+			Assert.Equal(scanShell.ToString(), saved.GetProperty("scanneruid" + Environment.MachineName));
 		}
 
 		[Fact]

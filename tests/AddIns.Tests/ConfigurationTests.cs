@@ -152,15 +152,19 @@ namespace AddIns.Tests {
 		[Fact]
 		public void ResultsProcessorSettingsRoundTripTheLoincListAndKeepIcdAsLoaded() {
 			ResultsProcessorConfiguration start = new ResultsProcessorConfiguration { EnableIcd = true, ResultLOINCList = new List<ResultLOINC> { new ResultLOINC { LOINCUid = Guid.NewGuid(), Name = "Hemoglobin A1c", Code = "4548-4" } } };
+			ListLOINC ldl = new ObjectContext().Add(new ListLOINC { Name = "LDL", Code = "13457-7" });
 			string saved = Configure<FormEdit>(new ControlResultsProcessorConfiguration(), Serialize(start), form => {
 				Assert.False(Find<CheckBox>(form, "checkboxAssignICD").Visible);
 				Find<CheckBox>(form, "checkboxAssignCPT").Checked = true;
-				Find<FindTextControl>(form, "_findLOINC").SelectedItems.AddRange(Items("LDL"));
+				FindTextControl find = Find<FindTextControl>(form, "_findLOINC");
+				SelectedItemsCollection loaded = find.SelectedItems;
+				find.LoadData(ldl.RowUid);
+				find.SelectedItems.InsertRange(0, loaded);
 			});
 			ResultsProcessorConfiguration end = Deserialize<ResultsProcessorConfiguration>(saved);
 			Assert.True(end.EnableCpt && end.EnableIcd && !end.IsExclude);
 			Assert.Empty(end.InsurancePlans);
-			Assert.Equal(new[] { "Hemoglobin A1c/4548-4", "LDL/LDL-code" }, end.ResultLOINCList.Select(l => l.Name + "/" + l.Code));
+			Assert.Equal(new[] { "Hemoglobin A1c/4548-4", "LDL/13457-7" }, end.ResultLOINCList.Select(l => l.Name + "/" + l.Code));
 		}
 
 		static string Serialize<T>(T value) {

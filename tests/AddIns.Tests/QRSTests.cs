@@ -357,15 +357,29 @@ namespace AddIns.Tests {
 		}
 
 		[Fact]
-		public void WAECGWithoutLicenceSaysNotLicensed() {
+		public void WAECGAttachesTheExportOfTheRecordedTest() {
 			// The constructor's device check (WMI) does not run on Mono: the add-in is made without it.
 			WAECG addIn = (WAECG)FormatterServices.GetUninitializedObject(typeof(WAECG));
-			addIn.Patient = NewPatient();
+			Patient patient = addIn.Patient = NewPatient("4004");
 			Timer answers = AnswerMessageBoxes();
 			Import(addIn, out bool result);
 			answers.Stop();
 			Assert.False(result);
 			Assert.Contains("Welch Allyn ECG not licensed", messages);
+
+			// Behind the licence check: only the export of this patient's recorded test is attached.
+			Set("WA_EXPORT_DIR", dir);
+			Set("WA_CARDIOPERFECT_FILE", Input("ecg.pdf", "%PDF ECG"));
+			MDWClass mdw = RecordedWorkstation(patient, CcBase.TestType.ECG);
+			DateTime recorded = mdw.CurrentTest().DateTime;
+			string[] others = { Input("ECG_4005_" + Stamp(recorded) + ".pdf", "other patient"), Input("ECG_4004_" + Stamp(recorded.AddMinutes(-1)) + ".pdf", "other test") };
+			Private(addIn, "mdwobj", mdw);
+			Private(addIn, "attachmentInfos1", new ArrayList());
+			object[] args = { null, new IAddIn_AttachmentInfo(), new DirectoryInfo(dir), "pdf" };
+			Call(addIn, "FileAttach", args);
+			IAddIn_AttachmentInfo info = Assert.Single((IAddIn_AttachmentInfo[])args[0]);
+			Assert.Equal("ECG_4004_" + Stamp(recorded) + "/.pdf/%PDF ECG", info.filename + "/" + info.contentType + "/" + Text(info));
+			Assert.All(others, other => Assert.True(File.Exists(other)));
 		}
 
 		[Fact]
