@@ -323,13 +323,25 @@ namespace AddIns.Tests {
 
 		static string Stamp(DateTime t) => t.ToString("yyyyMMddHHmmss");
 
-		static MDWClass RecordedWorkstation(Patient patient, CcBase.TestType type) {
+		/// <summary>The workstation after it recorded the patient's test from the file <paramref name="recording"/>, which FileLink exports into the test folder.</summary>
+		MDWClass RecordedWorkstation(Patient patient, CcBase.TestType type, string recording, string content) {
+			Set("WA_EXPORT_DIR", dir);
+			Set("WA_CARDIOPERFECT_FILE", Input(recording, content));
 			MDWClass mdw = new MDWClass();
 			mdw.Login("ccguest", "");
 			mdw.AddPatient(new CcBase.PatientClass { Number = patient.ExternalID });
 			mdw.SelectPatient(patient.ExternalID);
 			mdw.RecordTest(type);
 			return mdw;
+		}
+
+		/// <summary>Runs the add-in's own FileAttach on the test folder after <paramref name="mdw"/> recorded the test, as its Import does; the one attachment it made.</summary>
+		IAddIn_AttachmentInfo AttachExport(object addIn, MDWClass mdw) {
+			Private(addIn, "mdwobj", mdw);
+			Private(addIn, "attachmentInfos1", new ArrayList());
+			object[] args = { null, new IAddIn_AttachmentInfo(), new DirectoryInfo(dir), "pdf" };
+			Call(addIn, "FileAttach", args);
+			return Assert.Single((IAddIn_AttachmentInfo[])args[0]);
 		}
 
 		[Fact]
@@ -341,16 +353,10 @@ namespace AddIns.Tests {
 			Assert.False(result);
 
 			// Behind the licence check: the export file that FileLink wrote for this patient's test is attached.
-			Set("WA_EXPORT_DIR", dir);
-			Set("WA_CARDIOPERFECT_FILE", Input("abpm.pdf", "%PDF ABPM"));
-			MDWClass mdw = RecordedWorkstation(patient, CcBase.TestType.ABPM);
+			MDWClass mdw = RecordedWorkstation(patient, CcBase.TestType.ABPM, "abpm.pdf", "%PDF ABPM");
 			string stamp = Stamp(mdw.CurrentTest().DateTime);
 			string other = Input("ABPM_2003_" + stamp + ".pdf", "other patient");
-			Private(addIn, "mdwobj", mdw);
-			Private(addIn, "attachmentInfos1", new ArrayList());
-			object[] args = { null, new IAddIn_AttachmentInfo(), new DirectoryInfo(dir), "pdf" };
-			Call(addIn, "FileAttach", args);
-			IAddIn_AttachmentInfo info = Assert.Single((IAddIn_AttachmentInfo[])args[0]);
+			IAddIn_AttachmentInfo info = AttachExport(addIn, mdw);
 			Assert.Equal("ABPM_2002_" + stamp + "/.pdf/%PDF ABPM", info.filename + "/" + info.contentType + "/" + Text(info));
 			Assert.False(File.Exists(Path.Combine(dir, "ABPM_2002_" + stamp + ".pdf")));
 			Assert.True(File.Exists(other));
@@ -368,16 +374,10 @@ namespace AddIns.Tests {
 			Assert.Contains("Welch Allyn ECG not licensed", messages);
 
 			// Behind the licence check: only the export of this patient's recorded test is attached.
-			Set("WA_EXPORT_DIR", dir);
-			Set("WA_CARDIOPERFECT_FILE", Input("ecg.pdf", "%PDF ECG"));
-			MDWClass mdw = RecordedWorkstation(patient, CcBase.TestType.ECG);
+			MDWClass mdw = RecordedWorkstation(patient, CcBase.TestType.ECG, "ecg.pdf", "%PDF ECG");
 			DateTime recorded = mdw.CurrentTest().DateTime;
 			string[] others = { Input("ECG_4005_" + Stamp(recorded) + ".pdf", "other patient"), Input("ECG_4004_" + Stamp(recorded.AddMinutes(-1)) + ".pdf", "other test") };
-			Private(addIn, "mdwobj", mdw);
-			Private(addIn, "attachmentInfos1", new ArrayList());
-			object[] args = { null, new IAddIn_AttachmentInfo(), new DirectoryInfo(dir), "pdf" };
-			Call(addIn, "FileAttach", args);
-			IAddIn_AttachmentInfo info = Assert.Single((IAddIn_AttachmentInfo[])args[0]);
+			IAddIn_AttachmentInfo info = AttachExport(addIn, mdw);
 			Assert.Equal("ECG_4004_" + Stamp(recorded) + "/.pdf/%PDF ECG", info.filename + "/" + info.contentType + "/" + Text(info));
 			Assert.All(others, other => Assert.True(File.Exists(other)));
 		}
