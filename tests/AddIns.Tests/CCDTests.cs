@@ -154,7 +154,7 @@ namespace AddIns.Tests {
 
 			string refusal = null;
 			ConsumeFile(Temp("note.xml", "<note><to>Jane</to></note>"));
-			Ui.WhenShown<Form>(box => { refusal = Convert.ToString(box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box)); box.Close(); }, "");
+			Ui.WhenShown<Form>(box => { refusal = Ui.MessageText(box); box.Close(); }, "");
 			Assert.False(Ui.Import(new SOCDocument { Patient = patient }, out infos, out _));
 			Assert.Contains("not a valid HITSP/C32(CCD) or CCR document", refusal);
 		}
@@ -200,7 +200,7 @@ namespace AddIns.Tests {
 		[Fact]
 		public void CanfieldMirrorStopsAtTheRefusedSdkKeyAndARetryIsRefusedToo() {
 			string message = null;
-			Ui.WhenShown<Form>(box => { message = Convert.ToString(box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box)); box.Close(); }, "");
+			Ui.WhenShown<Form>(box => { message = Ui.MessageText(box); box.Close(); }, "");
 			CanfieldMirror mirror = new CanfieldMirror { Patient = NewPatient("Doe", "Jane", new DateTime(1970, 1, 1), "1001") };
 			Assert.False(Ui.Import(mirror, out IAddIn_AttachmentInfo[] infos, out _));
 			Assert.StartsWith("Not able to start Canfield - Mirror  application.", message);
@@ -213,21 +213,19 @@ namespace AddIns.Tests {
 			}
 		}
 
-		static FieldInfo Field(Type type, string name) { return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance); }
-
 		/// <summary>Behind the refused Initialize: the helper holds an SDK application object, as after the key check.</summary>
 		static T BehindKey<T>(T helper) where T : CanfieldSdkHelper {
-			Field(typeof(CanfieldSdkHelper), "sdkApp").SetValue(helper, new CanfieldSDKApp());
+			Ui.Field(typeof(CanfieldSdkHelper), "sdkApp").SetValue(helper, new CanfieldSDKApp());
 			return helper;
 		}
 
 		DataRow FindOrCreate(Patient patient) {
 			CanfieldMirror mirror = BehindKey(new CanfieldMirror { Patient = patient });
-			Field(typeof(CanfieldMirror), "sdkHelper").SetValue(mirror, BehindKey(new CanfieldSdkHelper("TestApp", "1.0.0")));
-			typeof(CanfieldMirror).GetMethod("InitDb", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mirror, null);
+			Ui.Field(typeof(CanfieldMirror), "sdkHelper").SetValue(mirror, BehindKey(new CanfieldSdkHelper("TestApp", "1.0.0")));
+			Ui.Call(mirror, "InitDb");
 			mirror.AssignCanFieldPatient(patient);
-			typeof(CanfieldMirror).GetMethod("FindORCreateCanFieldPatient", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mirror, null);
-			return (DataRow)Field(typeof(CanfieldMirror), "dataRowPatient").GetValue(mirror);
+			Ui.Call(mirror, "FindORCreateCanFieldPatient");
+			return (DataRow)Ui.Field(typeof(CanfieldMirror), "dataRowPatient").GetValue(mirror);
 		}
 
 		[Fact]

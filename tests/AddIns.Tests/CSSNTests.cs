@@ -49,23 +49,10 @@ namespace AddIns.Tests {
 			return new ObjectContext().Add(new ListAddIn { Name = name, Data = data });
 		}
 
-		static object Invoke(object target, string method, params object[] args) {
-			Type type = target as Type ?? target.GetType();
-			return type.GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).Invoke(target is Type ? null : target, args);
-		}
-
-		static FieldInfo Field(Type type, string name) {
-			for (; type != null; type = type.BaseType) {
-				FieldInfo f = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-				if (f != null) return f;
-			}
-			return null;
-		}
-
 		static Type AddInType(string name) { return typeof(CSSNScanner).Assembly.GetType("cyviRix.Prm.AddIns." + name, true); }
 
 		static CSSNTwainInterfaceBase CreateScanner(string device, Type addIn, bool forceTwain = false) {
-			return (CSSNTwainInterfaceBase)Invoke(AddInType("CSSNScannerFactory"), "CreateScanner", device, addIn, false, forceTwain);
+			return (CSSNTwainInterfaceBase)Ui.Call(AddInType("CSSNScannerFactory"), "CreateScanner", device, addIn, false, forceTwain);
 		}
 
 		/// <summary>Initializes the scanner as Import does; the SDK refuses the placeholder key (its message is
@@ -74,7 +61,7 @@ namespace AddIns.Tests {
 			CSSNCore.LicenseKey = "CSSN_LICENSE_KEY";
 			Ui.WhenShown<Form>(f => f.DialogResult = DialogResult.OK, "");
 			Assert.True(scanner.Initialize(null, new CSSNAddInData(data)) < 0);
-			void Set(string name, object value) { Field(scanner.GetType(), name)?.SetValue(scanner, value); }
+			void Set(string name, object value) { Ui.Field(scanner.GetType(), name)?.SetValue(scanner, value); }
 			Set("imageFaceFile", Path.GetTempFileName());
 			Set("barcode", new NetScanW.CBarCodeClass());
 			Set("barCodeEx", new NetScanWex.CBarCodeClass());
@@ -90,13 +77,13 @@ namespace AddIns.Tests {
 			public Dictionary<string, object> Data;
 
 			public bool Run(CSSNTwainInterfaceBase scanner, string config, Action<CSSNFormOCRImageDataMapping> answer) {
-				Field(typeof(CSSNScanner), "scannerList").SetValue(addIn, Activator.CreateInstance(AddInType("CSSNControlScannerList"), AddIn(typeof(T).Name, config).AddInUid));
+				Ui.Field(typeof(CSSNScanner), "scannerList").SetValue(addIn, Activator.CreateInstance(AddInType("CSSNControlScannerList"), AddIn(typeof(T).Name, config).AddInUid));
 				IAddIn_AttachmentInfo card = new IAddIn_AttachmentInfo();
 				card.filename = "card";
 				Attachments.Add(card);
 				Ui.WhenShown(answer);
 				object[] args = { Attachments, Data, scanner, card, new Dictionary<string, object>(Data), null, null };
-				bool result = (bool)typeof(CSSNScanner).GetMethod("OCRComplete", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(addIn, args);
+				bool result = (bool)Ui.Call(addIn, "OCRComplete", args);
 				Data = (Dictionary<string, object>)args[1];
 				return result;
 			}
@@ -104,7 +91,7 @@ namespace AddIns.Tests {
 			public void Dispose() { addIn.Dispose(); }
 		}
 
-		static void Click(Form form, string button) { ((Button)Field(form.GetType(), button).GetValue(form)).PerformClick(); }
+		static void Click(Form form, string button) { ((Button)Ui.Field(form.GetType(), button).GetValue(form)).PerformClick(); }
 
 		static Size SizeOf(byte[] jpeg) {
 			using (Image image = System.Drawing.Image.FromStream(new MemoryStream(jpeg))) return image.Size;
@@ -148,7 +135,7 @@ namespace AddIns.Tests {
 
 				Assert.True(review.Run(scanner, config, form => {
 					Assert.Equal("Driver License OCR Mapping", form.Text);
-					((CheckBox)Field(form.GetType(), "cbCropPhoto").GetValue(form)).Checked = true;
+					((CheckBox)Ui.Field(form.GetType(), "cbCropPhoto").GetValue(form)).Checked = true;
 					Click(form, "buttonRotateImage90");
 					form.OKButton.PerformClick();
 				}));
@@ -234,9 +221,9 @@ namespace AddIns.Tests {
 			bool collapsed = true;
 			using (FormEdit form = new FormEdit("CSSN Scanner List", Guid.Empty, list)) {
 				Ui.WhenShown<FormEdit>(f => {
-					loaded = Invoke(list, "Data") as string;
-					((RadioButton)Field(list.GetType(), "rbConfigDefault").GetValue(list)).Checked = true;
-					((FindTextControl)Field(list.GetType(), "findDevice").GetValue(list)).LoadData(scanShell);
+					loaded = Ui.Call(list, "Data") as string;
+					((RadioButton)Ui.Field(list.GetType(), "rbConfigDefault").GetValue(list)).Checked = true;
+					((FindTextControl)Ui.Field(list.GetType(), "findDevice").GetValue(list)).LoadData(scanShell);
 					collapsed = f.Height < f.MinimumSize.Height;
 					((Button)f.AcceptButton).PerformClick();
 				});
@@ -249,7 +236,7 @@ namespace AddIns.Tests {
 			Assert.Equal("600", before.GetProperty("dpi"));
 			Assert.Equal("ScanShell 800DX", Get(list, "ScannerName"));
 
-			Invoke(list, "SaveConfigData");
+			Ui.Call(list, "SaveConfigData");
 			CSSNAddInData saved = new CSSNAddInData(row.Data);
 			Assert.Equal("default", saved.GetProperty("config"));
 			Assert.Equal("autodetect", saved.GetProperty("scanorientation"));

@@ -62,10 +62,6 @@ namespace AddIns.Tests {
 			return context.Add(new Attachment { PersonUid = patient.PersonUid, FileExtension = extension, AttachmentContentType = extension, AttachmentData = Encoding.UTF8.GetBytes(text), FileDate = date, IntermediateData = "<Data/>" });
 		}
 
-		static object Call(object target, string method, params object[] args) {
-			return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
-		}
-
 		static void AssertJpegThumbnail(IAddIn_AttachmentInfo info) {
 			Assert.Equal("jpg", info.thumbnailContentType);
 			Assert.Equal(new byte[] { 0xFF, 0xD8 }, info.thumbnailBuffer.Take(2).ToArray());
@@ -76,8 +72,8 @@ namespace AddIns.Tests {
 			object helper = Activator.CreateInstance(typeof(MidmarkUtil).Assembly.GetType("cyviRix.Prm.AddIns.ECGHelper"));
 			helper.GetType().GetProperty("attachmentInfos").SetValue(helper, new ArrayList());
 			foreach (string type in new[] { "ECG", "Rhythm", "Spiro" })
-				Call(helper, "ECGReportReady", new DeviceReport { ReportType = type, ReportData = Encoding.UTF8.GetBytes(type), DiscreteData = "<" + type + "/>" });
-			Call(helper, "ECGReportReady", new DeviceReport { ReportType = "ECG", ReportData = new byte[0] });
+				Ui.Call(helper, "ECGReportReady", new DeviceReport { ReportType = type, ReportData = Encoding.UTF8.GetBytes(type), DiscreteData = "<" + type + "/>" });
+			Ui.Call(helper, "ECGReportReady", new DeviceReport { ReportType = "ECG", ReportData = new byte[0] });
 
 			IAddIn_AttachmentInfo[] infos = ((ArrayList)helper.GetType().GetProperty("attachmentInfos").GetValue(helper)).Cast<IAddIn_AttachmentInfo>().ToArray();
 			Assert.Equal(new[] { "ECG Report .midmark_ecg ECG <ECG/>", "RR Report .midmark_ecg Rhythm <Rhythm/>" }, infos.Select(i => i.filename + " " + i.contentType + " " + Encoding.UTF8.GetString(i.buffer) + " " + i.DiscreteData));
@@ -181,7 +177,7 @@ namespace AddIns.Tests {
 			MidmarkSpotVitals vitals = new MidmarkSpotVitals();
 			vitals.Init(new ListAddIn { Name = "Midmark Spot Vitals" }, parent);
 			object[] args = { null };
-			Assert.True((bool)Call(vitals, "ver10_Import", args));
+			Assert.True((bool)Ui.Call(vitals, "ver10_Import", args));
 			VitalInfo v = (VitalInfo)args[0];
 			Assert.Equal(new object[] { 118, 76, 64, 14, 37.0, 80.0 }, new object[] { v.Systolic, v.Diastolic, v.HeartRate, v.Respiration, Math.Round(v.TemperatureC, 1), Math.Round(v.WeightKgs, 1) });
 			Assert.Equal(new[] { true, true, true, true, false, false }, new[] { v.ValidBP, v.ValidTemperature, v.ValidWeight, v.ValidRespiration, v.ValidSaturation, v.ValidHeight });

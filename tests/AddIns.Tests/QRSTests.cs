@@ -55,7 +55,7 @@ namespace AddIns.Tests {
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += (s, e) => {
 				foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().FullName.Contains("MessageBox")).ToList()) {
-					messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form));
+					messages.Add(Ui.MessageText(form));
 					form.DialogResult = DialogResult.Yes;
 				}
 			};
@@ -69,8 +69,7 @@ namespace AddIns.Tests {
 			return infos;
 		}
 
-		static void Private(object o, string field, object value) => o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-		static object Call(object o, string method, params object[] args) => o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+		static void Private(object o, string field, object value) => Ui.Field(o.GetType(), field).SetValue(o, value);
 
 		/// <summary>
 		/// Makes the file "c:\name" (or "C:\name") of the working directory. The add-ins write such names and look them up again; under
@@ -162,7 +161,7 @@ namespace AddIns.Tests {
 			QRSECGSingleton.CreateInstance();
 			ECG.CMECGInterface ecg = QRSECGSingleton.QRSECGInstance;
 			Private(addIn, "ecg", ecg);
-			Call(addIn, "SetPatientData");
+			Ui.Call(addIn, "SetPatientData");
 			Assert.Equal("1001 Doe Jane 2 4.3.1970 165 58.2", string.Join(" ", ecg.m_patientId, ecg.m_lastName, ecg.m_firstName, ecg.m_gender, ecg.m_dob + "." + ecg.m_mob + "." + ecg.m_yob, ecg.m_height, ecg.m_weight));
 			addIn.Dispose();
 
@@ -263,7 +262,7 @@ namespace AddIns.Tests {
 			IAddIn_AttachmentInfo[] infos = null;
 			IAddIn_AttachmentInfo info = new IAddIn_AttachmentInfo();
 			object[] args = { infos, info, null, "1001JaneDoe.pdf", pdf };
-			Call(addIn, "FileAttach", args);
+			Ui.Call(addIn, "FileAttach", args);
 			info = Assert.Single((IAddIn_AttachmentInfo[])args[0]);
 			Assert.Equal("1001JaneDoe.pdf/.pdf/%PDF-1.4 spirometry", info.filename + "/" + info.contentType + "/" + Text(info));
 		}
@@ -340,7 +339,7 @@ namespace AddIns.Tests {
 			Private(addIn, "mdwobj", mdw);
 			Private(addIn, "attachmentInfos1", new ArrayList());
 			object[] args = { null, new IAddIn_AttachmentInfo(), new DirectoryInfo(dir), "pdf" };
-			Call(addIn, "FileAttach", args);
+			Ui.Call(addIn, "FileAttach", args);
 			return Assert.Single((IAddIn_AttachmentInfo[])args[0]);
 		}
 
@@ -394,9 +393,9 @@ namespace AddIns.Tests {
 			foreach (string name in new[] { "SPIRO_3004_20240506070809.PDF", "SPIRO_3003_20240506070808.PDF", "SPIRO_3003_20240506070809.TIF" }) Input(name, name);
 			Private(addIn, "attachmentInfos1", new ArrayList());
 			object[] args = { null, new IAddIn_AttachmentInfo(), new DirectoryInfo(dir), test, "PDF" };
-			Assert.False((bool)Call(addIn, "FileAttached", args));
+			Assert.False((bool)Ui.Call(addIn, "FileAttached", args));
 			Input("SPIRO_3003_20240506070809.PDF", "this test");
-			Assert.True((bool)Call(addIn, "FileAttached", args));
+			Assert.True((bool)Ui.Call(addIn, "FileAttached", args));
 			IAddIn_AttachmentInfo info = Assert.Single((IAddIn_AttachmentInfo[])args[0]);
 			Assert.Equal("SPIRO_3003_20240506070809/.PDF/this test", info.filename + "/" + info.contentType + "/" + Text(info));
 			Assert.Equal(3, Directory.GetFiles(dir).Length);

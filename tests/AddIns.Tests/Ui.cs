@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using cyviRix.Prm.Client.Interfaces;
 using Xunit;
@@ -27,6 +28,24 @@ namespace AddIns.Tests {
 			type = Guid.NewGuid();
 			return addIn.Import(out infos, ref type, out bool summary, out System.Collections.Generic.Dictionary<string, object> data);
 		}
+
+		/// <summary>Calls a method of the object (or, given a type, a static method of the type), whatever its access.</summary>
+		public static object Call(object target, string method, params object[] args) {
+			Type type = target as Type ?? target.GetType();
+			return type.GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).Invoke(target is Type ? null : target, args);
+		}
+
+		/// <summary>The instance field of that name, declared by the type or a base type, whatever its access.</summary>
+		public static FieldInfo Field(Type type, string name) {
+			for (; type != null; type = type.BaseType) {
+				FieldInfo f = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+				if (f != null) return f;
+			}
+			return null;
+		}
+
+		/// <summary>The text of a message box as Mono shows it.</summary>
+		public static string MessageText(Form box) { return Convert.ToString(box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box)); }
 
 		/// <summary>The control and all the controls inside it.</summary>
 		public static System.Collections.Generic.IEnumerable<Control> All(Control control) {

@@ -219,7 +219,7 @@ namespace AddIns.Tests {
 			Assert.True(Ran(marker));
 
 			string warning = null;
-			Ui.WhenShown<Form>(f => { warning = Convert.ToString(f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f)); f.Close(); });
+			Ui.WhenShown<Form>(f => { warning = Ui.MessageText(f); f.Close(); });
 			launcher.Init(AddIn(""), null);
 			launcher.Show(Guid.Empty);
 			Assert.Contains("You must fill in the Data field of the Patient URL Launcher", warning);
@@ -306,7 +306,7 @@ namespace AddIns.Tests {
 				post = Encoding.UTF8.GetString(form.WebBrowser.PostData);
 				form.WebBrowser.Navigate(new Uri(order).AbsoluteUri);  // the site reaches the signed document
 			});
-			typeof(DMEHub).GetMethod("OpenOrderSite", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hub, null);
+			Ui.Call(hub, "OpenOrderSite");
 
 			Assert.Equal("file://" + dir + "/order.html&sid=" + site.RowUid, Uri.UnescapeDataString(posted.AbsoluteUri));
 			string[] parts = post.Split('&');
@@ -341,7 +341,7 @@ namespace AddIns.Tests {
 				post = Encoding.UTF8.GetString(form.WebBrowser.PostData);
 				form.WebBrowser.Navigate(new Uri(order).AbsoluteUri);
 			});
-			typeof(DMEHub).GetMethod("OpenOrderSite", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hub, null);
+			Ui.Call(hub, "OpenOrderSite");
 
 			Assert.EndsWith("&providerjson=", post);  // no visit: no rendering provider
 			RelAttachmentGroup saved = ObjectContext.Table(typeof(RelAttachmentGroup)).Cast<RelAttachmentGroup>().Single(r => r.PersonUid == patient.PersonUid);
