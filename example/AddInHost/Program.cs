@@ -66,8 +66,8 @@ namespace AddInHost {
 			foreach (string row in All("find-row")) { EntityObject o = (EntityObject)Activator.CreateInstance(cyviRix.Prm.Client.UI.BaseControls.FindTables.EntityType(Key(row))); o.GetType().GetProperty("Name").SetValue(o, Value(row), null); context.Add(o); }
 			foreach (string field in All("fhir-field")) context.Add(new ListFhirLaunchParameterField { Name = Key(field), ContextType = Value(field), FhirLaunchParameterFieldUid = NameUid(field) });
 			foreach (string setting in All("practice")) PrmApplication.ApplicationContext.CurrentUser.SetPracticeSetting(Key(setting), Value(setting));
-			Issue3Rows(context, patient);
-			Issue4Rows(context, patient);
+			ClipboardUserAndProviderRows(context, patient);
+			DocumentRows(context, patient);
 			ListAddIn addIn = context.Add(new ListAddIn { Name = arguments[0], Data = Get("data", ""), AttachmentTypeUid = Guid.NewGuid() });
 
 			string className = arguments[0].Contains(".") ? arguments[0] : "cyviRix.Prm.AddIns." + arguments[0];
@@ -102,10 +102,10 @@ namespace AddInHost {
 			(instance as IDisposable)?.Dispose();
 		}
 
-		// Issue 3: what the user copied (--clipboard-image FILE, --clipboard-text TEXT, --clipboard-file FILE...),
+		// What the user copied (--clipboard-image FILE, --clipboard-text TEXT, --clipboard-file FILE...),
 		// the signed-in user's and provider's rows (--user-id, --provider-id, --service-site-id), product
 		// parameters (--product-parameter NAME=VALUE) and the patient's --phone and --middle name.
-		static void Issue3Rows(ObjectContext context, Patient patient) {
+		static void ClipboardUserAndProviderRows(ObjectContext context, Patient patient) {
 			if (Get("clipboard-image") != null) {
 				DataObject copied = new DataObject();
 				copied.SetImage(System.Drawing.Image.FromFile(Get("clipboard-image")));
@@ -126,9 +126,9 @@ namespace AddInHost {
 			patient.Person.MiddleName = Get("middle");
 		}
 
-		// Issue 4: the CDA section sets of the continuity-of-care documents, the HL7 partner rows
+		// The CDA section sets of the continuity-of-care documents, the HL7 partner rows
 		// (--hl7-partner NAME) and the patient's address (--address "LINE1;CITY;STATE;ZIP").
-		static void Issue4Rows(ObjectContext context, Patient patient) {
+		static void DocumentRows(ObjectContext context, Patient patient) {
 			context.Add(new ListCDASection { RowUid = SystemGuid.CdaSectionC32, Name = "HITSP C32", TemplateIds = "2.16.840.1.113883.10.20.1;2.16.840.1.113883.3.88.11.32.1" });
 			context.Add(new ListCDASection { RowUid = SystemGuid.CdaSectionCcda, Name = "C-CDA", TemplateIds = "2.16.840.1.113883.10.20.22.1.1;2.16.840.1.113883.10.20.22.1.2" });
 			foreach (string partner in All("hl7-partner")) context.Add(new HL7Partner { ExternalId = partner, Name = partner });
@@ -138,12 +138,12 @@ namespace AddInHost {
 			}
 		}
 
-		// Issue 4: translate FILE: hands the file's text to the class's getTransform (CCDTranslator) and prints the result.
+		// translate FILE: hands the file's text to the class's getTransform (CCDTranslator) and prints the result.
 		static void Translate(object translator, string file) {
 			Console.WriteLine(translator.GetType().GetMethod("getTransform").Invoke(translator, new object[] { File.ReadAllText(file) }));
 		}
 
-		// Issue 3: signature TYPE TITLE [--hide-permanent yes]: opens the pad, then prints the answer and saves the signature.
+		// signature TYPE TITLE [--hide-permanent yes]: opens the pad, then prints the answer and saves the signature.
 		static void Signature(IAddInSignatureCapture pad) {
 			if (Get("hide-permanent") != null) pad.HidePermanentSignature();
 			bool opened = pad.InitializePad(arguments.Count > 2 ? arguments[2] : "Patient", arguments.Count > 3 ? arguments[3] : "Signature");
@@ -159,7 +159,7 @@ namespace AddInHost {
 			}
 		}
 
-		// Issue 5: find TABLE [TEXT]: the find table's control as the client's find dialog makes it, TEXT typed, the rows listed.
+		// find TABLE [TEXT]: the find table's control as the client's find dialog makes it, TEXT typed, the rows listed.
 		static void Find(string table, string text) {
 			var find = cyviRix.Prm.Client.UI.BaseControls.FindTables.CreateControl(null, new cyviRix.Prm.Client.Data.SelectedItemsCollection(), table,
 				new cyviRix.Prm.Client.UI.BaseControls.ReadXmlFindAttributes { FindTableName = table });

@@ -105,11 +105,14 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 			return names;
 		}
 
+		/// <summary>The rows of a business-object table (a find view's rows, where the view is built from other tables).</summary>
+		protected virtual IEnumerable<object> Table(Type type) { return ObjectContext.Table(type).Cast<object>().ToList(); }
+
 		/// <summary>The rows of the business-object table named like the find table, kept to those matching the find's context where a row has that column.</summary>
 		IEnumerable<object> Rows() {
 			Type type = FindTables.EntityType(findTableName);
 			if (type == null) return Enumerable.Empty<object>();
-			IEnumerable<object> rows = ObjectContext.Table(type).Cast<object>().ToList();
+			IEnumerable<object> rows = Table(type);
 			foreach (KeyValuePair<string, object> pair in xmlFindAttributes?.ControlContext ?? new ControlContext()) {
 				System.Reflection.PropertyInfo column = type.GetProperty(pair.Key);
 				if (column != null) rows = rows.Where(row => string.Equals(Convert.ToString(column.GetValue(row, null)), Convert.ToString(pair.Value), StringComparison.OrdinalIgnoreCase));
@@ -186,7 +189,7 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 		}
 	}
 
-	/// <summary>A text box bound to a find table: "..." opens FormFind, the pick becomes SelectedItems.</summary>
+	/// <summary>A text box bound to a find table: "..." opens FormFind, the pick becomes SelectedItems (with MultiSelect, the current items start picked).</summary>
 	public partial class FindTextControl : UserControl, ISupportInitialize {
 		readonly TextBox text = new TextBox { Dock = DockStyle.Fill, ReadOnly = true };
 		readonly Button button = new Button { Text = "...", Dock = DockStyle.Right, Width = 28 };
@@ -215,8 +218,9 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 		public Guid SelectedGuid { get => selectedItems.Count > 0 ? selectedItems[0].GuidKey : Guid.Empty; set => LoadData(value); }
 		public string SelectedName => selectedItems.Count > 0 ? selectedItems[0].Name : null;
 		public string SelectedTag => selectedItems.Count > 0 ? selectedItems[0].Tag : null;
+		string SelectedNames => string.Join("; ", selectedItems.Select(i => i.Name));
 
-		public void SetSelectedItemsCollection(SelectedItemsCollection items) { selectedItems = items ?? new SelectedItemsCollection(); text.Text = SelectedName; Refresh(); }
+		public void SetSelectedItemsCollection(SelectedItemsCollection items) { selectedItems = items ?? new SelectedItemsCollection(); text.Text = SelectedNames; Refresh(); }
 		public bool ValidateRequired() { return !Required || selectedItems.Count > 0; }
 		public void BeginInit() { }
 		public void EndInit() { }
@@ -230,6 +234,8 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 		public void ShowFind() {
 			using (FormFind form = new FormFind(null, FindTableName)) {
 				foreach (KeyValuePair<string, object> pair in ControlContext) form.ControlContext.Add(pair.Key, pair.Value);
+				form.ControlFind.MultiSelect = MultiSelect;
+				form.ControlFind.SelectedItems.AddRange(selectedItems);
 				if (form.ShowDialog(this) != DialogResult.OK) return;
 				SetSelection(form.ControlFind.SelectedItems);
 			}
@@ -246,7 +252,7 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 
 		void SetSelection(SelectedItemsCollection items) {
 			selectedItems = items;
-			text.Text = SelectedName;
+			text.Text = SelectedNames;
 			SelectionChanged?.Invoke(this, EventArgs.Empty);
 		}
 	}
@@ -284,6 +290,12 @@ namespace cyviRix.Prm.Client.UI.PrmGeneralControls.Find {
 
 		public virtual Type SpreadType => typeof(PrmSpreadSingleSheetData);
 
+		/// <summary>Several rows can be picked (Ctrl- and Shift-click); the picked items' rows start picked.</summary>
+		public bool MultiSelect {
+			get => Spread.list.SelectionMode == SelectionMode.MultiExtended;
+			set => Spread.list.SelectionMode = value ? SelectionMode.MultiExtended : SelectionMode.One;
+		}
+
 		public virtual void Init(PrmSpreadSingleSheetData spread) {
 			Spread = spread;
 			spread.Dock = DockStyle.Fill;
@@ -312,15 +324,29 @@ namespace cyviRix.Prm.Client.UI.PrmGeneralControls.Find {
 		}
 
 		public void Prepopulate() { Access.Prepopulate(); ShowResults(); }
-		public void ShowResults() { Spread.SetRows(Access.EntityObjectResultList); }
+		public void ShowResults() {
+			Spread.SetRows(Access.EntityObjectResultList);
+			if (!MultiSelect || SelectedItems.Count == 0) return;
+			Spread.list.ClearSelected();
+			for (int row = 0; row < Spread.RowCount; row++)
+				if (SelectedItems.Any(i => i.GuidKey == ((EntityObject)Access.EntityObjectResultList[row]).RowUid)) Spread.list.SetSelected(row, true);
+		}
 
-		public bool SelectCurrent() { return Spread.list.SelectedIndex >= 0 && SelectRow(Spread.list.SelectedIndex); }
+		/// <summary>Picks the rows selected in the list (one, or with MultiSelect every selected row).</summary>
+		public bool SelectCurrent() {
+			SelectedItems.Clear();
+			return Spread.list.SelectedIndices.Count > 0 && Spread.list.SelectedIndices.Cast<int>().ToList().All(Pick);
+		}
 
 		public bool SelectRow(int row) {
+			SelectedItems.Clear();
+			return Pick(row);
+		}
+
+		bool Pick(int row) {
 			object o = Access.EntityObjectResultList[row];
 			SelectedItem item = new SelectedItem();
 			Access.SetSelectedItem(item, o);
-			SelectedItems.Clear();
 			if (!SetSelectedItem(item, item.GuidKey, Spread.Cells, row)) return false;
 			SelectedItems.Add(item);
 			return true;

@@ -14,6 +14,7 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 			{ "Webcam", new[] { "cyviRix.Prm.AddIns.WebcamFindDBAccess", "cyviRix.Prm.AddIns.ControlFindWebcam" } },
 			{ "TwainDevice", new[] { "cyviRix.Prm.AddIns.TwainFindDBAccess", "cyviRix.Prm.AddIns.ControlFindTwain" } },
 			{ "CSSNScanner", new[] { null, "cyviRix.Prm.AddIns.ControlFindScanner", "ListScanner" } },
+			{ "ViewFindAttachments", new[] { "cyviRix.Prm.Client.UI.BaseControls.AttachmentFindDBAccess", null } },
 		};
 
 		public static Type FindType(string fullName) {

@@ -1,10 +1,14 @@
 // Stand-in for the EHR client's framework members the Midmark add-ins use: the application logger,
 // the date type, XML attribute helpers, the attachment record's date and
-// discrete data, the multi-select attachment find and the form-edit control's overridable parts.
+// discrete data and the attachment find.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Xml.Linq;
+using cyviRix.Prm.BusinessObject;
+using cyviRix.Prm.Client.Data;
+using Neo.Core;
 
 namespace cyviRix.Framework.Util {
 	public static partial class Logging {
@@ -56,17 +60,23 @@ namespace cyviRix.Prm.Client.UI.BaseControls {
 		public void Add(string key, object value, bool filter, bool readOnly) { this[key] = value; }
 	}
 
+	/// <summary>The find of attachments (find table ViewFindAttachments): the attachment view's rows; a picked row's ForeignUid is its attachment.</summary>
+	public class AttachmentFindDBAccess : FindDBAccess {
+		public AttachmentFindDBAccess(ObjectContext objectContext, SelectedItemsCollection selectedItemsCollection, string findTableName, ReadXmlFindAttributes xmlFindAttributes)
+			: base(objectContext, selectedItemsCollection, findTableName, xmlFindAttributes) { }
+
+		protected override IEnumerable<object> Table(Type type) { return new ViewFindAttachmentsFactory(objectContext).Find(new FetchSpecification()); }
+
+		public override void SetSelectedItem(SelectedItem item, object o) {
+			base.SetSelectedItem(item, o);
+			item.ForeignUid = ((ViewFindAttachments)o).AttachmentUid;
+		}
+	}
 }
 
 namespace cyviRix.Prm.Client.Data {
 	public partial class SelectedItem {
 		/// <summary>The uid of the row the picked find row stands for (a find view's attachment, for example).</summary>
 		public Guid ForeignUid { get; set; }
-	}
-}
-
-namespace cyviRix.Prm.Client.UI.PrmGeneralControls.Find {
-	public partial class ControlFindGeneric {
-		public bool MultiSelect { get; set; }
 	}
 }

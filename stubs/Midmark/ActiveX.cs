@@ -5,6 +5,7 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Midmark.IQconnect;
 
@@ -77,7 +78,10 @@ namespace AxSPIROACTIVEXLib {
 }
 
 namespace AxERCACTIVEXLib {
-	/// <summary>The ECG/spirometry report viewer: a review adds the reviewer's text from the device data.</summary>
+	/// <summary>
+	/// The ECG/spirometry report viewer: a review raises the request the device data names (the event of the
+	/// viewer's button the reviewer clicks), then adds the reviewer's text from the device data.
+	/// </summary>
 	public class AxERCActiveX : MidmarkAxControl {
 		byte[] report;
 		public event EventHandler ReviewEnding, ReportDataChanged, DoSpiroPost, ReturnToSpiroTest, RequestSerialCompare, RequestSpiroTrending;
@@ -88,7 +92,9 @@ namespace AxERCACTIVEXLib {
 
 		public int StartReview() {
 			if (report == null) return NoReport;
-			string text = DeviceData.Load()?.ReviewText;
+			DeviceData data = DeviceData.Load();
+			if (!string.IsNullOrEmpty(data?.Request)) (typeof(AxERCActiveX).GetField(data.Request, BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(this) as EventHandler)?.Invoke(this, EventArgs.Empty);
+			string text = data?.ReviewText;
 			if (!string.IsNullOrEmpty(text)) {
 				report = DeviceData.Review(report, text);
 				ReportDataChanged?.Invoke(this, EventArgs.Empty);
@@ -104,11 +110,12 @@ namespace AxERCACTIVEXLib {
 }
 
 namespace AxECGSERIALXLib {
+	/// <summary>The ECG serial compare: the reports it is given, compared when displayed.</summary>
 	public class AxEcgSerialX : MidmarkAxControl {
-		int reports;
-		public void ClearReports() { reports = 0; }
-		public int AddEcgReportFromMemory(object data) { if (Bytes(data) == null) return NoReport; reports++; return 0; }
-		public int DisplayEcgSerialReport() { return reports > 0 ? 0 : NoReport; }
+		readonly System.Collections.Generic.List<byte[]> reports = new System.Collections.Generic.List<byte[]>();
+		public void ClearReports() { reports.Clear(); }
+		public int AddEcgReportFromMemory(object data) { if (Bytes(data) == null) return NoReport; reports.Add(Bytes(data)); return 0; }
+		public int DisplayEcgSerialReport() { return reports.Count > 0 ? 0 : NoReport; }
 	}
 }
 

@@ -5,6 +5,7 @@
 //       <DiscreteData>...one XML element...</DiscreteData>
 //     </Report>
 //     <Review>text a reviewer adds to a report</Review>
+//     <Request>the viewer's request the reviewer makes: RequestSerialCompare, RequestSpiroTrending, DoSpiroPost or ReturnToSpiroTest</Request>
 //   </MidmarkDevices>
 // File (relative to the XML file) or Text gives the report's bytes. Unset variable: no device is there.
 using System;
@@ -41,6 +42,8 @@ namespace Midmark.IQconnect {
 		public IEnumerable<string> Devices => root.Elements("Report").Select(r => (string)r.Attribute("Device")).Where(DeviceIds.ContainsKey).Distinct();
 
 		public string ReviewText => (string)root.Element("Review");
+
+		public string Request => (string)root.Element("Request");
 
 		/// <summary>The reports one device captures in a test, each with a new id.</summary>
 		public List<DeviceReport> Reports(string device) {

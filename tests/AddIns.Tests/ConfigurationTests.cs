@@ -21,7 +21,7 @@ using Xunit;
 using Message = cyviRix.Prm.ApproveAttachmentMessage.Message;
 
 namespace AddIns.Tests {
-	/// <summary>Issue 8: configuration editors, note-processor settings, samples and the Approve Attachment message type.</summary>
+	/// <summary>Configuration editors, note-processor settings, samples and the Approve Attachment message type.</summary>
 	public class ConfigurationTests {
 		readonly ObjectContext context = new ObjectContext();
 
@@ -151,15 +151,21 @@ namespace AddIns.Tests {
 
 		[Fact]
 		public void ResultsProcessorSettingsRoundTripTheLoincListAndKeepIcdAsLoaded() {
-			ResultsProcessorConfiguration start = new ResultsProcessorConfiguration { EnableIcd = true, ResultLOINCList = new List<ResultLOINC> { new ResultLOINC { LOINCUid = Guid.NewGuid(), Name = "Hemoglobin A1c", Code = "4548-4" } } };
-			ListLOINC ldl = new ObjectContext().Add(new ListLOINC { Name = "LDL", Code = "13457-7" });
+			ListLOINC a1c = context.Add(new ListLOINC { Name = "Hemoglobin A1c", Code = "4548-4" });
+			context.Add(new ListLOINC { Name = "LDL", Code = "13457-7" });
+			ResultsProcessorConfiguration start = new ResultsProcessorConfiguration { EnableIcd = true, ResultLOINCList = new List<ResultLOINC> { new ResultLOINC { LOINCUid = a1c.RowUid, Name = a1c.Name, Code = a1c.Code } } };
 			string saved = Configure<FormEdit>(new ControlResultsProcessorConfiguration(), Serialize(start), form => {
 				Assert.False(Find<CheckBox>(form, "checkboxAssignICD").Visible);
 				Find<CheckBox>(form, "checkboxAssignCPT").Checked = true;
 				FindTextControl find = Find<FindTextControl>(form, "_findLOINC");
-				SelectedItemsCollection loaded = find.SelectedItems;
-				find.LoadData(ldl.RowUid);
-				find.SelectedItems.InsertRange(0, loaded);
+				Ui.WhenShown<FormFind>(dialog => {
+					ListBox rows = Ui.All(dialog).OfType<ListBox>().Single();
+					Assert.Equal(new[] { "Hemoglobin A1c" }, rows.SelectedItems.Cast<string>());
+					rows.SetSelected(rows.Items.IndexOf("LDL"), true);
+					dialog.AcceptButton.PerformClick();
+				});
+				find.ShowFind();
+				Assert.Equal("Hemoglobin A1c; LDL", Ui.All(find).OfType<TextBox>().Single().Text);
 			});
 			ResultsProcessorConfiguration end = Deserialize<ResultsProcessorConfiguration>(saved);
 			Assert.True(end.EnableCpt && end.EnableIcd && !end.IsExclude);

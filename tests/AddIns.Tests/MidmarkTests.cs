@@ -59,7 +59,13 @@ namespace AddIns.Tests {
 		}
 
 		Attachment Stored(Patient patient, string extension, string text, DateTime date) {
-			return context.Add(new Attachment { PersonUid = patient.PersonUid, FileExtension = extension, AttachmentContentType = extension, AttachmentData = Encoding.UTF8.GetBytes(text), FileDate = date, IntermediateData = "<Data/>" });
+			return context.Add(new Attachment { FileName = text, PersonUid = patient.PersonUid, FileExtension = extension, AttachmentContentType = extension, AttachmentData = Encoding.UTF8.GetBytes(text), FileDate = date, IntermediateData = "<Data/>" });
+		}
+
+		/// <summary>The device file names the request the reviewer makes in the v8 viewer.</summary>
+		void Requests(string request) {
+			Installed(MidmarkUtil.MidmarkVersion.Version8);
+			File.WriteAllText(Path.Combine(folder, "devices.xml"), Devices.Replace("</MidmarkDevices>", "<Request>" + request + "</Request></MidmarkDevices>"));
 		}
 
 		static void AssertJpegThumbnail(IAddIn_AttachmentInfo info) {
@@ -213,6 +219,55 @@ namespace AddIns.Tests {
 			ecg.Display(ref ecgInfo, false, out modified);
 			Assert.True(modified);
 			Assert.Equal("ECG 1" + Environment.NewLine + "Reviewed: normal", Encoding.UTF8.GetString(ecgInfo.buffer));
+		}
+
+		[Fact]
+		public void EcgReviewComparesThePickedEcgsOfThePatient() {
+			Requests("RequestSerialCompare");
+			Visit visit = NewVisit();
+			foreach (string ecg in new[] { "ECG 1", "ECG 2", "ECG 3" }) Stored(visit.Patient, ".midmark_ecg", ecg, DateTime.Today);
+			Stored(visit.Patient, ".midmark_spiro", "Spiro 1", DateTime.Today);
+			Stored(NewVisit().Patient, ".midmark_ecg", "Other ECG", DateTime.Today);
+			ListProductParameter multiSelect = context.Add(new ListProductParameter { ParameterName = "MidmarkMultiSelectCompare" });
+			string[] listed = null;
+			List<byte[]> compared = null;
+			Ui.WhenShown<FormFind>(find => {
+				ListBox rows = Ui.All(find).OfType<ListBox>().Single();
+				listed = rows.Items.Cast<string>().ToArray();
+				rows.SetSelected(rows.Items.IndexOf("ECG 3"), true);
+				rows.SetSelected(rows.Items.IndexOf("ECG 1"), true);
+				find.AcceptButton.PerformClick();
+			});
+			parent.ControlAdded += (s, e) => { if (e.Control is AxECGSERIALXLib.AxEcgSerialX serial) compared = (List<byte[]>)Ui.Field(serial.GetType(), "reports").GetValue(serial); };
+			try {
+				MidmarkECG ecg = new MidmarkECG();
+				ecg.Init(new ListAddIn(), parent);
+				ecg.Visit = visit;
+				IAddIn_AttachmentInfo info = new IAddIn_AttachmentInfo { contentType = ".midmark_ecg", buffer = Encoding.UTF8.GetBytes("ECG 4") };
+				ecg.Display(ref info, false, out bool modified);
+			}
+			finally { multiSelect.Delete(); }
+			Assert.Equal(new[] { "ECG 1", "ECG 2", "ECG 3" }, listed.OrderBy(n => n));
+			Assert.Equal(new[] { "ECG 1", "ECG 3" }, compared.Select(Encoding.UTF8.GetString).OrderBy(r => r));
+		}
+
+		[Fact]
+		public void SpirometryReviewRunsThePostSessionItRequestsUnlessReadOnly() {
+			Requests("DoSpiroPost");
+			MidmarkSpiro spiro = new MidmarkSpiro();
+			spiro.Init(new ListAddIn(), parent);
+			spiro.Visit = NewVisit();
+			IAddIn_AttachmentInfo info = new IAddIn_AttachmentInfo { contentType = ".midmark_spiro", buffer = Encoding.UTF8.GetBytes("FVC 3.9") };
+			spiro.Display(ref info, false, out bool modified);
+			Assert.True(modified);
+			Assert.Equal(string.Join(Environment.NewLine, "FVC 3.9", "FVC 4.1", "Reviewed: normal"), Encoding.UTF8.GetString(info.buffer));
+
+			string refusal = null;
+			Ui.WhenShown<Form>(box => { refusal = Ui.MessageText(box); box.Close(); }, "");
+			info.buffer = Encoding.UTF8.GetBytes("FVC 3.9");
+			spiro.Display(ref info, true, out modified);
+			Assert.Equal("You cannot peform tests since it is read only", refusal);
+			Assert.Equal("FVC 3.9" + Environment.NewLine + "Reviewed: normal", Encoding.UTF8.GetString(info.buffer));
 		}
 
 		[Fact]

@@ -17,7 +17,7 @@ using Microsoft.Win32;
 using Xunit;
 
 namespace AddIns.Tests {
-	/// <summary>QRS, Welch Allyn and ndd devices and the spot vital signs (issue 7), behind the licence checks.</summary>
+	/// <summary>QRS, Welch Allyn and ndd devices and the spot vital signs, behind the licence checks.</summary>
 	public class QRSTests : IDisposable {
 		readonly string dir = Path.Combine(Path.GetTempPath(), "qrs-tests-" + Guid.NewGuid().ToString("N"));
 		readonly List<string> variables = new List<string>();

@@ -24,9 +24,9 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace AddIns.Tests {
-	/// <summary>Issue 3: clipboard, webcam, signature pad and the four launchers.</summary>
+	/// <summary>Clipboard, webcam, signature pad and the four launchers.</summary>
 	public class WebcamTests : IDisposable {
-		readonly string dir = Path.Combine(Path.GetTempPath(), "issue3-" + Guid.NewGuid().ToString("N"));
+		readonly string dir = Path.Combine(Path.GetTempPath(), "webcam-" + Guid.NewGuid().ToString("N"));
 		readonly ObjectContext context = new ObjectContext();
 
 		public WebcamTests() { Directory.CreateDirectory(dir); }
