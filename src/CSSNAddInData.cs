@@ -67,7 +67,7 @@ namespace cyviRix.Prm.AddIns
                 string key, value;
                 foreach (string item in data.Split(';'))
                 {
-                    string[] pair = item.Trim().Split('=');
+                    string[] pair = item.Trim().Split(new char[] { '=' }, 2);
                     key = pair[0].Trim();
                     if (!string.IsNullOrEmpty(key))
                     {

@@ -133,17 +133,17 @@ namespace cyviRix.Prm.AddIns
 
             if (textBox == _textBoxGroupID || textBox == _textBoxMemberID)
             {
-                SetIds(text, null);
+                SetIds(text, textBox == _textBoxMemberID ? "ID_Number" : "Group_Number");
                 return;
             }
             else if (textBox == _textBoxPrimaryCopay || textBox == _textBoxSpecialistCopay || textBox == _textBoxOtherCopay)
             {
-                SetCopay(text, null);
+                SetCopay(text, textBox == _textBoxPrimaryCopay ? "Office_Copay" : textBox == _textBoxSpecialistCopay ? "Specialist_Copay" : "Other_Copay");
                 return;
             }
             else if (textBox == textAddress)
             {
-                SetAddress(text, null);
+                SetAddress(text, "Insurance_Address");
                 return;
             }
             else if (textBox != null)

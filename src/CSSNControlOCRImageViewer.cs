@@ -57,6 +57,7 @@ namespace cyviRix.Prm.AddIns {
 
         public void SelectThumbnail(int side) {
             this.side = side;
+            this.leftHighlighted = side == 0;
             if (side == 0) {
                 this.pbImage.Image = this.pbImageLeft.Image;
             }
@@ -157,6 +158,7 @@ namespace cyviRix.Prm.AddIns {
             imageRight = (Image)this.pbImageRight.Image.Clone();
             this.pbImageLeft.Image = imageRight;
             this.pbImageRight.Image = imageLeft;
+            this.pbImage.Image = this.leftHighlighted ? this.pbImageLeft.Image : this.pbImageRight.Image;
         }
 
         public void GetImages(out Image imageLeft, out Image imageRight) {

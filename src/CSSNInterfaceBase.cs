@@ -645,18 +645,18 @@ namespace cyviRix.Prm.AddIns
                 }
                 imageStream = bytes;
 
+                // The stream stays open: the image reads from it for as long as it lives.
                 MemoryStream memoryStream = new MemoryStream(imageStream);
 
                 Image image = Image.FromStream(memoryStream);
-                memoryStream.Close();
                 return image;
             }
             return null;
         }
 
         /// <summary>
-        /// Returns null for a missing file or any path containing ".ejpg"; otherwise it decodes the
-        /// file and closes the stream.
+        /// Returns null for a missing file or any path containing ".ejpg"; otherwise it decodes a
+        /// copy of the file held in memory, which the image keeps, and closes the file.
         /// </summary>
         protected Image GetImageFromFile(string filePath)
         {
@@ -671,7 +671,10 @@ namespace cyviRix.Prm.AddIns
             }
 
             FileStream fileStream = new FileStream(filePath, System.IO.FileMode.Open);
-            Image image = Image.FromStream(fileStream);
+            MemoryStream memoryStream = new MemoryStream();
+            fileStream.CopyTo(memoryStream);
+            memoryStream.Position = 0;
+            Image image = Image.FromStream(memoryStream);
             fileStream.Close();
             fileStream = null;
             return image;

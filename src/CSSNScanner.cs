@@ -207,6 +207,11 @@ namespace cyviRix.Prm.AddIns
 
                         parentForm?.SetStatusText("");
                     }
+                    else
+                    {
+                        // A cancelled review returns no attachments, so Import returns false.
+                        rv = -1;
+                    }
                 }
             }
 

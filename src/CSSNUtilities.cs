@@ -110,9 +110,9 @@ namespace cyviRix.Prm.AddIns
                     byteArr[i] = (byte)charArr[i];
                 }
 
+                // The stream stays open: the image reads from it for as long as it lives.
                 MemoryStream testStream = new MemoryStream(byteArr);
                 System.Drawing.Image img = System.Drawing.Image.FromStream(testStream);
-                testStream.Close();
                 return img;
             }
             else

@@ -250,7 +250,8 @@ namespace cyviRix.Prm.AddIns
 
 			if (startpos >= 0 && (testpos>0) && endpos>testpos)
 			{
-				parseData(swipedText);
+				if (!parseData(swipedText))
+					return false;
 				System.Windows.Forms.SendKeys.Flush();
 				clearSwipeText(); // may want to do this outside if not modal
 				
@@ -264,7 +265,7 @@ namespace cyviRix.Prm.AddIns
 		}
 
 
-		private void parseData(string sw)
+		private bool parseData(string sw)
 		{
 			try
 			{
@@ -335,8 +336,9 @@ namespace cyviRix.Prm.AddIns
 			{
 				//for any error handling
 				reset();
+				return false;
 			}
-			
+			return true;
 		}
 
 		public void reset()

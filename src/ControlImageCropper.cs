@@ -212,8 +212,8 @@ namespace cyviRix.Prm.AddIns
 					cropArea.Height = cropArea.Height - shiftY;
 				}
 
-				Bitmap bmpImage = new Bitmap(image);
-				bmpCrop = bmpImage.Clone(cropArea, bmpImage.PixelFormat);
+				using (Bitmap bmpImage = new Bitmap(image))
+					bmpCrop = bmpImage.Clone(cropArea, bmpImage.PixelFormat);
 			}
 			catch
 			{ }
@@ -666,9 +666,9 @@ namespace cyviRix.Prm.AddIns
 
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing && (components != null))
+			if (disposing && (pictureBox != null))
 			{
-				components.Dispose();
+				components?.Dispose();
 				pictureBox.Invalidate();
 				pictureBox.MouseLeave -= new System.EventHandler(this.pictureBox_MouseLeave);
 				pictureBox.MouseMove -= new MouseEventHandler(this.pictureBox_MouseMove);

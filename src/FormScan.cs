@@ -407,6 +407,7 @@ namespace cyviRix.Prm.AddIns
             !textFileName.ValidateRequired())
         {
           e.Cancel = true;
+          defaultScan = false;
           return;
         }
 

@@ -361,7 +361,14 @@ namespace cyviRix.Prm.AddIns
 					// The RGB24 frame is stored bottom-up. Starting at the last row (ptr + size -
 					// stride) with a negative stride makes Bitmap read rows upward, so the image
 					// comes out upright. At 640x480, the last row starts at offset 921600 - 1920.
-					Bitmap bitmap = new Bitmap(width, height, -stride, PixelFormat.Format24bppRgb, (IntPtr)(ptr.ToInt64() + size - stride));
+					// The shown bitmap is a copy, so the frame buffer is freed here and the
+					// previous snapshot is disposed when this one replaces it.
+					Bitmap frame = new Bitmap(width, height, -stride, PixelFormat.Format24bppRgb, (IntPtr)(ptr.ToInt64() + size - stride));
+					Bitmap bitmap = frame.Clone(new Rectangle(0, 0, width, height), PixelFormat.Format24bppRgb);
+					frame.Dispose();
+					Marshal.FreeCoTaskMem(ptr);
+					if (this.pictureCapture.Image != null)
+						this.pictureCapture.Image.Dispose();
 					this.pictureCapture.Image = bitmap;
 					this.imageBuffer = Uty.ImageToJpgBytes(bitmap, false);
 

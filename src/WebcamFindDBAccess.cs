@@ -46,6 +46,9 @@ namespace cyviRix.Prm.AddIns
 			int hr = devEnumerator.CreateClassEnumerator(FilterCategory.VideoInputDevice, out enumerator, CDef.None);
 			DsError.ThrowExceptionForHR(hr);
 			Marshal.ReleaseComObject(devEnumerator);
+			// S_FALSE: the category has no device and no enumerator.
+			if (enumerator == null)
+				return;
 
 			int index = 0;
 			IMoniker[] monikers = new IMoniker[1];

@@ -93,6 +93,13 @@ namespace AddIns.Tests {
 
 		static void Click(Form form, string button) { ((Button)Ui.Field(form.GetType(), button).GetValue(form)).PerformClick(); }
 
+		static Image Picture(Control viewer, string box) { return ((PictureBox)Ui.Field(viewer.GetType(), box).GetValue(viewer)).Image; }
+
+		static void Drop(CSSNFormOCRImageDataMapping form, string box, string text) {
+			Control data = form.OCRDataControl.Control;
+			Ui.Call(Ui.Field(data.GetType(), box).GetValue(data), "OnDragDrop", new DragEventArgs(new DataObject(DataFormats.Text, text), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+		}
+
 		static Size SizeOf(byte[] jpeg) {
 			using (Image image = System.Drawing.Image.FromStream(new MemoryStream(jpeg))) return image.Size;
 		}
@@ -137,6 +144,13 @@ namespace AddIns.Tests {
 					Assert.Equal("Driver License OCR Mapping", form.Text);
 					((CheckBox)Ui.Field(form.GetType(), "cbCropPhoto").GetValue(form)).Checked = true;
 					Click(form, "buttonRotateImage90");
+					// A disposed cropper no longer follows the mouse over the picture.
+					ControlImageCropper cropper = ((CSSNControlOCRImageViewer)form.Control).imageCropper;
+					int crops = 0;
+					cropper.NewCroppedImage += (s, e) => crops++;
+					cropper.Dispose();
+					Ui.Call(Ui.Field(form.Control.GetType(), "pbImage").GetValue(form.Control), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 5, 5, 0));
+					Assert.Equal(0, crops);
 					form.OKButton.PerformClick();
 				}));
 				Assert.Equal("43004", review.Data["Zip"]);
@@ -163,8 +177,23 @@ namespace AddIns.Tests {
 				Assert.Equal(Color.FromArgb(170, 170, 170).ToArgb(), scanner.ImageSideA.GetPixel(5, 5).ToArgb());
 				Assert.Equal(new Size(360, 440), scanner.ImageSideAB.Size);
 
-				Assert.True(review.Run(scanner, config, form => { Click(form, "buttonSwapImages"); form.OKButton.PerformClick(); }));
+				Assert.True(review.Run(scanner, config, form => {
+					Click(form, "buttonSwapImages");
+					Click(form, "buttonRotateLeft");
+					Assert.True(form.rbBackSide.Checked);
+					CSSNControlOCRImageViewer viewer = (CSSNControlOCRImageViewer)form.Control;
+					for (int swap = 0; swap < 2; swap++) {
+						viewer.SwapImages();
+						Assert.Same(Picture(viewer, "pbImageRight"), Picture(viewer, "pbImage"));
+					}
+					// Values dropped onto boxes that do not have the focus.
+					Drop(form, "_textBoxMemberID", "W123");
+					Drop(form, "_textBoxPrimaryCopay", "$25");
+					Drop(form, "textAddress", "PO Box 1234");
+					form.OKButton.PerformClick();
+				}));
 				Assert.Equal(Color.White.ToArgb(), scanner.ImageSideA.GetPixel(5, 5).ToArgb());
+				Assert.Equal("$25", review.Data["Office_Copay"]);
 				Assert.Equal("W123", review.Data["ID_Number"]);
 				Assert.Equal("G456", review.Data["Group_Number"]);
 				Assert.Equal("$75", review.Data["Other_Copay"]);

@@ -141,6 +141,9 @@ namespace AddIns.Tests {
 			Assert.False(reader.Done);
 			Assert.True(Swipe(reader, "%B5500000000000004^SMITH^27031010000000000000?;5500000000000004=27031010000000000000?"));
 			Assert.Equal(new[] { "SMITH", "", "5500000000000004", "03/27" }, new[] { reader.LastName, reader.FirstName, reader.AccountNo, reader.ExpirationDate });
+			reader.reset();
+			Assert.False(Swipe(reader, "%B4111111111111111^DOE/JOHN^?;?"));  // track 1 cut short after the name: not read
+			Assert.False(reader.Done);
 		}
 	}
 }

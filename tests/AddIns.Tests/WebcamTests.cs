@@ -128,6 +128,36 @@ namespace AddIns.Tests {
 			Assert.Contains("Webcam.Dispose", import.StackTrace);
 		}
 
+		[Fact]
+		public void WebcamSnapshotShowsTheFrameAndDisposesTheSnapshotItReplaces() {
+			File.WriteAllBytes(Path.Combine(dir, "desk.png"), Png(64, 48));
+			Environment.SetEnvironmentVariable("WEBCAM_IMAGE", Path.Combine(dir, "desk.png"));
+			Webcam webcam = new Webcam();
+			// Mono stops the camera choice at Marshal.ReleaseComObject: the camera is connected here as the choice connects it.
+			DirectShowLib.IGraphBuilder graph = (DirectShowLib.IGraphBuilder)Ui.Field(typeof(Webcam), "graphBuilder").GetValue(webcam);
+			DirectShowLib.SampleGrabber grabber = new DirectShowLib.SampleGrabber();
+			graph.AddFilter(grabber, "Grabber");
+			grabber.SetMediaType(new DirectShowLib.AMMediaType { majorType = DirectShowLib.MediaType.Video, subType = DirectShowLib.MediaSubType.RGB24, formatType = DirectShowLib.FormatType.VideoInfo });
+			grabber.SetBufferSamples(true);
+			new DirectShowLib.CreateDevEnum().CreateClassEnumerator(DirectShowLib.FilterCategory.VideoInputDevice, out System.Runtime.InteropServices.ComTypes.IEnumMoniker cameras, DirectShowLib.CDef.None);
+			System.Runtime.InteropServices.ComTypes.IMoniker[] camera = new System.Runtime.InteropServices.ComTypes.IMoniker[1];
+			cameras.Next(1, camera, IntPtr.Zero);
+			Guid filter = typeof(DirectShowLib.IBaseFilter).GUID;
+			camera[0].BindToObject(null, null, ref filter, out object source);
+			graph.AddFilter((DirectShowLib.IBaseFilter)source, "Video Capture");
+			((DirectShowLib.ICaptureGraphBuilder2)Ui.Field(typeof(Webcam), "captureGraphBuilder").GetValue(webcam)).RenderStream(DirectShowLib.PinCategory.Capture, DirectShowLib.MediaType.Video, source, grabber, null);
+			((DirectShowLib.IMediaControl)graph).Run();
+			Ui.Field(typeof(Webcam), "sampleGrabber").SetValue(webcam, grabber);
+
+			PictureBox picture = (PictureBox)Ui.Field(typeof(Webcam), "pictureCapture").GetValue(webcam);
+			Ui.Call(webcam, "buttonSnapshot_Click", null, EventArgs.Empty);
+			Image first = picture.Image;
+			Ui.Call(webcam, "buttonSnapshot_Click", null, EventArgs.Empty);
+			Assert.NotSame(first, picture.Image);
+			Assert.Throws<ArgumentException>(() => first.Width);
+			Assert.Equal(new Size(64, 48), picture.Image.Size);
+		}
+
 		// ---- SignatureCapture
 
 		static void Mouse(Control pad, string what, int x, int y) {

@@ -27,6 +27,7 @@ namespace cyviRix.Jalderia.AddIns
             panelImage.Controls.Add(imageControl);
 
             ocrDataControl = (IOCRDataControl)Activator.CreateInstance(typeOCRData);
+            ocrDataControl.ImageOnly = imageOnly;
             ocrDataControl.Dock = DockStyle.Top;
             ocrDataControl.Control.Location = new Point(0, 0);
             splitContainer.Panel2.Controls.Add(ocrDataControl.Control);
