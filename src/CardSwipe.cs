@@ -338,6 +338,7 @@ namespace cyviRix.Prm.AddIns
 				reset();
 				return false;
 			}
+			
 			return true;
 		}
 
