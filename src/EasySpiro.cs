@@ -80,7 +80,7 @@ namespace cyviRix.Prm.AddIns {
 						}
 					}
 				}
-				return true;
+				return attachmentInfos != null;
 			} catch (Exception exc) {
 				MessageBox.Show("Not able to start EasyOnPc Spirometry application.  Please make sure you have installed their software." + Environment.NewLine + exc.Message);
 				return false;
@@ -129,9 +129,9 @@ namespace cyviRix.Prm.AddIns {
 			if (!String.IsNullOrEmpty(gender))
 				xmlWriter.WriteElementString("Gender", gender);
 			if (!String.IsNullOrEmpty(ht.ToString()))
-				xmlWriter.WriteElementString("Height", ht.ToString());
+				xmlWriter.WriteElementString("Height", ht.ToString(CultureInfo.InvariantCulture));
 			if (!String.IsNullOrEmpty(wt.ToString()))
-				xmlWriter.WriteElementString("Weight", wt.ToString());
+				xmlWriter.WriteElementString("Weight", wt.ToString(CultureInfo.InvariantCulture));
 			if (!String.IsNullOrEmpty(eth))
 				xmlWriter.WriteElementString("Ethnicity", eth);
 			xmlWriter.WriteEndElement();
@@ -152,6 +152,7 @@ namespace cyviRix.Prm.AddIns {
 				filestream.Close();
 			} catch (Exception exception) {
 				string message = "File Attachment failure - " + exception.Message;
+				MessageBox.Show(message);
 			}
 		}
 

@@ -139,7 +139,7 @@ namespace cyviRix.Prm.AddIns
 					}
 				}
 				MessageBox.Show("Closing Application", "Status", MessageBoxButtons.OK);
-			return true;
+			return attachmentInfos != null;
 		}
 		private bool PlethBuffer()
 			
@@ -215,7 +215,7 @@ namespace cyviRix.Prm.AddIns
 			int Avg_Spo2 = Int_Obj_Oxi_spo2;
 			int pulse_Status = Int_Obj_Oxi_Status;
 			int Avg_Pulse_Rate = Int_Obj_Oxi_pulse;
-			FileStream fs = new FileStream("c:\\oximeter.txt", FileMode.OpenOrCreate, FileAccess.Write);
+			FileStream fs = new FileStream(Path.Combine(Path.GetTempPath(), "oximeter.txt"), FileMode.Create, FileAccess.Write);
 			StreamWriter m_streamWriter = new StreamWriter(fs);
 			m_streamWriter.Write("Pulse Oximetry ");
 			m_streamWriter.WriteLine("Report.");
@@ -242,9 +242,9 @@ namespace cyviRix.Prm.AddIns
 			attachmentInfo.filename = "Oxi_Report";
 			attachmentInfo.contentType = "QRS_Oxi";
 			
-			FileInfo f = new FileInfo("c:\\oximeter.txt");
+			FileInfo f = new FileInfo(Path.Combine(Path.GetTempPath(), "oximeter.txt"));
 			long filesize = f.Length;
-			FileStream fs1 = new FileStream("c:\\oximeter.txt", FileMode.Open, FileAccess.Read);
+			FileStream fs1 = new FileStream(Path.Combine(Path.GetTempPath(), "oximeter.txt"), FileMode.Open, FileAccess.Read);
 			BinaryReader br = new BinaryReader(fs1);
 			byte[] arraybuffer= br.ReadBytes((int)filesize);
 			attachmentInfo.buffer = arraybuffer;

@@ -102,7 +102,7 @@ namespace cyviRix.Prm.AddIns {
             int i5;
             int i6;
             int i7;
-            short i9;
+            short[] results = new short[12];
             int i15;
             int i16;
             int i17;
@@ -161,22 +161,22 @@ namespace cyviRix.Prm.AddIns {
                                     while (spiroCom.maneuverOn() == 0);
                                     spiroCom.GetFlowBuffer(ref flowIndex, ref aval2);
                                     spiroCom.GetVolumeBuffer(ref volumeIndex, ref aval2);
-                                    spiroCom.get_results(3, out i9);
-				                    i1=i9;
-				                    i2=(i9+1);
-				                    i3=(i9+2);
-				                    i4=(i9+3);
-				                    i5=(i9+4);
-				                    i6=(i9+5);
-				                    i7=(i9+6);
-				                    i15=(i9+7);
-				                    i16=(i9+8);
-				                    i17=(i9+9);
-				                    i18=(i9+10);
-				                    i19=(i9+11);
+                                    spiroCom.get_results(3, out results[0]);
+				                    i1=results[0];
+				                    i2=results[1];
+				                    i3=results[2];
+				                    i4=results[3];
+				                    i5=results[4];
+				                    i6=results[5];
+				                    i7=results[6];
+				                    i15=results[7];
+				                    i16=results[8];
+				                    i17=results[9];
+				                    i18=results[10];
+				                    i19=results[11];
                                     //file creation
 
-                                    FileStream fs = new FileStream("c:\\Spirometer.txt",FileMode.OpenOrCreate, FileAccess.Write);
+                                    FileStream fs = new FileStream(Path.Combine(Path.GetTempPath(), "Spirometer.txt"),FileMode.Create, FileAccess.Write);
                                     StreamWriter m_streamWriter = new StreamWriter(fs);
                                     m_streamWriter.Write("Pulmonary Function ");
                                     m_streamWriter.WriteLine("Report.");
@@ -226,9 +226,9 @@ namespace cyviRix.Prm.AddIns {
                                     fs.Close();
                                     AttachmentInfo.filename = "Spiro_Report";
                                     AttachmentInfo.contentType = "QRS_Spiro";
-                                    FileInfo fw2 = new FileInfo("c:\\Spirometer.txt");
+                                    FileInfo fw2 = new FileInfo(Path.Combine(Path.GetTempPath(), "Spirometer.txt"));
                                     long newFileLength = fw2.Length;
-                                    FileStream m_fileStream = new FileStream("c:\\Spirometer.txt", FileMode.Open, FileAccess.Read);
+                                    FileStream m_fileStream = new FileStream(Path.Combine(Path.GetTempPath(), "Spirometer.txt"), FileMode.Open, FileAccess.Read);
                                     BinaryReader m_binaryReader = new BinaryReader(m_fileStream);
                                     byte[] theBytes = m_binaryReader.ReadBytes((int)newFileLength);
                                     AttachmentInfo.buffer = theBytes;
@@ -253,7 +253,7 @@ namespace cyviRix.Prm.AddIns {
                 }
             }
             MessageBox.Show("Closing Application","Status",MessageBoxButtons.OK);
-            return true;
+            return attachmentInfos != null;
         }
 
         private string SplitJoinDateorm(string sDate)

@@ -144,12 +144,12 @@ namespace cyviRix.Prm.AddIns
                 registryByCurrentUserKey = GetCurrentUserRegistryKey(@"Software\Wow6432Node\QRS_Diagnostic_OEM", true);
                 if (registryByCurrentUserKey == null)
                 {
-                    registryByCurrentUserKey = GetCurrentUserRegistryKey(@"Software\QRS_Diagnostic_OEM", true);
+                    registryByCurrentUserKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\QRS_Diagnostic_OEM");
                 }
             }
 
-            Microsoft.Win32.RegistryKey registryKeyByLocalMachine = registryByLocalMachineKey.OpenSubKey(@"QRS_Diagnostic_OEM\Office_Medic", true);
-            Microsoft.Win32.RegistryKey registryKeyByCurrentUser = registryByCurrentUserKey.OpenSubKey(@"Office_Medic", true);
+            Microsoft.Win32.RegistryKey registryKeyByLocalMachine = registryByLocalMachineKey.CreateSubKey(@"QRS_Diagnostic_OEM\Office_Medic");
+            Microsoft.Win32.RegistryKey registryKeyByCurrentUser = registryByCurrentUserKey.CreateSubKey(@"Office_Medic");
 
             if (registryKeyByLocalMachine.GetValue("ExportOptions") == null)
             {

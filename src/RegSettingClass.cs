@@ -16,7 +16,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "NameOrder";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_MDW", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_MDW", val);
                 object ret = GetRegVal(hkval,@"Software\Cardio Control\MDW", val);                
                 return (NameOrder)System.Enum.Parse(typeof(NameOrder), ret.ToString(), true);
             }
@@ -26,7 +26,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "TitlePlacement";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_MDW", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_MDW", val);
                 object ret = GetRegVal(hkval, @"Software\Cardio Control\MDW", val);
                 return (TitlePlacement)System.Enum.Parse(typeof(TitlePlacement), ret.ToString(), true);
             }
@@ -36,7 +36,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "QTcMethod"; 
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_RECG", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_RECG", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Cardio Perfect",
                                         val);
@@ -50,7 +50,7 @@ namespace cyviRix.Prm.AddIns
             {
 
                 string val = "QTdLeadCount";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_RECG", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_RECG", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Cardio Perfect",
                                         val);
@@ -64,7 +64,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "QTdReferencePoint";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_RECG", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_RECG", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Cardio Perfect",
                                         val);
@@ -92,7 +92,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "HighestSTMethod";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_XECG", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_XECG", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Cardio Perfect ST",
                                         val);
@@ -106,7 +106,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "STPoint";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_XECG", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_XECG", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Cardio Perfect ST",
                                         val);
@@ -122,7 +122,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "FlowUnit";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_SPRO", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_SPRO", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Spiro Perfect",
                                         val);
@@ -135,7 +135,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "PressureUnit";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_SPRO", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_SPRO", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Spiro Perfect",
                                         val);
@@ -148,7 +148,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "TemperatureUnit";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_SPRO", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_SPRO", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Spiro Perfect",
                                         val);
@@ -162,7 +162,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "FinalResult";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_SPRO", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_SPRO", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Spiro Perfect",
                                         val);
@@ -175,7 +175,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "PercentageParameter";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_SPRO", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_SPRO", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Spiro Perfect",
                                         val);
@@ -189,7 +189,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "Humidity";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_SPRO", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_SPRO", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Spiro Perfect",
                                         val);
@@ -204,7 +204,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "Pressure";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_SPRO", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_SPRO", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Spiro Perfect",
                                         val);
@@ -217,7 +217,7 @@ namespace cyviRix.Prm.AddIns
             get
             {
                 string val = "SyringeVolume";
-                object hkval = int.Parse(cpwINI.IniReadValue("HKCU_SPRO", val).Substring(2), System.Globalization.NumberStyles.HexNumber);
+                object hkval = IniHexValue("HKCU_SPRO", val);
                 object ret = GetRegVal(hkval,
                                         @"Software\Cardio Control\MDW\Modules\Spiro Perfect",
                                         val);
@@ -252,6 +252,16 @@ namespace cyviRix.Prm.AddIns
         }
 
         #endregion General Settings
+        /// <summary>
+        /// The settings file's value of the key, written as a 2-character prefix and hex digits ("0x00000001"), or "" when the
+        /// file lacks the key: the registry alone then answers.
+        /// </summary>
+        private static object IniHexValue(string section, string key)
+        {
+            string value = cpwINI.IniReadValue(section, key);
+            return value.Length > 2 ? (object)int.Parse(value.Substring(2), System.Globalization.NumberStyles.HexNumber) : "";
+        }
+
         internal static object GetRegVal(object defval, string subkeyname, string valname)
         {
             object ret = "";

@@ -163,7 +163,7 @@ namespace cyviRix.Prm.AddIns
 				Varse(m_T.PredictedValues.GetParameter(SpiroRevisited.ParameterType.FVC),1,NULLVAL),
 				Varse(m_T.PredictedValues.GetParameter(SpiroRevisited.ParameterType.FEV1),1,NULLVAL),
 				Varse(m_T.PredictedValues.GetParameter(SpiroRevisited.ParameterType.FEV1p),1, 1),
-				Varse(m_T.PredictedValues.GetParameter(SpiroRevisited.ParameterType.FEV_05),m_FlowFactor, NULLVAL),
+				Varse(m_T.PredictedValues.GetParameter(SpiroRevisited.ParameterType.FEV_05),1, NULLVAL),
 				Varse(m_T.PredictedValues.GetParameter(SpiroRevisited.ParameterType.FEV_05p),1, NULLVAL),
 				Varse(m_T.PredictedValues.GetParameter(SpiroRevisited.ParameterType.PEF),m_FlowFactor, NULLVAL),
 				Varse(m_T.PredictedValues.GetParameter(SpiroRevisited.ParameterType.FEF_25),m_FlowFactor, NULLVAL),
@@ -228,7 +228,7 @@ namespace cyviRix.Prm.AddIns
 					case SpiroRevisited.EffortType.SVC:
 						newEffort.Type = "SVC";
 						newEffort.SVC = new SVCClass(
-							Varse(e.GetParameter(SpiroRevisited.ParameterType.FIF_75),1,NULLVAL),
+							Varse(e.GetParameter(SpiroRevisited.ParameterType.FIF_75),m_FlowFactor,NULLVAL),
 							Varse(e.GetParameter(SpiroRevisited.ParameterType.FIV_05),1,NULLVAL),
 							Varse(e.GetParameter(SpiroRevisited.ParameterType.FIV_05p),1,NULLVAL),
 							Varse(e.GetParameter(SpiroRevisited.ParameterType.FEF_25p),1,NULLVAL),
@@ -288,7 +288,7 @@ namespace cyviRix.Prm.AddIns
 				Varse(m_T.Efforts.GetFinalResult(SpiroRevisited.ParameterType.PIF,m_FinalResultsCalc == eFinalResultsCalc.BestComposite),m_FlowFactor,NULLVAL),
 				Varse(m_T.Efforts.GetFinalResult(SpiroRevisited.ParameterType.FIF_25,m_FinalResultsCalc == eFinalResultsCalc.BestComposite),m_FlowFactor,NULLVAL),
 				Varse(m_T.Efforts.GetFinalResult(SpiroRevisited.ParameterType.FIF_50,m_FinalResultsCalc == eFinalResultsCalc.BestComposite),m_FlowFactor,NULLVAL),
-				Varse(m_T.Efforts.GetFinalResult(SpiroRevisited.ParameterType.FIF_75,m_FinalResultsCalc == eFinalResultsCalc.BestComposite),1,NULLVAL),
+				Varse(m_T.Efforts.GetFinalResult(SpiroRevisited.ParameterType.FIF_75,m_FinalResultsCalc == eFinalResultsCalc.BestComposite),m_FlowFactor,NULLVAL),
 				Varse(m_T.Efforts.GetFinalResult(SpiroRevisited.ParameterType.FIV_05,m_FinalResultsCalc == eFinalResultsCalc.BestComposite),1,NULLVAL),
 				Varse(m_T.Efforts.GetFinalResult(SpiroRevisited.ParameterType.FIV_05p,m_FinalResultsCalc == eFinalResultsCalc.BestComposite),1,NULLVAL),
 				Varse(m_T.Efforts.GetFinalResult(SpiroRevisited.ParameterType.FEF_25p,m_FinalResultsCalc == eFinalResultsCalc.BestComposite),1,NULLVAL),

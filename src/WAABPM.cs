@@ -327,7 +327,7 @@ namespace cyviRix.Prm.AddIns
 
 				string fileExtension;
 				xmlnode2 = docElement.SelectSingleNode("//welch/FILEEXTENSION");
-				if (xmlnode2 != null && !String.IsNullOrEmpty(xmlnode2.FirstChild.Value))
+				if (xmlnode2 != null && xmlnode2.FirstChild != null && !String.IsNullOrEmpty(xmlnode2.FirstChild.Value))
 				{
 					fileExtension = xmlnode2.FirstChild.Value;
 				}
@@ -344,16 +344,16 @@ namespace cyviRix.Prm.AddIns
 			}
 			finally
 			{
-				if (arrProcesses.Length != 0)
+				if (arrProcesses.Length != 0 && !arrProcesses[0].HasExited)
 				{
 					arrProcesses[0].Kill();
 				}
-				if (process != null)
+				if (process != null && !process.HasExited)
 				{
 					process.Kill();
 				}
 			}
-			return true;
+			return attachmentInfos != null;
 		}
 
 		#endregion

@@ -406,7 +406,7 @@ namespace cyviRix.Prm.AddIns
 
                 // if either the node is null or the node has padding but no text, just default to tif
                 node2 = _root.SelectSingleNode("//welch/FILEEXTENSION");
-                if (node2 != null && !string.IsNullOrEmpty(node2.FirstChild.Value)) fileExtension = node2.FirstChild.Value;
+                if (node2 != null && node2.FirstChild != null && !string.IsNullOrEmpty(node2.FirstChild.Value)) fileExtension = node2.FirstChild.Value;
                 else fileExtension = "TIF";
 
                 FileAttach(ref attachmentInfos, ref attachmentInfo, dir, fileExtension);
@@ -418,11 +418,11 @@ namespace cyviRix.Prm.AddIns
             }
             finally
             {
-                if (processes.Length > 0) processes[0].Kill();
-                if (p != null) p.Kill();
+                if (processes.Length > 0 && !processes[0].HasExited) processes[0].Kill();
+                if (p != null && !p.HasExited) p.Kill();
             }
 
-            return true;
+            return attachmentInfos != null;
         }
 
 

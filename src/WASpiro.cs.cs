@@ -490,9 +490,9 @@ namespace cyviRix.Prm.AddIns
                     }
 
                     XmlNode cpWaextn = _root.SelectSingleNode("//welch/FILEEXTENSION");
-                    string fileExtension = (cpWaextn != null && !string.IsNullOrEmpty(cpWaextn.FirstChild.Value)) ? cpWaextn.FirstChild.Value : "TIF"; //File extension of the CardioPerfect data file output, such as PDF, TIF, PDF/TIF, PDF/TIF/XML, TDF, XML.
+                    string fileExtension = (cpWaextn != null && cpWaextn.FirstChild != null && !string.IsNullOrEmpty(cpWaextn.FirstChild.Value)) ? cpWaextn.FirstChild.Value : "TIF"; //File extension of the CardioPerfect data file output, such as PDF, TIF, PDF/TIF, PDF/TIF/XML, TDF, XML.
                                                                                                                                                 
-                    for (Int32 i = 90; Directory.GetFiles(d.FullName).Any() || i > 0; i--)
+                    for (Int32 i = 90; i > 0; i--)
                     {
                         Thread.Sleep(TimeSpan.FromSeconds(1));
                         if (this.FileAttached(ref attachmentInfos, ref attachmentInfo, d, mdwobj.CurrentTest().DateTime, fileExtension))
@@ -522,7 +522,7 @@ namespace cyviRix.Prm.AddIns
                     CCProc[0].CloseMainWindow();
                 }
             }
-            return true;
+            return attachmentInfos != null;
         }
 
         private string ConvertFromMelvoriaCode(Person person)

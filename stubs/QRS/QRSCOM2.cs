@@ -3,7 +3,9 @@
 //   card=0|1|2                (0 SpiroCard, 1 OxiCard, 2 SpirOxCard)
 //   reading=<SpO2>,<pulse>,<status>   (one line per oximeter reading, taken in order)
 //   zero=100|103              (zeroing result: 100 done, 103 timeout; default 100)
-//   volume=<v1>,<v2>,...      (maneuver volume samples; the result is the largest volume)
+//   volume=<v1>,<v2>,...      (maneuver volume samples)
+//   results=<r1>,...,<r12>    (the maneuver's twelve results: FVC, PEF, FEV0.5, FEV1, FEV3, FEF25, FEF50, FEF75,
+//                              FEF25-75, FIVC, PIF, extrapolated volume; default: FVC the largest volume, the rest 0)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,10 +79,16 @@ namespace QRSCOM2
         public void GetFlowBuffer(ref short index, ref uint count) { index = 0; count = (uint)Math.Max(volumes.Count - 1, 0); }
         public void GetVolumeBuffer(ref short index, ref uint count) { index = 0; count = (uint)volumes.Count; }
 
-        public void get_results(short maneuver, out short first)
+        // Writes the twelve results into the caller's buffer of twelve values, which starts at first, as the card does.
+        public unsafe void get_results(short maneuver, out short first)
         {
+            short[] results = new short[12];
+            foreach (short v in volumes) results[0] = Math.Max(results[0], v);
+            string given;
+            if (card.TryGetValue("results", out given)) results = Array.ConvertAll(given.Split(','), s => short.Parse(s.Trim()));
             first = 0;
-            foreach (short v in volumes) first = Math.Max(first, v);
+            fixed (short* buffer = &first)
+                for (int i = 0; i < 12; i++) buffer[i] = results[i];
         }
         #endregion
     }

@@ -92,9 +92,16 @@ namespace AddIns.Tests {
 
 		static string Text(IAddIn_AttachmentInfo info) => Encoding.UTF8.GetString(info.buffer);
 
+		/// <summary>A longer report of the same name, left in the temp folder by an earlier run.</summary>
+		void StaleTempFile(string name) {
+			string path = Path.Combine(Path.GetTempPath(), name);
+			cleanup.Add(path);
+			File.WriteAllText(path, string.Concat(Enumerable.Repeat("stale report line\n", 200)));
+		}
+
 		[Fact]
 		public void QRSOxiReportsTheFirstValidReadingOfTheOxiCard() {
-			WindowsDriveFile("oximeter.txt", "");
+			StaleTempFile("oximeter.txt");
 			Set("QRS_CARD_FILE", Input("card.txt", "card=1\nreading=0,0,0\nreading=100,72,1\n"));
 			QRSOxi addIn = new QRSOxi { Patient = NewPatient() };
 			addIn.Init(new ListAddIn(), null);
@@ -112,6 +119,7 @@ namespace AddIns.Tests {
 			Assert.Contains("Number         :1001", report);
 			Assert.Contains("Avg%SpO2         :100", report);
 			Assert.Contains("AvgPulserate         :72", report);
+			Assert.DoesNotContain("stale", report);
 		}
 
 		[Fact]
@@ -120,26 +128,29 @@ namespace AddIns.Tests {
 			Timer answers = AnswerMessageBoxes();
 			IAddIn_AttachmentInfo[] infos = Import(addIn, out bool result);
 			answers.Stop();
-			Assert.True(result);
+			Assert.False(result);
 			Assert.Null(infos);
 			Assert.Contains("Card not inserted", messages);
 		}
 
 		[Fact]
 		public void QRSSpiroReportsTheManeuverAndStopsOnAZeroingTimeout() {
-			WindowsDriveFile("Spirometer.txt", "");
-			Set("QRS_CARD_FILE", Input("card.txt", "card=0\nvolume=0,900,2300,3650,4120,4380,4375\n"));
+			StaleTempFile("Spirometer.txt");
+			Set("QRS_CARD_FILE", Input("card.txt", "card=0\nvolume=0,900,2300,3650,4120,4380,4375\nresults=4380,512,1900,3400,4100,480,350,120,310,4200,420,90\n"));
 			QRSSpiro addIn = new QRSSpiro { Patient = NewPatient() };
 			Timer answers = AnswerMessageBoxes();
 			IAddIn_AttachmentInfo[] infos = Import(addIn, out bool result);
 			Assert.True(result);
 			IAddIn_AttachmentInfo info = Assert.Single(infos);
 			Assert.Equal("Spiro_Report/QRS_Spiro", info.filename + "/" + info.contentType);
-			Assert.Contains("FVC         :4380", Text(info));
+			string report = Text(info);
+			Assert.Equal("FVC 4380 PEF 512 FEV05 1900 FEV1 3400 FEV3 4100 FEF25 480 FEF50 350 FEF75 120 FEF25_75 310 FIVC 4200 PIF 420 Extrapolatedvol 90",
+				string.Join(" ", report.Substring(report.IndexOf("FVC         :")).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Replace("         :", " ").Trim())));
 
 			Set("QRS_CARD_FILE", Input("card.txt", "card=2\nzero=103\nvolume=0,900\n"));
 			infos = Import(new QRSSpiro { Patient = NewPatient() }, out result);
 			answers.Stop();
+			Assert.False(result);
 			Assert.Null(infos);
 			Assert.Contains("Zeoring Timeout", messages);
 		}
@@ -201,12 +212,13 @@ namespace AddIns.Tests {
 				Run("chmod", "+x \"" + exe + "\"");
 			}
 			using (RegistryKey k = Registry.LocalMachine.CreateSubKey(@"Software\QRS Diagnostic\Cardioview 32")) k.SetValue("ApplicationLocation", dir);
-			Registry.LocalMachine.CreateSubKey(@"Software\QRS_Diagnostic_OEM\Office_Medic").Close();
-			Registry.CurrentUser.CreateSubKey(@"Software\QRS_Diagnostic_OEM\Office_Medic").Close();
 			try {
+				// Office Medic's own keys are not there yet: they are made with the export option and the units.
 				Assert.True(QRSUtility.CheckQRSRegistryValues(data));
 				using (RegistryKey k = Registry.CurrentUser.OpenSubKey(@"Software\QRS_Diagnostic_OEM\Office_Medic"))
 					Assert.Equal("1 0", k.GetValue("ExportOptions") + " " + k.GetValue("metric"));
+				using (RegistryKey k = Registry.LocalMachine.OpenSubKey(@"Software\QRS_Diagnostic_OEM\Office_Medic"))
+					Assert.Equal("1", k.GetValue("ExportOptions").ToString());
 
 				Person person = addIn.Patient.Person;
 				QRSUtility.PrepareTestCommand(command, "1001", person.FirstName, person.LastName, QRSUtility.GetDate(person, "Birthdate"),
@@ -248,15 +260,20 @@ namespace AddIns.Tests {
 			Set("NDD_REPORT_PDF", Input("report.pdf", "%PDF-1.4 spirometry"));
 			Visit visit = new Visit { Patient = NewPatient(), Vital = new VitalInfo { HeightCms = 170, WeightKgs = 62.5 } };
 			EasySpiro addIn = new EasySpiro { Visit = visit };
-			Import(addIn, out bool result);
-			Assert.True(result);
+			// A workstation with a decimal comma: the values are written as EasyOnPC reads them.
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			bool result;
+			try { Import(addIn, out result); } finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+			// Mono's Process.Responding is always false, so Import does not wait for the report: nothing attached, Import says no.
+			Assert.False(result);
 
 			bool mapped = Environment.GetEnvironmentVariable("MONO_IOMAP") != null;
 			string pdf = exchange + (mapped ? "/" : "\\") + "1001JaneDoe.pdf";
 			string command = File.ReadAllText(exchange + (mapped ? "/" : "\\") + "DralanoIn.xml");
 			Assert.Contains("<Command Type=\"PerformTest\"><Parameter Name=\"Attachment\">" + exchange + "\\1001JaneDoe.pdf</Parameter>", command.Replace("\r", "").Replace("\n", "").Replace("  ", ""));
 			Assert.Contains("<DateOfBirth>1970-03-04</DateOfBirth><Gender>Female</Gender><Height>1.7</Height><Weight>62.5</Weight>", command.Replace("\r", "").Replace("\n", "").Replace("  ", ""));
-			// Mono's Process.Responding is always false, so Import does not wait for the report; the part that attaches it:
+			// The part that attaches the report:
 			for (int i = 0; i < 100 && !File.Exists(pdf); i++) System.Threading.Thread.Sleep(100);
 			Assert.Equal("%PDF-1.4 spirometry", File.ReadAllText(pdf));
 			IAddIn_AttachmentInfo[] infos = null;
@@ -265,6 +282,14 @@ namespace AddIns.Tests {
 			Ui.Call(addIn, "FileAttach", args);
 			info = Assert.Single((IAddIn_AttachmentInfo[])args[0]);
 			Assert.Equal("1001JaneDoe.pdf/.pdf/%PDF-1.4 spirometry", info.filename + "/" + info.contentType + "/" + Text(info));
+
+			// No report: the user is told.
+			Timer answers = AnswerMessageBoxes();
+			args = new object[] { null, new IAddIn_AttachmentInfo(), null, "1001JaneDoe.pdf", Path.Combine(exchange, "missing.pdf") };
+			Ui.Call(addIn, "FileAttach", args);
+			answers.Stop();
+			Assert.Null(args[0]);
+			Assert.Contains(messages, m => m.StartsWith("File Attachment failure - "));
 		}
 
 		[Fact]
@@ -437,6 +462,10 @@ namespace AddIns.Tests {
 				ecg = new RECGTestClass(new CcEcg.ECGClass());
 				// The user's registry setting wins: Hodges, 380 + 1.75 * (75 - 60).
 				Assert.Equal("Hodges 406", ecg.QTcMethod + " " + ecg.QTc);
+				// Also where the settings file lacks the key.
+				WindowsDriveFile("CPWSettings.ini", "[HKCU_RECG]\nQTdLeadCount=0x00000004\nQTdReferencePoint=0x00000000\n", "C:");
+				ecg = new RECGTestClass(new CcEcg.ECGClass());
+				Assert.Equal("Hodges 406", ecg.QTcMethod + " " + ecg.QTc);
 			} finally {
 				Registry.CurrentUser.DeleteSubKeyTree(@"Software\Cardio Control");
 			}
@@ -445,11 +474,11 @@ namespace AddIns.Tests {
 		[Fact]
 		public void SPROTestClassTakesThePredictionInTheFlowUnitOfTheSettings() {
 			WriteCpwSettings();
-			Set("WA_TEST_FILE", Input("spiro.txt", "prediction=ERS 1993\npredicted=FVC:4.31,FEV1:3.52,PEF:7.4,FEF_2575:3.9,PIF:6.25,FIVC:4.2\n"));
+			Set("WA_TEST_FILE", Input("spiro.txt", "prediction=ERS 1993\npredicted=FVC:4.31,FEV1:3.52,FEV_05:2.61,PEF:7.4,FEF_2575:3.9,PIF:6.25,FIVC:4.2\n"));
 			SPROTestClass spiro = new SPROTestClass(new SpiroRevisited.SpiroClass());
 			PredictionClass p = spiro.Prediction;
 			// Flows in L/min (INI FlowUnit 1), volumes in L, values not predicted carry the no-value mark.
-			Assert.Equal("ERS 1993 4.3 3.5 444 234 375 4.2 -999999", string.Join(" ", p.Name, p.FVC, p.FEV1, p.PEF, p.FEF25_75, p.PIF, p.FIVC, p.FIV1));
+			Assert.Equal("ERS 1993 4.3 3.5 2.6 444 234 375 4.2 -999999", string.Join(" ", p.Name, p.FVC, p.FEV1, p.FEV0_5, p.PEF, p.FEF25_75, p.PIF, p.FIVC, p.FIV1));
 			Assert.Equal(SPROTestClass.eFlowUnit.Lm, spiro.FlowUnit);
 			Assert.Equal(SPROTestClass.eFinalResultsCalc.BestComposite, spiro.FinalResultsCalc);
 		}
