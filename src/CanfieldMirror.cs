@@ -145,7 +145,10 @@ namespace cyviRix.Prm.AddIns
 					else
 					{
 						//the patient is not in the canfield database.  Lets create him.
-						CreateCanFieldPatient();
+						if(!CreateCanFieldPatient())
+						{
+							return;
+						}
 
 						//Form the new relationship
 						hl7Map = hl7MapFactory.CreateObject();
@@ -377,15 +380,17 @@ namespace cyviRix.Prm.AddIns
 		}
 
 
-		private void CreateCanFieldPatient()
+		private bool CreateCanFieldPatient()
 		{
 			try
 			{
 				sdkHelper.AddCanfieldPatient(ref dataRowPatient);
+				return true;
 			}
 			catch(CanfieldSdkHelper.SdkDataUpdateException ex)
 			{
 				MessageBox.Show(ex.Message, "Integration Error");
+				return false;
 			}
 		}
 		#endregion

@@ -74,42 +74,42 @@ namespace cyviRix.Prm.AddIns
                 patientInfoString.Append("{");
 
                 // patient
-                patientInfoString.AppendFormat("\"fname\":\"{0}\"", patient.Person.FirstName).AppendLine(",");
-                patientInfoString.AppendFormat("\"lname\":\"{0}\"", patient.Person.LastName).AppendLine(",");
-                patientInfoString.AppendFormat("\"ssn\":\"{0}\"", patient.Person.SocialSecurityNumber).AppendLine(",");
+                patientInfoString.AppendFormat("\"fname\":\"{0}\"", JsonText(patient.Person.FirstName)).AppendLine(",");
+                patientInfoString.AppendFormat("\"lname\":\"{0}\"", JsonText(patient.Person.LastName)).AppendLine(",");
+                patientInfoString.AppendFormat("\"ssn\":\"{0}\"", JsonText(patient.Person.SocialSecurityNumber)).AppendLine(",");
                 phone = patient.Person.GetPhoneByType("home");
                 if (phone!=null)
                 {
-                    patientInfoString.AppendFormat("\"homePhone\":\"{0}\"", phone.PhoneNumber).AppendLine(",");
+                    patientInfoString.AppendFormat("\"homePhone\":\"{0}\"", JsonText(phone.PhoneNumber)).AppendLine(",");
                 }
                 else
                 {
-                    patientInfoString.AppendFormat("\"homePhone\":\"{0}\"", patient.Person.Phone1.PhoneNumber).AppendLine(",");
+                    patientInfoString.AppendFormat("\"homePhone\":\"{0}\"", JsonText(patient.Person.Phone1?.PhoneNumber)).AppendLine(",");
                 }
                 phone = patient.Person.GetPhoneByType("work");
                 if (phone != null)
                 {
-                    patientInfoString.AppendFormat("\"workPhone\":\"{0}\"", phone.PhoneNumber).AppendLine(",");
+                    patientInfoString.AppendFormat("\"workPhone\":\"{0}\"", JsonText(phone.PhoneNumber)).AppendLine(",");
                 }
                 else
                 {
-                    patientInfoString.AppendFormat("\"workPhone\":\"{0}\"", patient.Person.Phone2.PhoneNumber).AppendLine(",");
+                    patientInfoString.AppendFormat("\"workPhone\":\"{0}\"", JsonText(patient.Person.Phone2?.PhoneNumber)).AppendLine(",");
                 }
                 patientInfoString.Append("\"address\":{");
-                patientInfoString.AppendFormat("\"country\":\"{0}\"", patient.Person.Address1.Country).AppendLine(",");
-                patientInfoString.AppendFormat("\"street1\":\"{0}\"", patient.Person.Address1.Address1).AppendLine(",");
-                patientInfoString.AppendFormat("\"street2\":\"{0}\"", patient.Person.Address1.Address2).AppendLine(",");
-                patientInfoString.AppendFormat("\"city\":\"{0}\"", patient.Person.Address1.City).AppendLine(",");
-                patientInfoString.AppendFormat("\"state\":\"{0}\"", patient.Person.Address1.State).AppendLine(",");
-                patientInfoString.AppendFormat("\"zipCode\":\"{0}\"", patient.Person.Address1.Zip).AppendLine();
+                patientInfoString.AppendFormat("\"country\":\"{0}\"", JsonText(patient.Person.Address1.Country)).AppendLine(",");
+                patientInfoString.AppendFormat("\"street1\":\"{0}\"", JsonText(patient.Person.Address1.Address1)).AppendLine(",");
+                patientInfoString.AppendFormat("\"street2\":\"{0}\"", JsonText(patient.Person.Address1.Address2)).AppendLine(",");
+                patientInfoString.AppendFormat("\"city\":\"{0}\"", JsonText(patient.Person.Address1.City)).AppendLine(",");
+                patientInfoString.AppendFormat("\"state\":\"{0}\"", JsonText(patient.Person.Address1.State)).AppendLine(",");
+                patientInfoString.AppendFormat("\"zipCode\":\"{0}\"", JsonText(patient.Person.Address1.Zip)).AppendLine();
                 patientInfoString.AppendLine("},");
-                patientInfoString.AppendFormat("\"email\":\"{0}\"", patient.Person.Email1).AppendLine(",");
-                patientInfoString.AppendFormat("\"notes\":\"{0}\"", patient.Person.Notes).AppendLine(",");
+                patientInfoString.AppendFormat("\"email\":\"{0}\"", JsonText(patient.Person.Email1)).AppendLine(",");
+                patientInfoString.AppendFormat("\"notes\":\"{0}\"", JsonText(patient.Person.Notes)).AppendLine(",");
                 if (patient.Person.Birthdate.HasValue)
                 {
-                    patientInfoString.AppendFormat("\"dob\":\"{0}\"", patient.Person.Birthdate.ToShortDateString()).AppendLine(",");
+                    patientInfoString.AppendFormat("\"dob\":\"{0}\"", JsonText(patient.Person.Birthdate.ToShortDateString())).AppendLine(",");
                 }
-                patientInfoString.AppendFormat("\"sex\":\"{0}\"", patient.Person.Gender.ANSICode).AppendLine(",");
+                patientInfoString.AppendFormat("\"sex\":\"{0}\"", JsonText(patient.Person.Gender.ANSICode)).AppendLine(",");
 
                 ViewPrimaryInsurance vpi=null;
                 Account account = (visit != null) ? visit.Account : patient.Person.MainAccount;
@@ -120,27 +120,27 @@ namespace cyviRix.Prm.AddIns
                 if (vpi != null)
                 {
                     patientInfoString.Append("\"insurance\":{");
-                    patientInfoString.AppendFormat("\"provider\":\"{0}\"", vpi.InsuranceCarrierName).AppendLine(",");
-                    patientInfoString.AppendFormat("\"policyNumber\":\"{0}\"", vpi.PlanMemberID).AppendLine(",");
-                    patientInfoString.AppendFormat("\"policyHolder\":\"{0}\"", vpi.InsuredName).AppendLine(",");
-                    patientInfoString.AppendFormat("\"policyRelation\":\"{0}\"", vpi.InsuredRelation).AppendLine(",");
+                    patientInfoString.AppendFormat("\"provider\":\"{0}\"", JsonText(vpi.InsuranceCarrierName)).AppendLine(",");
+                    patientInfoString.AppendFormat("\"policyNumber\":\"{0}\"", JsonText(vpi.PlanMemberID)).AppendLine(",");
+                    patientInfoString.AppendFormat("\"policyHolder\":\"{0}\"", JsonText(vpi.InsuredName)).AppendLine(",");
+                    patientInfoString.AppendFormat("\"policyRelation\":\"{0}\"", JsonText(vpi.InsuredRelation)).AppendLine(",");
                     patientInfoString.AppendFormat("\"planId\":\"{0}\"", "").AppendLine(",");
-                    patientInfoString.AppendFormat("\"planName\":\"{0}\"", vpi.InsurancePlanName).AppendLine(",");
-                    patientInfoString.AppendFormat("\"groupNumber\":\"{0}\"", vpi.PlanGroupID).AppendLine(",");
-                    patientInfoString.AppendFormat("\"phone\":\"{0}\"", vpi.InsurancePhoneNumber);
+                    patientInfoString.AppendFormat("\"planName\":\"{0}\"", JsonText(vpi.InsurancePlanName)).AppendLine(",");
+                    patientInfoString.AppendFormat("\"groupNumber\":\"{0}\"", JsonText(vpi.PlanGroupID)).AppendLine(",");
+                    patientInfoString.AppendFormat("\"phone\":\"{0}\"", JsonText(vpi.InsurancePhoneNumber));
 
                     ViewPersonInsurance vpi2 = account.GetInsurance((visit != null) ? visit.VisitDate : NeoDate.Today, 2);
                     if (vpi2 != null)
                     {
                         patientInfoString.AppendLine(",");
-                        patientInfoString.AppendFormat("\"sec_provider\":\"{0}\"", vpi2.InsuranceCarrier).AppendLine(",");
-                        patientInfoString.AppendFormat("\"sec_policyNumber\":\"{0}\"", vpi2.PlanMemberID).AppendLine(",");
-                        patientInfoString.AppendFormat("\"sec_policyHolder\":\"{0}\"", vpi2.InsuredName).AppendLine(",");
-                        patientInfoString.AppendFormat("\"sec_policyRelation\":\"{0}\"", vpi2.InsuredRelationship).AppendLine(",");
+                        patientInfoString.AppendFormat("\"sec_provider\":\"{0}\"", JsonText(vpi2.InsuranceCarrier)).AppendLine(",");
+                        patientInfoString.AppendFormat("\"sec_policyNumber\":\"{0}\"", JsonText(vpi2.PlanMemberID)).AppendLine(",");
+                        patientInfoString.AppendFormat("\"sec_policyHolder\":\"{0}\"", JsonText(vpi2.InsuredName)).AppendLine(",");
+                        patientInfoString.AppendFormat("\"sec_policyRelation\":\"{0}\"", JsonText(vpi2.InsuredRelationship)).AppendLine(",");
                         patientInfoString.AppendFormat("\"sec_planId\":\"{0}\"", "").AppendLine(",");
-                        patientInfoString.AppendFormat("\"sec_planName\":\"{0}\"", vpi2.InsurancePlan).AppendLine(",");
-                        patientInfoString.AppendFormat("\"sec_groupNumber\":\"{0}\"", vpi2.PlanGroupID).AppendLine(",");
-                        patientInfoString.AppendFormat("\"sec_phone\":\"{0}\"", vpi2.PhoneNumber);
+                        patientInfoString.AppendFormat("\"sec_planName\":\"{0}\"", JsonText(vpi2.InsurancePlan)).AppendLine(",");
+                        patientInfoString.AppendFormat("\"sec_groupNumber\":\"{0}\"", JsonText(vpi2.PlanGroupID)).AppendLine(",");
+                        patientInfoString.AppendFormat("\"sec_phone\":\"{0}\"", JsonText(vpi2.PhoneNumber));
                     }
                     patientInfoString.AppendLine("},");
 
@@ -153,7 +153,7 @@ namespace cyviRix.Prm.AddIns
                     foreach (VisitDiagnosis vd in visit.VisitDiagnosisVisit.GetSortedList("DisplayOrder",SortDirection.Asc))
                     {
                         if (!first) { patientInfoString.AppendLine(","); } else { first = false; }
-                        patientInfoString.AppendFormat("\"{0}\"", vd.Code);
+                        patientInfoString.AppendFormat("\"{0}\"", JsonText(vd.Code));
                     }
                     patientInfoString.Append("]");
                 }
@@ -175,10 +175,10 @@ namespace cyviRix.Prm.AddIns
             {
                 providerInfoString.Append("{");
 
-                providerInfoString.AppendFormat("\"npi\":\"{0}\"", visit.Provider.NPI).AppendLine(",");
-                providerInfoString.AppendFormat("\"name\":\"{0}\"", visit.Provider.Person.FullName).AppendLine(",");
-                providerInfoString.AppendFormat("\"email\":\"{0}\"", visit.Provider.Person.Email1).AppendLine(",");
-                providerInfoString.AppendFormat("\"contactName\":\"{0}\"", visit.Provider.Person.FullName).AppendLine(",");
+                providerInfoString.AppendFormat("\"npi\":\"{0}\"", JsonText(visit.Provider.NPI)).AppendLine(",");
+                providerInfoString.AppendFormat("\"name\":\"{0}\"", JsonText(visit.Provider.Person.FullName)).AppendLine(",");
+                providerInfoString.AppendFormat("\"email\":\"{0}\"", JsonText(visit.Provider.Person.Email1)).AppendLine(",");
+                providerInfoString.AppendFormat("\"contactName\":\"{0}\"", JsonText(visit.Provider.Person.FullName)).AppendLine(",");
 
                 if (visit.ServiceSiteUid != Guid.Empty)
                 {
@@ -190,23 +190,23 @@ namespace cyviRix.Prm.AddIns
                     }
                     if (phone != null)
                     {
-                        providerInfoString.AppendFormat("\"fax\":\"{0}\"", phone.PhoneNumber).AppendLine(",");
+                        providerInfoString.AppendFormat("\"fax\":\"{0}\"", JsonText(phone.PhoneNumber)).AppendLine(",");
                     }
                     else
                     {
-                        providerInfoString.AppendFormat("\"fax\":\"{0}\"", visit.ServiceSite.Phone2.PhoneNumber).AppendLine(",");
+                        providerInfoString.AppendFormat("\"fax\":\"{0}\"", JsonText(visit.ServiceSite.Phone2.PhoneNumber)).AppendLine(",");
                     }
                     providerInfoString.Append("\"address\":{");
-                    providerInfoString.AppendFormat("\"country\":\"{0}\"", visit.ServiceSite.Address.Country).AppendLine(",");
-                    providerInfoString.AppendFormat("\"street1\":\"{0}\"", visit.ServiceSite.Address.Address1).AppendLine(",");
-                    providerInfoString.AppendFormat("\"street2\":\"{0}\"", visit.ServiceSite.Address.Address2).AppendLine(",");
-                    providerInfoString.AppendFormat("\"city\":\"{0}\"", visit.ServiceSite.Address.City).AppendLine(",");
-                    providerInfoString.AppendFormat("\"state\":\"{0}\"", visit.ServiceSite.Address.State).AppendLine(",");
-                    providerInfoString.AppendFormat("\"zipCode\":\"{0}\"", visit.ServiceSite.Address.Zip).AppendLine();
+                    providerInfoString.AppendFormat("\"country\":\"{0}\"", JsonText(visit.ServiceSite.Address.Country)).AppendLine(",");
+                    providerInfoString.AppendFormat("\"street1\":\"{0}\"", JsonText(visit.ServiceSite.Address.Address1)).AppendLine(",");
+                    providerInfoString.AppendFormat("\"street2\":\"{0}\"", JsonText(visit.ServiceSite.Address.Address2)).AppendLine(",");
+                    providerInfoString.AppendFormat("\"city\":\"{0}\"", JsonText(visit.ServiceSite.Address.City)).AppendLine(",");
+                    providerInfoString.AppendFormat("\"state\":\"{0}\"", JsonText(visit.ServiceSite.Address.State)).AppendLine(",");
+                    providerInfoString.AppendFormat("\"zipCode\":\"{0}\"", JsonText(visit.ServiceSite.Address.Zip)).AppendLine();
                     providerInfoString.AppendLine("},");
-                    providerInfoString.AppendFormat("\"phone\":\"{0}\"", visit.ServiceSite.Phone1.PhoneNumber).AppendLine(",");
+                    providerInfoString.AppendFormat("\"phone\":\"{0}\"", JsonText(visit.ServiceSite.Phone1.PhoneNumber)).AppendLine(",");
                 }
-                providerInfoString.AppendFormat("\"contactPhone\":\"{0}\"", visit.Provider.Person.Phone1.PhoneNumber).AppendLine();
+                providerInfoString.AppendFormat("\"contactPhone\":\"{0}\"", JsonText(visit.Provider.Person.Phone1.PhoneNumber)).AppendLine();
 
                 providerInfoString.Append("}");
             }
@@ -237,6 +237,14 @@ namespace cyviRix.Prm.AddIns
                     fb.WebBrowserNavigatingEvent -= new WebBrowserNavigatingEventHandler(fb_WebBrowserNavigatingEvent);
                 };
             }
+        }
+
+        /// <summary>
+        /// The value as the text of a JSON string: quotes, backslashes and control characters escaped.
+        /// </summary>
+        private static string JsonText(object value)
+        {
+            return HttpUtility.JavaScriptStringEncode(Convert.ToString(value));
         }
 
         void fb_WebBrowserNavigatingEvent(object sender, WebBrowserNavigatingEventArgs e)

@@ -36,7 +36,7 @@ namespace cyviRix.Prm.AddIns
             if (!string.IsNullOrEmpty(output))
             {
                 errorOutput.Append("<h3>HITSP/C32:</h3>");
-                ParseXML(output, true);
+                ParseXML(output, false);
                 
             }
 
@@ -70,7 +70,7 @@ namespace cyviRix.Prm.AddIns
             }
             catch (Exception ex)
             {
-                output = ex.Message;
+                throw new ApplicationException("Unable to load the Schematron schema " + schFile + ": " + ex.Message, ex);
             }
 
             try

@@ -11,13 +11,13 @@ namespace CANFIELDSDKLib
 
     /// <summary>
     /// The GUID is the interface id used in QueryInterface and must match the native interface.
-    /// With no InterfaceType attribute the interface is treated as dual, so the declaration order
-    /// of members, including AppID's get and set, fixes their vtable slots. Reordering or inserting
-    /// members would call the wrong native method, while the DispIds only matter for late-bound
-    /// calls. A null object argument marshals as an empty VARIANT.
+    /// The interface declares only some of the native members, so calls go through IDispatch by
+    /// their DispIds and the declaration order does not matter. A null object argument marshals
+    /// as an empty VARIANT.
     /// </summary>
     [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.Guid("8B749F38-9033-4CC6-8D20-5C8577A23A3D")]
+    [System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     public interface ICanfieldSDKApp
     {
         // Summary:

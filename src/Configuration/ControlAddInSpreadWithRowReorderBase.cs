@@ -183,8 +183,9 @@ namespace cyviRix.Prm.AddIns.Configuration
             {
                 case MoveDirection.Up:
                     {
-                        // Row 0 has nothing above it, so it stays where it is.
-                        if (rowToMove > 0)
+                        // Row 0 has nothing above it, so it stays where it is, and the empty
+                        // trailing row stays at the bottom.
+                        if (rowToMove > 0 && rowToMove < Spread.Spread.ActiveSheet.RowCount - 1)
                         {
                             MoveRowUp(rowToMove);
                         }

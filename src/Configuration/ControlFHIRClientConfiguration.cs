@@ -584,7 +584,7 @@ namespace cyviRix.Prm.AddIns.Configuration
             this.chkPatientContext.TabIndex = 2;
             this.chkPatientContext.Text = "Patient Context";
             this.chkPatientContext.TextAlign = System.Drawing.ContentAlignment.TopLeft;
-            this.chkPatientContext.ThreeState = true;
+            this.chkPatientContext.ThreeState = false;
             this.chkPatientContext.UseVisualStyleBackColor = true;
             // 
             // chkVisitContext

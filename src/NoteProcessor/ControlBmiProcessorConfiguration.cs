@@ -40,6 +40,7 @@ namespace cyviRix.Prm.AddIns.NoteProcessor
                 _config = (BmiProcessorConfiguration)_serializer.Deserialize(reader);
             }
             checkboxAssignCPT.Checked = _config.EnableCpt;
+            checkBoxUseDefaultCpt.Enabled = checkboxAssignCPT.Checked;
             checkboxAssignICD.Checked = _config.EnableIcd;
             radioButtonInclude.Checked = !_config.IsExclude;
             radioButtonExclude.Checked = _config.IsExclude;

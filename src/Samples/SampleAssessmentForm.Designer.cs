@@ -225,7 +225,7 @@ namespace cyviRix.Prm.AddIns.Samples
             vaf.Data = xmlDoc.OuterXml;
             vaf.Text = String.Format("The text was {0}.  The result is {1}.", this.textField.Text, this.radioYes.Checked ? "Yes" : "No");
 
-            if (!this.checkRequired.Checked)
+            if (!bBypassRequiredCheck && !this.checkRequired.Checked)
             {
                 MessageBox.Show(this, "You must check the required checbox", "Required Field Missing");
                 return false;

@@ -198,6 +198,19 @@ namespace AddIns.Tests {
 		}
 
 		[Fact]
+		public void ValidatorWithoutItsSchemaFileNamesTheMissingSchema() {
+			string before = Directory.GetCurrentDirectory();
+			Directory.SetCurrentDirectory(Path.GetDirectoryName(Temp("empty", null)));
+			try {
+				object validator = Activator.CreateInstance(typeof(CCDTranslator).Assembly.GetType("cyviRix.Prm.AddIns.HITSPC32_Validator"), true);
+				TargetInvocationException failed = Assert.Throws<TargetInvocationException>(() => Ui.Call(validator, "Validate", "<ClinicalDocument xmlns=\"urn:hl7-org:v3\"/>", 1));
+				Assert.Contains("CCD.sch", Assert.IsType<ApplicationException>(failed.InnerException).Message);
+			} finally {
+				Directory.SetCurrentDirectory(before);
+			}
+		}
+
+		[Fact]
 		public void CanfieldMirrorStopsAtTheRefusedSdkKeyAndARetryIsRefusedToo() {
 			string message = null;
 			Ui.WhenShown<Form>(box => { message = Ui.MessageText(box); box.Close(); }, "");

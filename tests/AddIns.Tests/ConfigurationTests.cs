@@ -312,6 +312,8 @@ namespace AddIns.Tests {
 			Assert.True(Find<RadioButton>(empty, "radioFemale").Checked);
 			string shown = null;
 			Ui.WhenShown<Form>(box => { shown = box.Text; box.DialogResult = DialogResult.OK; }, "Required Field Missing");
+			Assert.True(empty.SaveData(true, new VisitAssessmentForm()));  // the caller bypasses the required check
+			Assert.Null(shown);
 			Assert.False(empty.SaveData(false, new VisitAssessmentForm()));
 			Assert.Equal("Required Field Missing", shown);
 		}
@@ -403,6 +405,20 @@ namespace AddIns.Tests {
 			Assert.True(aa.Rejected);
 			Assert.Equal(new[] { "xray.png" }, aa.RelAttachmentGroup.AttachmentGroup.AttachmentAttachmentGroup.Select(l => l.Attachment.FileName));
 			Assert.Equal(new[] { "The attachment was rejected." }, message.Notes.Select(n => n.Note));
+		}
+
+		[Fact]
+		public void MessageWhoseAttachmentGroupWasDeletedOpensAndNotesTheDeletion() {
+			ListMessageType type = context.Add(new ListMessageType { MessageTypeUid = cyviRix.Prm.BusinessObject.MessageAA.MessageType, ImplementationFactoryClass = typeof(cyviRix.Prm.ApproveAttachmentMessage.MessageImplementationFactory).AssemblyQualifiedName });
+			Message message = context.Add(new Message { MessageType = type, PersonUid = Visit("F").Patient.PersonUid, Header = "Approve" });
+			cyviRix.Prm.BusinessObject.MessageAA aa = (cyviRix.Prm.BusinessObject.MessageAA)type.ImplementationFactory.CreateObject(context, message.MessageUid);
+			aa.RelAttachmentGroup = context.Add(new RelAttachmentGroup { PersonUid = message.PersonUid, AttachmentGroup = context.Add(new AttachmentGroup()) });
+			using (FormMessage form = new FormMessage(context, message)) {
+				aa.RelAttachmentGroup = null;  // deleted after the message window was made
+				Ui.WhenShown<FormMessage>(f => Find<Button>(f, "buttonOK").PerformClick());
+				Assert.Equal(DialogResult.OK, form.ShowDialog());
+			}
+			Assert.Equal(new[] { "The attachment was deleted." }, message.Notes.Select(n => n.Note));
 		}
 
 		[Fact]

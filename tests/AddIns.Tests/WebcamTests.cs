@@ -329,7 +329,7 @@ namespace AddIns.Tests {
 			[Fact]
 		public void DmeHubLaunchedForAPatientAloneFilesTheOrderUnderTheDefaultType() {
 			Patient patient = NewPatient();
-			patient.Person.Phone2 = new Phone { PhoneNumber = "555-0300" };
+			patient.Person.Notes = "Said \"no\" to C:\\temp\r\nthen left";  // no second phone either
 			string order = Path.Combine(dir, "dmehub.echosign.com", "document", "solo.pdf");
 			Directory.CreateDirectory(Path.GetDirectoryName(order));
 			File.WriteAllText(order, "%PDF-1.4 solo");
@@ -344,6 +344,8 @@ namespace AddIns.Tests {
 			Ui.Call(hub, "OpenOrderSite");
 
 			Assert.EndsWith("&providerjson=", post);  // no visit: no rendering provider
+			JObject patientJson = JObject.Parse(Uri.UnescapeDataString(post.Split('&')[0].Substring("patientjson=".Length).Replace('+', ' ')));
+			Assert.Equal(("O'Brien", "Said \"no\" to C:\\temp\r\nthen left", ""), ((string)patientJson["lname"], (string)patientJson["notes"], (string)patientJson["workPhone"]));
 			RelAttachmentGroup saved = ObjectContext.Table(typeof(RelAttachmentGroup)).Cast<RelAttachmentGroup>().Single(r => r.PersonUid == patient.PersonUid);
 			Assert.Equal((Guid.Empty, SystemGuid.AttachmentTypeAssessmentForms), (saved.VisitUid, saved.AttachmentGroup.AttachmentTypeUid));
 			Guid attachmentUid = saved.AttachmentGroup.AttachmentAttachmentGroup.Single().AttachmentUid;

@@ -73,7 +73,7 @@ namespace cyviRix.Prm.AddIns.Configuration.CaseRequiredProcedureCodesAddIn
             {
                 bool hasData = false;
                 StringBuilder rowXml = new StringBuilder();
-                xml.Append("<" + XmlRowElementName + " DisplayOrder=\"" + row.Index.ToString() + "\">");
+                rowXml.Append("<" + XmlRowElementName + " DisplayOrder=\"" + row.Index.ToString() + "\">");
                 foreach (string ctrlData in Spread.Columns.Cast<Column>()
                     .Select(col => GetColumnAsXml(row.Index, col.Index))
                     .Where(data => data != null))

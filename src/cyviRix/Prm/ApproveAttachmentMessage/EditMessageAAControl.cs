@@ -447,7 +447,7 @@ namespace cyviRix.Prm.ApproveAttachmentMessage
 
 			controlAttachmentViewer.AllowApproval = false;
 
-			controlAttachmentViewer.LoadAttachment(ControlAttachmentViewer.LoadUidType.RelAttachmentGroupUid, messageAA.RelAttachmentGroup.RelAttachmentGroupUid);
+			controlAttachmentViewer.LoadAttachment(ControlAttachmentViewer.LoadUidType.RelAttachmentGroupUid, messageAA.RelAttachmentGroupUid);
 
 			object objDataModel;
 			controlAttachmentViewer.LoadDataFromAppServer(this.ParentDOForm.ObjectContext, out objDataModel);

@@ -35,7 +35,7 @@ namespace cyviRix.Prm.ApproveAttachmentMessage
 
 		public void DeleteObject(Message msg)
 		{
-			GetMessageTypeEO(msg).Delete();
+			GetMessageTypeEO(msg)?.Delete();
 		}
 
 		public object GetEditControl(Message m)
