@@ -3,7 +3,8 @@
 // The imaging program is not rebuilt: this plain in-memory stand-in keeps one database of
 // patients for the process. No application key is registered with it, so Initialize refuses
 // every key (the project's placeholder AppKey included) the way the SDK answers an invalid key:
-// with a COMException. Failures are COMExceptions, as from the COM server.
+// with a COMException. Failures are COMExceptions, as from the COM server. With the environment
+// variable CANFIELD_READONLY set the database is read-only and creating a patient is refused.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -82,6 +83,12 @@ namespace CANFIELDSDKLib
             if (string.IsNullOrEmpty(bstrLName))
             {
                 throw MirrorProgram.Error("A last name is required.", 0x80070057);
+            }
+            // CANFIELD_READONLY set: the database is read-only. COM interop turns the SDK's
+            // E_ACCESSDENIED into an UnauthorizedAccessException.
+            if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("CANFIELD_READONLY")))
+            {
+                throw new UnauthorizedAccessException("Access is denied: the database is read-only.");
             }
             CanfieldSDKPatient patient = new CanfieldSDKPatient((MirrorProgram.NextId++).ToString());
             patient.LastName = bstrLName;

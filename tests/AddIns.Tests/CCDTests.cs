@@ -263,6 +263,18 @@ namespace AddIns.Tests {
 			DataRow again = FindOrCreate(patient);
 			Assert.Equal(canfieldId, again["CanfieldId"]);
 			Assert.Single(new HL7IdMapFactory(context).Find("InternalUid = {0}", patient.PersonUid));
+
+			Patient refused = NewPatient("Roe", "Rita", new DateTime(1981, 1, 2), "1002");
+			string error = null;
+			Ui.WhenShown<Form>(box => { error = Ui.MessageText(box); box.Close(); }, "Integration Error");
+			Environment.SetEnvironmentVariable("CANFIELD_READONLY", "1");
+			try {
+				Assert.Equal(DBNull.Value, FindOrCreate(refused)["CanfieldId"]);
+			} finally {
+				Environment.SetEnvironmentVariable("CANFIELD_READONLY", null);
+			}
+			Assert.StartsWith("Unable to properly update the Canfield Database.", error);
+			Assert.Empty(new HL7IdMapFactory(context).Find("InternalUid = {0}", refused.PersonUid));  // no link to an empty id
 		}
 	}
 }
