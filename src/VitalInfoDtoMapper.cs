@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -62,22 +63,22 @@ namespace cyviRix.Prm.AddIns
             }
 
             // Very odd that Temperature measurements sometimes just use "Temp/TempUnits" fields.
-            if (kvpItems.ContainsKey("TempInC") && double.TryParse(kvpItems["TempInC"], out dt))
+            if (kvpItems.ContainsKey("TempInC") && double.TryParse(kvpItems["TempInC"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
             {
                 result.TemperatureC = dt;
                 result.ValidTemperature = true;
             }
 
-            if (kvpItems.ContainsKey("TempInF") && double.TryParse(kvpItems["TempInF"], out dt))
+            if (kvpItems.ContainsKey("TempInF") && double.TryParse(kvpItems["TempInF"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
             {
                 result.TemperatureC = (5.0 / 9.0) * (dt - 32);
                 result.ValidTemperature = true;
             }
 
             if (!result.ValidTemperature && kvpItems.ContainsKey("Temp") && kvpItems.ContainsKey("TempUnits")
-                    && double.TryParse(kvpItems["Temp"], out dt))
+                    && double.TryParse(kvpItems["Temp"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
             {
-                string units = kvpItems["TempUnits"].ToUpper();
+                string units = kvpItems["TempUnits"].ToUpperInvariant();
 
                 switch (units)
                 {
@@ -88,26 +89,26 @@ namespace cyviRix.Prm.AddIns
                         result.TemperatureC = (5.0 / 9.0) * (dt - 32);
                         break;
                 }
-                result.ValidTemperature = true;
+                result.ValidTemperature = units == "C" || units == "F";
             }
 
 
-            if (kvpItems.ContainsKey("WeightInKg") && double.TryParse(kvpItems["WeightInKg"], out dt))
+            if (kvpItems.ContainsKey("WeightInKg") && double.TryParse(kvpItems["WeightInKg"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
             {
                 result.WeightKgs = dt;
                 result.ValidWeight = true;
             }
 
-            if (kvpItems.ContainsKey("WeightInLb") && double.TryParse(kvpItems["WeightInLb"], out dt))
+            if (kvpItems.ContainsKey("WeightInLb") && double.TryParse(kvpItems["WeightInLb"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
             {
                 result.WeightKgs = dt / 2.2;
                 result.ValidWeight = true;
             }
 
             if (!result.ValidWeight && kvpItems.ContainsKey("Weight") && kvpItems.ContainsKey("WeightUnits")
-                    && double.TryParse(kvpItems["Weight"], out dt))
+                    && double.TryParse(kvpItems["Weight"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
             {
-                string units = kvpItems["WeightUnits"].ToUpper();
+                string units = kvpItems["WeightUnits"].ToUpperInvariant();
 
                 switch (units)
                 {
@@ -118,25 +119,25 @@ namespace cyviRix.Prm.AddIns
                         result.WeightKgs = dt / 2.2;
                         break;
                 }
-                result.ValidWeight = true;
+                result.ValidWeight = units == "KG" || units == "LB";
             }
 
-            if (kvpItems.ContainsKey("HeightInCm") && double.TryParse(kvpItems["HeightInCm"], out dt))
+            if (kvpItems.ContainsKey("HeightInCm") && double.TryParse(kvpItems["HeightInCm"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
             {
                 result.HeightCms = dt;
                 result.ValidHeight = true;
             }
 
-            if (kvpItems.ContainsKey("HeightInInches") && double.TryParse(kvpItems["HeightInInches"], out dt))
+            if (kvpItems.ContainsKey("HeightInInches") && double.TryParse(kvpItems["HeightInInches"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
             {
                 result.HeightCms = dt * 2.54;
                 result.ValidHeight = true;
             }
 
             if (!result.ValidHeight && kvpItems.ContainsKey("Height") && kvpItems.ContainsKey("HeightUnits")
-                    && double.TryParse(kvpItems["Height"], out dt))
+                    && double.TryParse(kvpItems["Height"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
             {
-                string units = kvpItems["HeightUnits"].ToUpper();
+                string units = kvpItems["HeightUnits"].ToUpperInvariant();
 
                 switch (units)
                 {
@@ -147,7 +148,7 @@ namespace cyviRix.Prm.AddIns
                         result.HeightCms = dt * 2.54;
                         break;
                 }
-                result.ValidHeight = true;
+                result.ValidHeight = units == "CM" || units == "IN";
             }
 
             if (kvpItems.ContainsKey("RespRate") && int.TryParse(kvpItems["RespRate"], out it))

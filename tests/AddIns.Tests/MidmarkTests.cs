@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -196,6 +197,16 @@ namespace AddIns.Tests {
 			Assert.Equal(new object[] { 36.5, 177.8, 81.0, 97, false }, new object[] { named.TemperatureC, Math.Round(named.HeightCms, 1), named.WeightKgs, named.Saturation, named.ValidHeartRate });
 			VitalInfo general = mapper.Map(new DeviceReport { DiscreteData = "<D><Datum Name='Temp'>38</Datum><Datum Name='TempUnits'>c</Datum><Datum Name='Height'>180</Datum><Datum Name='HeightUnits'>cm</Datum><Datum Name='Diastolic'>80</Datum></D>" });
 			Assert.Equal(new object[] { 38.0, 180.0, 80, 0, true }, new object[] { general.TemperatureC, general.HeightCms, general.Diastolic, general.Systolic, general.ValidBP });
+			VitalInfo unknown = mapper.Map(new DeviceReport { DiscreteData = "<D><Datum Name='Temp'>310</Datum><Datum Name='TempUnits'>K</Datum><Datum Name='Weight'>12</Datum><Datum Name='WeightUnits'>st</Datum><Datum Name='Height'>1.8</Datum><Datum Name='HeightUnits'>m</Datum></D>" });
+			Assert.Equal(new[] { false, false, false }, new[] { unknown.ValidTemperature, unknown.ValidWeight, unknown.ValidHeight });
+
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+			try {
+				VitalInfo local = mapper.Map(new DeviceReport { DiscreteData = "<D><Datum Name='TempInC'>36.5</Datum><Datum Name='WeightInKg'>81.5</Datum><Datum Name='Height'>70</Datum><Datum Name='HeightUnits'>in</Datum></D>" });
+				Assert.Equal(new object[] { 36.5, 81.5, 177.8, true }, new object[] { local.TemperatureC, local.WeightKgs, Math.Round(local.HeightCms, 1), local.ValidHeight });
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		[Fact]
