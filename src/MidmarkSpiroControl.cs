@@ -297,6 +297,8 @@ namespace cyviRix.Prm.AddIns
                     // patient is a smoker, or have smoked in the past
                     pi.SmokingQuantity = NoOfCigrates;
                     int currentYear = DateTime.Now.Year;
+                    // SmokingSince is the age at which smoking started, or else the calendar year.
+                    int startYear = SmokingSince >= pi.DOB.Year ? SmokingSince : pi.DOB.Year + SmokingSince;
                     switch (QuitSmoking)
                     {
                         default:
@@ -306,13 +308,13 @@ namespace cyviRix.Prm.AddIns
                             // Smorker has quit!
 
                             // Use SmokingSince.
-                            pi.SmokingStartYear = currentYear - QuitSince - SmokingSince;
+                            pi.SmokingStartYear = SmokingSince > 0 ? startYear : currentYear - QuitSince;
                             pi.SmokingQuitYear = currentYear - QuitSince;
                             break;
                         case 0:
                             // smoker has NOT quit
 
-                            pi.SmokingStartYear = currentYear - SmokingSince;
+                            pi.SmokingStartYear = SmokingSince > 0 ? startYear : currentYear;
                             pi.SmokingQuitYear = 0;
                             break;
                     }
@@ -437,12 +439,16 @@ namespace cyviRix.Prm.AddIns
                 var filter = filterFields.Elements().FirstOrDefault( s => XUtil.GetAttributeValue<String>( s, "name", String.Empty ) == "QuestionUid" );
                 foreach (ViewPatientHistory hd in (patient.Context.GetObjects( "LoadViewPatientHistory", "@filter", filterFields.ToString() ) as IEntityObjectList<ViewPatientHistory>))
                 {
+                    if (String.IsNullOrEmpty( hd.AnswerName ))
+                        continue;
                     CheckSmkAnswer( hd.AnswerName, out Smoker, out QuitSmoking );
                     break;    // expect only one
                 }
                 XUtil.SetAttributeValue<String>( filter, "value", howmucheveryday_smokeguid.ToString(), false );
                 foreach (ViewPatientHistory hd in (patient.Context.GetObjects( "LoadViewPatientHistory", "@filter", filterFields.ToString() ) as IEntityObjectList<ViewPatientHistory>))
                 {
+                    if (String.IsNullOrEmpty( hd.AnswerName ))
+                        continue;
                     CheckCigrateAnswer( hd.AnswerName, out NoOfCigrates );
                     break;    // expect only one
                 }

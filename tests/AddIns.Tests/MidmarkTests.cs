@@ -144,8 +144,15 @@ namespace AddIns.Tests {
 				Assert.Equal(Sex.Female, info.PatientSex);
 				Assert.Equal(Race.AfricanAmerican, info.PatientRaceCode);
 				Assert.Equal(new[] { 70.5f, 165f }, new[] { info.WeightInKg, info.HeightInCm });
-				Assert.Equal(new[] { 20, year - 4 - 15, year - 4 }, new[] { info.SmokingQuantity, info.SmokingStartYear, info.SmokingQuitYear });
+				Assert.Equal(new[] { 20, 1960 + 15, year - 4 }, new[] { info.SmokingQuantity, info.SmokingStartYear, info.SmokingQuitYear });
 			}
+
+			history.ActiveDate = DateTime.Today.AddDays(5);
+			history.Details[0].AnswerName = null;
+			history.Details[1].AnswerName = null;
+			history.Details[2].AnswerName = "1985";
+			foreach (PatientInfo info in new[] { MidmarkSpiroV10.GetPatientInfo(visit.Patient, visit), MidmarkSpiroControl.GetPatientInfo(visit.Patient, visit) })
+				Assert.Equal(new[] { 0, 1985, 0 }, new[] { info.SmokingQuantity, info.SmokingStartYear, info.SmokingQuitYear });
 
 			history.Details[0].AnswerName = "Never smoker";
 			history.Details[1].AnswerName = "none";

@@ -333,18 +333,20 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                 smoker = 1;
             patientInfo.SmokingQuantity = noofcigrates;
             int curYear = DateTime.Now.Year;
+            // The start answer is the age at which smoking started, or else the calendar year.
+            int startYear = smokingSince >= patientInfo.DOB.Year ? smokingSince : patientInfo.DOB.Year + smokingSince;
             if (smoker == 0)
                 patientInfo.SmokingStartYear = 0;
             else
             {
                 if (quitSmoking == 1)
                 {
-                    patientInfo.SmokingStartYear = curYear - quitSince - smokingSince;
+                    patientInfo.SmokingStartYear = smokingSince > 0 ? startYear : curYear - quitSince;
                     patientInfo.SmokingQuitYear = curYear - quitSince;
                 }
                 else
                 {
-                    patientInfo.SmokingStartYear = curYear - smokingSince;
+                    patientInfo.SmokingStartYear = smokingSince > 0 ? startYear : curYear;
                     patientInfo.SmokingQuitYear = 0;
                 }
             }
@@ -359,7 +361,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             Guid smkGroup = new Guid("00000000-0000-0000-0000-000000000106"); // Smoking group uid
             Guid smkQs = new Guid("00000000-0000-0000-0000-000000000008"); // response to what is your smoking status
             Guid ciggratesQs = new Guid("00000000-0000-0000-0000-000000000010");// no of cigrates question
-            Guid SinceYearQs = new Guid("00000000-0000-0000-0000-000000000009");// since what year question
+            Guid SinceYearQs = new Guid("00000000-0000-0000-0000-000000000009");// age or year smoking started question
             Guid QuitQs = new Guid("9D58EE9C-2471-4522-A7C4-9B9EBFAACE86");// When did you quit question
 
             smoker = 0;
@@ -444,6 +446,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                 //Get the smoking response
                 foreach (ViewPatientHistory history in (IEntityObjectList<ViewPatientHistory>)patient.Context.GetObjects("LoadViewPatientHistory", "@filter", xmlFilters.ToString()))
                 {
+                    if (string.IsNullOrEmpty(history.AnswerName)) continue;
                     CheckSmkAnswer(history.AnswerName, out smoker, out quitSmoking);
                     break;
                 }
@@ -452,11 +455,12 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                 XUtil.SetAttributeValue(questionFilter, "value", ciggratesQs.ToString());
                 foreach (ViewPatientHistory history in (IEntityObjectList<ViewPatientHistory>)patient.Context.GetObjects("LoadViewPatientHistory", "@filter", xmlFilters.ToString()))
                 {
+                    if (string.IsNullOrEmpty(history.AnswerName)) continue;
                     CheckCigrateAnswer(history.AnswerName, out noofcigrates);
                     break;
                 }
 
-                //Get the smoking start year
+                //Get the smoking start age or year
                 XUtil.SetAttributeValue(questionFilter, "value", SinceYearQs.ToString());
                 foreach (ViewPatientHistory history in (IEntityObjectList<ViewPatientHistory>)patient.Context.GetObjects("LoadViewPatientHistory", "@filter", xmlFilters.ToString()))
                 {
