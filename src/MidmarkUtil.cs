@@ -881,7 +881,7 @@ namespace cyviRix.Prm.AddIns
             {
                 if (serial != null)
                 {
-                    serial.Parent.Controls.Remove(serial);
+                    serial.Parent?.Controls.Remove(serial);
                 }
                 ExceptionUI.DisplayException(ex);
             }

@@ -263,10 +263,21 @@ namespace AddIns.Tests {
 				ecg.Visit = visit;
 				IAddIn_AttachmentInfo info = new IAddIn_AttachmentInfo { contentType = ".midmark_ecg", buffer = Encoding.UTF8.GetBytes("ECG 4") };
 				ecg.Display(ref info, false, out bool modified);
+				Assert.Equal(new[] { "ECG 1", "ECG 2", "ECG 3" }, listed.OrderBy(n => n));
+				Assert.Equal(new[] { "ECG 1", "ECG 3" }, compared.Select(Encoding.UTF8.GetString).OrderBy(r => r));
+
+				context.All<Attachment>().Single(a => a.FileName == "ECG 2").AttachmentData = null;
+				string error = null;
+				Ui.WhenShown<FormFind>(find => {
+					ListBox rows = Ui.All(find).OfType<ListBox>().Single();
+					rows.SetSelected(rows.Items.IndexOf("ECG 2"), true);
+					find.AcceptButton.PerformClick();
+				});
+				Ui.WhenShown<Form>(box => { error = Ui.MessageText(box); box.Close(); }, "Error");
+				ecg.Display(ref info, false, out modified);
+				Assert.Contains("AddEcgReportFromMemory", error);
 			}
 			finally { multiSelect.Delete(); }
-			Assert.Equal(new[] { "ECG 1", "ECG 2", "ECG 3" }, listed.OrderBy(n => n));
-			Assert.Equal(new[] { "ECG 1", "ECG 3" }, compared.Select(Encoding.UTF8.GetString).OrderBy(r => r));
 		}
 
 		[Fact]
