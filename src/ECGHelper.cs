@@ -266,15 +266,15 @@ namespace cyviRix.Prm.AddIns {
         private System.Diagnostics.Process CreateProcess(string memfile, string processType) {
             System.Diagnostics.Process process = new System.Diagnostics.Process();
             //This is the target wow64 executable that is placed in the same directory as your VsmCtrl assembly.
-            process.StartInfo.FileName = System.IO.Directory.GetCurrentDirectory() + @"\" + "MidmarkECG.exe";
+            process.StartInfo.FileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath), "MidmarkECG.exe");
 
             //Pass the memory file name and the process type as arguments.
             process.StartInfo.Arguments = memfile + " " + processType;
 
             //Don't use the command prompt.
             process.StartInfo.UseShellExecute = false;
-            process.StartInfo.RedirectStandardOutput = true;
-            process.StartInfo.RedirectStandardError = true;
+            process.StartInfo.RedirectStandardOutput = false;
+            process.StartInfo.RedirectStandardError = false;
             process.StartInfo.CreateNoWindow = true;
             process.EnableRaisingEvents = true;
 

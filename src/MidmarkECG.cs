@@ -193,7 +193,7 @@ namespace cyviRix.Prm.AddIns
             }
             this.attachmentInfos = new ArrayList();
 
-            ECGHelper helper = DomainAndHelperCreate();
+            ECGHelper helper = DomainAndHelperCreate(out AppDomain childDomain);
 
             Person person = patient.Person;
 
@@ -253,6 +253,7 @@ namespace cyviRix.Prm.AddIns
 
             //Empty the helper
             helper.CleanUp();
+            AppDomain.Unload(childDomain);
             deviceReportsList?.Clear(); //empty the list of devicereports
             deviceReportsList = null; //empty the list that is not emptied in the helper class
             return true;
@@ -271,7 +272,7 @@ namespace cyviRix.Prm.AddIns
             PatientInfo patientInfo = null;
 
 
-            ECGHelper helper = DomainAndHelperCreate();
+            ECGHelper helper = DomainAndHelperCreate(out AppDomain childDomain);
 
             //GUID to specify what we want to open
             Guid openLocation = MidmarkUtil.ecgId;
@@ -324,6 +325,7 @@ namespace cyviRix.Prm.AddIns
 
             //Empty the helper
             helper.CleanUp();
+            AppDomain.Unload(childDomain);
             deviceReportList?.Clear(); //empty the list of devicereports
             deviceReportList = null; //empty the list that is not emptied in the helper class
         }
@@ -340,7 +342,7 @@ namespace cyviRix.Prm.AddIns
             }
         }
 
-        private static ECGHelper DomainAndHelperCreate()
+        private static ECGHelper DomainAndHelperCreate(out AppDomain childDomain)
         {
             AppDomainSetup domaininfo = new AppDomainSetup();
             domaininfo.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
@@ -351,7 +353,7 @@ namespace cyviRix.Prm.AddIns
             // binding redirects, probing paths, and binding exceptions for this AppDomain
             domaininfo.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
 
-            AppDomain childDomain = AppDomain.CreateDomain("ecg domain", null, domaininfo);
+            childDomain = AppDomain.CreateDomain("ecg domain", null, domaininfo);
             //create our helper
             ECGHelper helper = (ECGHelper)childDomain.CreateInstanceAndUnwrap(
                 Assembly.GetExecutingAssembly().FullName,

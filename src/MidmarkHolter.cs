@@ -131,6 +131,7 @@ namespace cyviRix.Prm.AddIns {
             Midmark.IQconnect.EMRSDK.evEndTest += HolterEndTest; // subscribe to the event
 
             done = false;
+            attachmentInfo = new IAddIn_AttachmentInfo();
             Midmark.IQconnect.EMRSDK.StartTest(MidmarkUtil.holterId, patientInfo, reportInfo);
             while (!done) {
                 Application.DoEvents();

@@ -217,6 +217,21 @@ namespace AddIns.Tests {
 		}
 
 		[Fact]
+		public void HelperProgramsStartFromTheAddInFolderWhateverTheCurrentFolder() {
+			string current = Directory.GetCurrentDirectory();
+			Directory.SetCurrentDirectory(folder);
+			try {
+				foreach (Type helper in new[] { typeof(MidmarkUtil).Assembly.GetType("cyviRix.Prm.AddIns.ECGHelper"), typeof(SpiroHelper), typeof(cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkVitals.VitalsHelper) })
+					using (System.Diagnostics.Process process = (System.Diagnostics.Process)Ui.Call(Activator.CreateInstance(helper), "CreateProcess", "midmarkNoMemFile", "Test")) {
+						Assert.True(process.Start());
+						Assert.True(process.WaitForExit(60000));
+						Assert.Equal(1, process.ExitCode);
+					}
+			}
+			finally { Directory.SetCurrentDirectory(current); }
+		}
+
+		[Fact]
 		public void DisplayReviewsTheReportAndSavesItBackToTheAttachment() {
 			Visit visit = NewVisit();
 			Attachment stored = Stored(visit.Patient, ".midmark_holter", "Holter 1", DateTime.Today);

@@ -188,7 +188,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             }
 
             //Set up domain and helper to interact with main thread
-            SpiroHelper helper = DomainAndHelperCreate();
+            SpiroHelper helper = DomainAndHelperCreate(out AppDomain appDomain);
 
 
             //Launch import process in new domain
@@ -203,9 +203,10 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             //Put together data to return to SPR
             attachmentInfos = (cyviRix.Prm.Client.Interfaces.IAddIn_AttachmentInfo[])helper.attachmentInfos.ToArray(typeof(cyviRix.Prm.Client.Interfaces.IAddIn_AttachmentInfo));
             helper.CleanUp();
+            AppDomain.Unload(appDomain);
             return true;
         }
-        private static SpiroHelper DomainAndHelperCreate()
+        private static SpiroHelper DomainAndHelperCreate(out AppDomain appDomain)
         {
             AppDomainSetup setup = new AppDomainSetup();
             setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
@@ -213,7 +214,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             setup.DisallowCodeDownload = true;
             setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
 
-            AppDomain appDomain = AppDomain.CreateDomain("spiro domain", null, setup);
+            appDomain = AppDomain.CreateDomain("spiro domain", null, setup);
             SpiroHelper helper = (SpiroHelper)appDomain.CreateInstanceAndUnwrap(
                 Assembly.GetExecutingAssembly().FullName,
                 typeof(SpiroHelper).FullName);
@@ -233,7 +234,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
         public void Display(ref cyviRix.Prm.Client.Interfaces.IAddIn_AttachmentInfo attachmentInfo, cyviRix.Prm.BusinessObject.Patient patient, out bool modified)
         {
             PatientInfo patientInfo = null;
-            SpiroHelper helper = DomainAndHelperCreate();
+            SpiroHelper helper = DomainAndHelperCreate(out AppDomain appDomain);
             Guid spiroTypeId = MidmarkUtil.spiroId;
             var attachment = default(Attachment);
 
@@ -278,6 +279,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             }
             SaveAllReports(helper);
             helper.CleanUp();
+            AppDomain.Unload(appDomain);
             details?.Clear();
             details = null;
         }

@@ -45,18 +45,19 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
 		public string ReportManagerDir { set => EMRSDK.ReportManagersFolder = value; }
 
         /// <summary>
-        /// The executable is looked up in the current directory, while the child's working
-        /// directory is the folder holding this assembly, and the two can differ. Arguments are the
-        /// map name and the mode, e.g. "midmarkSpiroMemFile_&lt;guid&gt; Test".
+        /// The executable is taken from the folder this assembly was loaded from (its code base),
+        /// the child's working directory is the folder holding the loaded assembly, and the child's
+        /// output is not redirected, as nothing reads it. Arguments are the map name and the mode,
+        /// e.g. "midmarkSpiroMemFile_&lt;guid&gt; Test".
         /// </summary>
         private System.Diagnostics.Process CreateProcess(string memfile, string processType)
         {
             System.Diagnostics.Process process = new System.Diagnostics.Process();
-            process.StartInfo.FileName = System.IO.Directory.GetCurrentDirectory() + "\\MidmarkSpiro.exe";
+            process.StartInfo.FileName = Path.Combine(Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath), "MidmarkSpiro.exe");
             process.StartInfo.Arguments = memfile + " " + processType;
             process.StartInfo.UseShellExecute = false;
-            process.StartInfo.RedirectStandardOutput = true;
-            process.StartInfo.RedirectStandardError = true;
+            process.StartInfo.RedirectStandardOutput = false;
+            process.StartInfo.RedirectStandardError = false;
             process.StartInfo.CreateNoWindow = true;
             process.EnableRaisingEvents = true;
             process.StartInfo.WorkingDirectory = new DirectoryInfo((System.Reflection.Assembly.GetExecutingAssembly().Location)).Parent.FullName;

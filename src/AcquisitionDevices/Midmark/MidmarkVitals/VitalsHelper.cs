@@ -21,11 +21,11 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkVitals
         private Process CreateProcess(string memfile, string processType)
         {
             Process p = new System.Diagnostics.Process();
-            p.StartInfo.FileName = Directory.GetCurrentDirectory() + "\\MidmarkVitals.exe";
+            p.StartInfo.FileName = Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath), "MidmarkVitals.exe");
             p.StartInfo.Arguments = memfile + " " + processType;
             p.StartInfo.UseShellExecute = false;
-            p.StartInfo.RedirectStandardOutput = true;
-            p.StartInfo.RedirectStandardError = true;
+            p.StartInfo.RedirectStandardOutput = false;
+            p.StartInfo.RedirectStandardError = false;
             p.StartInfo.CreateNoWindow = true;
             p.EnableRaisingEvents = true;
             var codeBasePath = Assembly.GetExecutingAssembly().Location;
