@@ -70,13 +70,13 @@ namespace cyviRix.Prm.AddIns {
             }
             Application.Current.Dispatcher.Invoke(delegate {
                 var sharedMemoryId = "midmarkEcgMemFile_" + Guid.NewGuid().ToString();
-                using (var file = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew(sharedMemoryId, 3072000)) //Create a new memory file
+                var serializedHistoricalReports = Newtonsoft.Json.JsonConvert.SerializeObject(historicalReports);
+                using (var file = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew(sharedMemoryId, 3072000 + 2L * System.Text.Encoding.UTF8.GetByteCount(serializedHistoricalReports))) //Create a new memory file, with room for the earlier reports going and coming back
                 {
                     done = false;
                     using (var writer = file.CreateViewStream()) //Map some memory
                     {
                         var binaryWriter = new System.IO.BinaryWriter(writer); //Create a binary writer
-                        var serializedHistoricalReports = Newtonsoft.Json.JsonConvert.SerializeObject(historicalReports);
                         var serializedPatient = Newtonsoft.Json.JsonConvert.SerializeObject(patient);
                         var serializedRptInfo = Newtonsoft.Json.JsonConvert.SerializeObject(rptInfo);
                         var serializedMidmarkID = Newtonsoft.Json.JsonConvert.SerializeObject(MidmarkUtil.ecgId);
@@ -153,13 +153,13 @@ namespace cyviRix.Prm.AddIns {
             Guid ReportUid = attachmentInfo.attachmentUid;
 
             Application.Current.Dispatcher.Invoke(delegate {
-                using (var file = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew("midmarkEcgMemFile", 3072000)) //Create a new memory file
+                var serializedHistoricalReports = Newtonsoft.Json.JsonConvert.SerializeObject(historicalReports);
+                using (var file = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew("midmarkEcgMemFile", 3072000 + 2L * System.Text.Encoding.UTF8.GetByteCount(serializedHistoricalReports))) //Create a new memory file, with room for the earlier reports going and coming back
                 {
                     done = false;
                     using (var writer = file.CreateViewStream()) //Map some memory
                     {
                         var binaryWriter = new System.IO.BinaryWriter(writer); //Create a binary writer
-                        var serializedHistoricalReports = Newtonsoft.Json.JsonConvert.SerializeObject(historicalReports);
                         var serializedpatientInfo = Newtonsoft.Json.JsonConvert.SerializeObject(patientInfo);
                         var serializedReportUid = Newtonsoft.Json.JsonConvert.SerializeObject(ReportUid);
                         binaryWriter.Write(serializedHistoricalReports);

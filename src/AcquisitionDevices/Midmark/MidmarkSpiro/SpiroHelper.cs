@@ -80,10 +80,12 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             {
                 // A new GUID per run gives each test its own map name.
                 string memFile = "midmarkSpiroMemFile_" + Guid.NewGuid().ToString();
-                // 3 * 1024 * 1000 = 3,072,000 bytes hold both the inputs and the outputs. The map
-                // exists only while this handle is open, so the using block must outlast
+                string historicalDeviceReportStr = JsonConvert.SerializeObject(historicalReports);
+                // 3 * 1024 * 1000 = 3,072,000 bytes hold the other inputs and the outputs, and the
+                // earlier reports take room twice, as an input and again in the returned list. The
+                // map exists only while this handle is open, so the using block must outlast
                 // WaitForExit.
-                using (var memoryMapped = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew(memFile, 3 * 1024 * 1000))
+                using (var memoryMapped = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew(memFile, 3 * 1024 * 1000 + 2L * System.Text.Encoding.UTF8.GetByteCount(historicalDeviceReportStr)))
                 {
                     done = false;
                     using (var stream = memoryMapped.CreateViewStream())
@@ -92,7 +94,6 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                         // this is what we are passing
                         MidmarkLogger.LogObject("historicalDeviceReport", historicalReports);
 
-                        string historicalDeviceReportStr = JsonConvert.SerializeObject(historicalReports);
                         string patientinfoStr = JsonConvert.SerializeObject(patient);
                         string reportInfoStr = JsonConvert.SerializeObject(rptInfo);
                         string spiroidStr = JsonConvert.SerializeObject(MidmarkUtil.spiroId);
@@ -160,8 +161,9 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             {
                 // Uses the fixed map name midmarkSpiroMemFile, which is also the child's first
                 // argument. The inputs are history, patient and report uid, and the outputs are
-                // read back from where the writer stopped.
-                using (var memoryMapped = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew("midmarkSpiroMemFile", 3 * 1024 * 1000))
+                // read back from where the writer stopped. The earlier reports take room twice.
+                string historicalDeviceReportStr = JsonConvert.SerializeObject(historicalReports);
+                using (var memoryMapped = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew("midmarkSpiroMemFile", 3 * 1024 * 1000 + 2L * System.Text.Encoding.UTF8.GetByteCount(historicalDeviceReportStr)))
                 {
                     done = false;
 
@@ -169,7 +171,6 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                     {
                         var writer = new BinaryWriter(stream);
 
-                        string historicalDeviceReportStr = JsonConvert.SerializeObject(historicalReports);
                         string patientinfoStr = JsonConvert.SerializeObject(patientInfo);
                         string reportUidStr = JsonConvert.SerializeObject(ReportUid);
 
