@@ -330,6 +330,10 @@ namespace AddIns.Tests {
 				Assert.Equal("122 78 97 37.0 98.6 75.0 165 6 5 9 175 15", shown);
 				VitalInfo v = control.VitalInfo;
 				Assert.Equal(new object[] { 37.0, 75.0, 175.0, 71, true }, new object[] { v.TemperatureC, Math.Round(v.WeightKgs, 1), v.HeightCms, v.HeartRate, v.ValidWeight });
+
+				Ui.Call(control, "vsmCtrl_NewTemperature", 98.6, MDG.VsmCtrl.TemperatureUnits.Fahrenheit);
+				Ui.Call(control, "vsmCtrl_NewWeight", 80.0, MDG.VsmCtrl.WeightUnits.Kilograms);
+				Assert.Equal(new object[] { 37.0, 80.0 }, new object[] { Math.Round(v.TemperatureC, 1), v.WeightKgs });
 			}
 		}
 	}
