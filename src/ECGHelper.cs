@@ -70,13 +70,13 @@ namespace cyviRix.Prm.AddIns {
             }
             Application.Current.Dispatcher.Invoke(delegate {
                 var sharedMemoryId = "midmarkEcgMemFile_" + Guid.NewGuid().ToString();
-                using (var file = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew(sharedMemoryId, 3072000)) //Create a new memory file
+                var serializedHistoricalReports = Newtonsoft.Json.JsonConvert.SerializeObject(historicalReports);
+                using (var file = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew(sharedMemoryId, 3072000 + 2L * System.Text.Encoding.UTF8.GetByteCount(serializedHistoricalReports))) //Create a new memory file, with room for the earlier reports going and coming back
                 {
                     done = false;
                     using (var writer = file.CreateViewStream()) //Map some memory
                     {
                         var binaryWriter = new System.IO.BinaryWriter(writer); //Create a binary writer
-                        var serializedHistoricalReports = Newtonsoft.Json.JsonConvert.SerializeObject(historicalReports);
                         var serializedPatient = Newtonsoft.Json.JsonConvert.SerializeObject(patient);
                         var serializedRptInfo = Newtonsoft.Json.JsonConvert.SerializeObject(rptInfo);
                         var serializedMidmarkID = Newtonsoft.Json.JsonConvert.SerializeObject(MidmarkUtil.ecgId);
@@ -153,13 +153,13 @@ namespace cyviRix.Prm.AddIns {
             Guid ReportUid = attachmentInfo.attachmentUid;
 
             Application.Current.Dispatcher.Invoke(delegate {
-                using (var file = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew("midmarkEcgMemFile", 3072000)) //Create a new memory file
+                var serializedHistoricalReports = Newtonsoft.Json.JsonConvert.SerializeObject(historicalReports);
+                using (var file = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew("midmarkEcgMemFile", 3072000 + 2L * System.Text.Encoding.UTF8.GetByteCount(serializedHistoricalReports))) //Create a new memory file, with room for the earlier reports going and coming back
                 {
                     done = false;
                     using (var writer = file.CreateViewStream()) //Map some memory
                     {
                         var binaryWriter = new System.IO.BinaryWriter(writer); //Create a binary writer
-                        var serializedHistoricalReports = Newtonsoft.Json.JsonConvert.SerializeObject(historicalReports);
                         var serializedpatientInfo = Newtonsoft.Json.JsonConvert.SerializeObject(patientInfo);
                         var serializedReportUid = Newtonsoft.Json.JsonConvert.SerializeObject(ReportUid);
                         binaryWriter.Write(serializedHistoricalReports);
@@ -266,15 +266,15 @@ namespace cyviRix.Prm.AddIns {
         private System.Diagnostics.Process CreateProcess(string memfile, string processType) {
             System.Diagnostics.Process process = new System.Diagnostics.Process();
             //This is the target wow64 executable that is placed in the same directory as your VsmCtrl assembly.
-            process.StartInfo.FileName = System.IO.Directory.GetCurrentDirectory() + @"\" + "MidmarkECG.exe";
+            process.StartInfo.FileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath), "MidmarkECG.exe");
 
             //Pass the memory file name and the process type as arguments.
             process.StartInfo.Arguments = memfile + " " + processType;
 
             //Don't use the command prompt.
             process.StartInfo.UseShellExecute = false;
-            process.StartInfo.RedirectStandardOutput = true;
-            process.StartInfo.RedirectStandardError = true;
+            process.StartInfo.RedirectStandardOutput = false;
+            process.StartInfo.RedirectStandardError = false;
             process.StartInfo.CreateNoWindow = true;
             process.EnableRaisingEvents = true;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -143,8 +144,15 @@ namespace AddIns.Tests {
 				Assert.Equal(Sex.Female, info.PatientSex);
 				Assert.Equal(Race.AfricanAmerican, info.PatientRaceCode);
 				Assert.Equal(new[] { 70.5f, 165f }, new[] { info.WeightInKg, info.HeightInCm });
-				Assert.Equal(new[] { 20, year - 4 - 15, year - 4 }, new[] { info.SmokingQuantity, info.SmokingStartYear, info.SmokingQuitYear });
+				Assert.Equal(new[] { 20, 1960 + 15, year - 4 }, new[] { info.SmokingQuantity, info.SmokingStartYear, info.SmokingQuitYear });
 			}
+
+			history.ActiveDate = DateTime.Today.AddDays(5);
+			history.Details[0].AnswerName = null;
+			history.Details[1].AnswerName = null;
+			history.Details[2].AnswerName = "1985";
+			foreach (PatientInfo info in new[] { MidmarkSpiroV10.GetPatientInfo(visit.Patient, visit), MidmarkSpiroControl.GetPatientInfo(visit.Patient, visit) })
+				Assert.Equal(new[] { 0, 1985, 0 }, new[] { info.SmokingQuantity, info.SmokingStartYear, info.SmokingQuitYear });
 
 			history.Details[0].AnswerName = "Never smoker";
 			history.Details[1].AnswerName = "none";
@@ -196,6 +204,31 @@ namespace AddIns.Tests {
 			Assert.Equal(new object[] { 36.5, 177.8, 81.0, 97, false }, new object[] { named.TemperatureC, Math.Round(named.HeightCms, 1), named.WeightKgs, named.Saturation, named.ValidHeartRate });
 			VitalInfo general = mapper.Map(new DeviceReport { DiscreteData = "<D><Datum Name='Temp'>38</Datum><Datum Name='TempUnits'>c</Datum><Datum Name='Height'>180</Datum><Datum Name='HeightUnits'>cm</Datum><Datum Name='Diastolic'>80</Datum></D>" });
 			Assert.Equal(new object[] { 38.0, 180.0, 80, 0, true }, new object[] { general.TemperatureC, general.HeightCms, general.Diastolic, general.Systolic, general.ValidBP });
+			VitalInfo unknown = mapper.Map(new DeviceReport { DiscreteData = "<D><Datum Name='Temp'>310</Datum><Datum Name='TempUnits'>K</Datum><Datum Name='Weight'>12</Datum><Datum Name='WeightUnits'>st</Datum><Datum Name='Height'>1.8</Datum><Datum Name='HeightUnits'>m</Datum></D>" });
+			Assert.Equal(new[] { false, false, false }, new[] { unknown.ValidTemperature, unknown.ValidWeight, unknown.ValidHeight });
+
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+			try {
+				VitalInfo local = mapper.Map(new DeviceReport { DiscreteData = "<D><Datum Name='TempInC'>36.5</Datum><Datum Name='WeightInKg'>81.5</Datum><Datum Name='Height'>70</Datum><Datum Name='HeightUnits'>in</Datum></D>" });
+				Assert.Equal(new object[] { 36.5, 81.5, 177.8, true }, new object[] { local.TemperatureC, local.WeightKgs, Math.Round(local.HeightCms, 1), local.ValidHeight });
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
+		}
+
+		[Fact]
+		public void HelperProgramsStartFromTheAddInFolderWhateverTheCurrentFolder() {
+			string current = Directory.GetCurrentDirectory();
+			Directory.SetCurrentDirectory(folder);
+			try {
+				foreach (Type helper in new[] { typeof(MidmarkUtil).Assembly.GetType("cyviRix.Prm.AddIns.ECGHelper"), typeof(SpiroHelper), typeof(cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkVitals.VitalsHelper) })
+					using (System.Diagnostics.Process process = (System.Diagnostics.Process)Ui.Call(Activator.CreateInstance(helper), "CreateProcess", "midmarkNoMemFile", "Test")) {
+						Assert.True(process.Start());
+						Assert.True(process.WaitForExit(60000));
+						Assert.Equal(1, process.ExitCode);
+					}
+			}
+			finally { Directory.SetCurrentDirectory(current); }
 		}
 
 		[Fact]
@@ -245,10 +278,21 @@ namespace AddIns.Tests {
 				ecg.Visit = visit;
 				IAddIn_AttachmentInfo info = new IAddIn_AttachmentInfo { contentType = ".midmark_ecg", buffer = Encoding.UTF8.GetBytes("ECG 4") };
 				ecg.Display(ref info, false, out bool modified);
+				Assert.Equal(new[] { "ECG 1", "ECG 2", "ECG 3" }, listed.OrderBy(n => n));
+				Assert.Equal(new[] { "ECG 1", "ECG 3" }, compared.Select(Encoding.UTF8.GetString).OrderBy(r => r));
+
+				context.All<Attachment>().Single(a => a.FileName == "ECG 2").AttachmentData = null;
+				string error = null;
+				Ui.WhenShown<FormFind>(find => {
+					ListBox rows = Ui.All(find).OfType<ListBox>().Single();
+					rows.SetSelected(rows.Items.IndexOf("ECG 2"), true);
+					find.AcceptButton.PerformClick();
+				});
+				Ui.WhenShown<Form>(box => { error = Ui.MessageText(box); box.Close(); }, "Error");
+				ecg.Display(ref info, false, out modified);
+				Assert.Contains("AddEcgReportFromMemory", error);
 			}
 			finally { multiSelect.Delete(); }
-			Assert.Equal(new[] { "ECG 1", "ECG 2", "ECG 3" }, listed.OrderBy(n => n));
-			Assert.Equal(new[] { "ECG 1", "ECG 3" }, compared.Select(Encoding.UTF8.GetString).OrderBy(r => r));
 		}
 
 		[Fact]
@@ -286,6 +330,10 @@ namespace AddIns.Tests {
 				Assert.Equal("122 78 97 37.0 98.6 75.0 165 6 5 9 175 15", shown);
 				VitalInfo v = control.VitalInfo;
 				Assert.Equal(new object[] { 37.0, 75.0, 175.0, 71, true }, new object[] { v.TemperatureC, Math.Round(v.WeightKgs, 1), v.HeightCms, v.HeartRate, v.ValidWeight });
+
+				Ui.Call(control, "vsmCtrl_NewTemperature", 98.6, MDG.VsmCtrl.TemperatureUnits.Fahrenheit);
+				Ui.Call(control, "vsmCtrl_NewWeight", 80.0, MDG.VsmCtrl.WeightUnits.Kilograms);
+				Assert.Equal(new object[] { 37.0, 80.0 }, new object[] { Math.Round(v.TemperatureC, 1), v.WeightKgs });
 			}
 		}
 	}

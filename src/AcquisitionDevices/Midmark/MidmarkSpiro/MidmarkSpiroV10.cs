@@ -188,7 +188,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             }
 
             //Set up domain and helper to interact with main thread
-            SpiroHelper helper = DomainAndHelperCreate();
+            SpiroHelper helper = DomainAndHelperCreate(out AppDomain appDomain);
 
 
             //Launch import process in new domain
@@ -203,9 +203,10 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             //Put together data to return to SPR
             attachmentInfos = (cyviRix.Prm.Client.Interfaces.IAddIn_AttachmentInfo[])helper.attachmentInfos.ToArray(typeof(cyviRix.Prm.Client.Interfaces.IAddIn_AttachmentInfo));
             helper.CleanUp();
+            AppDomain.Unload(appDomain);
             return true;
         }
-        private static SpiroHelper DomainAndHelperCreate()
+        private static SpiroHelper DomainAndHelperCreate(out AppDomain appDomain)
         {
             AppDomainSetup setup = new AppDomainSetup();
             setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
@@ -213,7 +214,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             setup.DisallowCodeDownload = true;
             setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
 
-            AppDomain appDomain = AppDomain.CreateDomain("spiro domain", null, setup);
+            appDomain = AppDomain.CreateDomain("spiro domain", null, setup);
             SpiroHelper helper = (SpiroHelper)appDomain.CreateInstanceAndUnwrap(
                 Assembly.GetExecutingAssembly().FullName,
                 typeof(SpiroHelper).FullName);
@@ -233,7 +234,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
         public void Display(ref cyviRix.Prm.Client.Interfaces.IAddIn_AttachmentInfo attachmentInfo, cyviRix.Prm.BusinessObject.Patient patient, out bool modified)
         {
             PatientInfo patientInfo = null;
-            SpiroHelper helper = DomainAndHelperCreate();
+            SpiroHelper helper = DomainAndHelperCreate(out AppDomain appDomain);
             Guid spiroTypeId = MidmarkUtil.spiroId;
             var attachment = default(Attachment);
 
@@ -278,6 +279,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             }
             SaveAllReports(helper);
             helper.CleanUp();
+            AppDomain.Unload(appDomain);
             details?.Clear();
             details = null;
         }
@@ -333,18 +335,20 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                 smoker = 1;
             patientInfo.SmokingQuantity = noofcigrates;
             int curYear = DateTime.Now.Year;
+            // The start answer is the age at which smoking started, or else the calendar year.
+            int startYear = smokingSince >= patientInfo.DOB.Year ? smokingSince : patientInfo.DOB.Year + smokingSince;
             if (smoker == 0)
                 patientInfo.SmokingStartYear = 0;
             else
             {
                 if (quitSmoking == 1)
                 {
-                    patientInfo.SmokingStartYear = curYear - quitSince - smokingSince;
+                    patientInfo.SmokingStartYear = smokingSince > 0 ? startYear : curYear - quitSince;
                     patientInfo.SmokingQuitYear = curYear - quitSince;
                 }
                 else
                 {
-                    patientInfo.SmokingStartYear = curYear - smokingSince;
+                    patientInfo.SmokingStartYear = smokingSince > 0 ? startYear : curYear;
                     patientInfo.SmokingQuitYear = 0;
                 }
             }
@@ -359,7 +363,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             Guid smkGroup = new Guid("00000000-0000-0000-0000-000000000106"); // Smoking group uid
             Guid smkQs = new Guid("00000000-0000-0000-0000-000000000008"); // response to what is your smoking status
             Guid ciggratesQs = new Guid("00000000-0000-0000-0000-000000000010");// no of cigrates question
-            Guid SinceYearQs = new Guid("00000000-0000-0000-0000-000000000009");// since what year question
+            Guid SinceYearQs = new Guid("00000000-0000-0000-0000-000000000009");// age or year smoking started question
             Guid QuitQs = new Guid("9D58EE9C-2471-4522-A7C4-9B9EBFAACE86");// When did you quit question
 
             smoker = 0;
@@ -444,6 +448,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                 //Get the smoking response
                 foreach (ViewPatientHistory history in (IEntityObjectList<ViewPatientHistory>)patient.Context.GetObjects("LoadViewPatientHistory", "@filter", xmlFilters.ToString()))
                 {
+                    if (string.IsNullOrEmpty(history.AnswerName)) continue;
                     CheckSmkAnswer(history.AnswerName, out smoker, out quitSmoking);
                     break;
                 }
@@ -452,11 +457,12 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                 XUtil.SetAttributeValue(questionFilter, "value", ciggratesQs.ToString());
                 foreach (ViewPatientHistory history in (IEntityObjectList<ViewPatientHistory>)patient.Context.GetObjects("LoadViewPatientHistory", "@filter", xmlFilters.ToString()))
                 {
+                    if (string.IsNullOrEmpty(history.AnswerName)) continue;
                     CheckCigrateAnswer(history.AnswerName, out noofcigrates);
                     break;
                 }
 
-                //Get the smoking start year
+                //Get the smoking start age or year
                 XUtil.SetAttributeValue(questionFilter, "value", SinceYearQs.ToString());
                 foreach (ViewPatientHistory history in (IEntityObjectList<ViewPatientHistory>)patient.Context.GetObjects("LoadViewPatientHistory", "@filter", xmlFilters.ToString()))
                 {

@@ -45,18 +45,19 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
 		public string ReportManagerDir { set => EMRSDK.ReportManagersFolder = value; }
 
         /// <summary>
-        /// The executable is looked up in the current directory, while the child's working
-        /// directory is the folder holding this assembly, and the two can differ. Arguments are the
-        /// map name and the mode, e.g. "midmarkSpiroMemFile_&lt;guid&gt; Test".
+        /// The executable is taken from the folder this assembly was loaded from (its code base),
+        /// the child's working directory is the folder holding the loaded assembly, and the child's
+        /// output is not redirected, as nothing reads it. Arguments are the map name and the mode,
+        /// e.g. "midmarkSpiroMemFile_&lt;guid&gt; Test".
         /// </summary>
         private System.Diagnostics.Process CreateProcess(string memfile, string processType)
         {
             System.Diagnostics.Process process = new System.Diagnostics.Process();
-            process.StartInfo.FileName = System.IO.Directory.GetCurrentDirectory() + "\\MidmarkSpiro.exe";
+            process.StartInfo.FileName = Path.Combine(Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath), "MidmarkSpiro.exe");
             process.StartInfo.Arguments = memfile + " " + processType;
             process.StartInfo.UseShellExecute = false;
-            process.StartInfo.RedirectStandardOutput = true;
-            process.StartInfo.RedirectStandardError = true;
+            process.StartInfo.RedirectStandardOutput = false;
+            process.StartInfo.RedirectStandardError = false;
             process.StartInfo.CreateNoWindow = true;
             process.EnableRaisingEvents = true;
             process.StartInfo.WorkingDirectory = new DirectoryInfo((System.Reflection.Assembly.GetExecutingAssembly().Location)).Parent.FullName;
@@ -79,10 +80,12 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             {
                 // A new GUID per run gives each test its own map name.
                 string memFile = "midmarkSpiroMemFile_" + Guid.NewGuid().ToString();
-                // 3 * 1024 * 1000 = 3,072,000 bytes hold both the inputs and the outputs. The map
-                // exists only while this handle is open, so the using block must outlast
+                string historicalDeviceReportStr = JsonConvert.SerializeObject(historicalReports);
+                // 3 * 1024 * 1000 = 3,072,000 bytes hold the other inputs and the outputs, and the
+                // earlier reports take room twice, as an input and again in the returned list. The
+                // map exists only while this handle is open, so the using block must outlast
                 // WaitForExit.
-                using (var memoryMapped = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew(memFile, 3 * 1024 * 1000))
+                using (var memoryMapped = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew(memFile, 3 * 1024 * 1000 + 2L * System.Text.Encoding.UTF8.GetByteCount(historicalDeviceReportStr)))
                 {
                     done = false;
                     using (var stream = memoryMapped.CreateViewStream())
@@ -91,7 +94,6 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                         // this is what we are passing
                         MidmarkLogger.LogObject("historicalDeviceReport", historicalReports);
 
-                        string historicalDeviceReportStr = JsonConvert.SerializeObject(historicalReports);
                         string patientinfoStr = JsonConvert.SerializeObject(patient);
                         string reportInfoStr = JsonConvert.SerializeObject(rptInfo);
                         string spiroidStr = JsonConvert.SerializeObject(MidmarkUtil.spiroId);
@@ -159,8 +161,9 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             {
                 // Uses the fixed map name midmarkSpiroMemFile, which is also the child's first
                 // argument. The inputs are history, patient and report uid, and the outputs are
-                // read back from where the writer stopped.
-                using (var memoryMapped = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew("midmarkSpiroMemFile", 3 * 1024 * 1000))
+                // read back from where the writer stopped. The earlier reports take room twice.
+                string historicalDeviceReportStr = JsonConvert.SerializeObject(historicalReports);
+                using (var memoryMapped = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew("midmarkSpiroMemFile", 3 * 1024 * 1000 + 2L * System.Text.Encoding.UTF8.GetByteCount(historicalDeviceReportStr)))
                 {
                     done = false;
 
@@ -168,7 +171,6 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                     {
                         var writer = new BinaryWriter(stream);
 
-                        string historicalDeviceReportStr = JsonConvert.SerializeObject(historicalReports);
                         string patientinfoStr = JsonConvert.SerializeObject(patientInfo);
                         string reportUidStr = JsonConvert.SerializeObject(ReportUid);
 
