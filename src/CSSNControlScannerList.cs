@@ -1018,7 +1018,7 @@ namespace cyviRix.Prm.AddIns {
         private void SetResolution() {
             string config = AddInData.GetProperty("config");
             string resolution = AddInData.GetProperty("resolution");
-            if(string.IsNullOrEmpty(config) || !"low medium high".Contains(resolution)) {
+            if(string.IsNullOrEmpty(config) || string.IsNullOrEmpty(resolution) || !"low medium high".Contains(resolution)) {
                 resolution = "medium";
             }
             string dpi;
