@@ -224,7 +224,9 @@ namespace AddIns.Tests {
 				foreach (Type helper in new[] { typeof(MidmarkUtil).Assembly.GetType("cyviRix.Prm.AddIns.ECGHelper"), typeof(SpiroHelper), typeof(cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkVitals.VitalsHelper) })
 					using (System.Diagnostics.Process process = (System.Diagnostics.Process)Ui.Call(Activator.CreateInstance(helper), "CreateProcess", "midmarkNoMemFile", "Test")) {
 						Assert.True(process.Start());
-						Assert.True(process.WaitForExit(60000));
+						bool exited = process.WaitForExit(60000);
+						if (!exited) process.Kill();  // it writes to the test run's own output, which stays open while it runs
+						Assert.True(exited);
 						Assert.Equal(1, process.ExitCode);
 					}
 			}
