@@ -476,7 +476,7 @@ namespace cyviRix.Prm.ApproveAttachmentMessage
 				}
 				else if (controlAttachmentViewer.RelAttachmentGroup.Visit != null)
 				{
-					#region 25563 Method for getting auto check note complete flag
+					#region Method for getting auto check note complete flag
 					ProviderFactory providerFactory = new ProviderFactory(DataObject.Context);
 					Provider providerEO = null;
 					providerEO = providerFactory.FindObject(PrmApplication.RuntimeContext.CurrentUserGuid);
