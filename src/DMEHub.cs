@@ -214,10 +214,10 @@ namespace cyviRix.Prm.AddIns
             #endregion
 
             // Encode the strings before sending
-            string x1 = HttpUtility.UrlEncode(patientInfoString.ToString());
-            string x2 = HttpUtility.UrlEncode(providerInfoString.ToString());
+            string patientJson = HttpUtility.UrlEncode(patientInfoString.ToString());
+            string providerJson = HttpUtility.UrlEncode(providerInfoString.ToString());
 
-            string postData = string.Format("patientjson={0}&providerjson={1}", x1, x2);
+            string postData = string.Format("patientjson={0}&providerjson={1}", patientJson, providerJson);
 
             if (string.Compare(addIn.Data, "debug", true) == 0)
             {
