@@ -392,8 +392,7 @@ namespace cyviRix.Prm.AddIns
             using (ObjectContext databaseContext = PrmApplication.ApplicationContext.CreateDefaultObjectContext())
             {
                 var ccdSection = databaseContext.GetObjectFromTable<ListCDASection>(CdaSectionUid, ObjectContext.LoadRules.Optimistic);
-                var generatedCcd = GeneratePatientAttachments.GenerateCcd(null, databaseContext, purpose, ccdSection, (Patient != null ? Patient.PersonUid : Guid.Empty), (Visit != null ? Visit.VisitUid : Guid.Empty), Guid.Empty, Guid.Empty, (Neo.Core.NeoDate)(DateTime?)null, (Neo.Core.NeoDate)(DateTime?)null, false, true);
-                return generatedCcd;
+                return GeneratePatientAttachments.GenerateCcd(null, databaseContext, purpose, ccdSection, (Patient != null ? Patient.PersonUid : Guid.Empty), (Visit != null ? Visit.VisitUid : Guid.Empty), Guid.Empty, Guid.Empty, (Neo.Core.NeoDate)(DateTime?)null, (Neo.Core.NeoDate)(DateTime?)null, false, true);
             }
         }
         // Display the CCD Message
