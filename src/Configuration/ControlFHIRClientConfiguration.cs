@@ -458,7 +458,7 @@ namespace cyviRix.Prm.AddIns.Configuration
             /// </summary>
             public void SetSelectedById(string fhirLaunchParameterFieldUid)
             {
-                ListFhirLaunchParameterField field = GetFormattedFieldById(fhirLaunchParameterFieldUid);
+                ListFhirLaunchParameterField field = GetFieldById(fhirLaunchParameterFieldUid);
                 if (field != null)
                 {
                     _preconfiguredFields.SelectedItem = FormatField(field);
@@ -475,7 +475,7 @@ namespace cyviRix.Prm.AddIns.Configuration
             /// </summary>
             public string GetSelectedValueById(string fhirLaunchParameterFieldUid)
             {
-                ListFhirLaunchParameterField field = GetFormattedFieldById(fhirLaunchParameterFieldUid);
+                ListFhirLaunchParameterField field = GetFieldById(fhirLaunchParameterFieldUid);
                 if (field != null)
                 {
                     return FormatField(field);
@@ -496,7 +496,7 @@ namespace cyviRix.Prm.AddIns.Configuration
             /// The string id is parsed into a Guid and matched against the loaded fields. Only the
             /// first match is returned.
             /// </summary>
-            private ListFhirLaunchParameterField GetFormattedFieldById(string fhirLaunchParameterFieldUid)
+            private ListFhirLaunchParameterField GetFieldById(string fhirLaunchParameterFieldUid)
             {
                 Guid fhirLaunchParameterFieldUidGuid;
                 Guid.TryParse(fhirLaunchParameterFieldUid, out fhirLaunchParameterFieldUidGuid);
