@@ -56,7 +56,7 @@ namespace cyviRix.Prm.AddIns.Configuration
         /// </summary>
         protected PrmSpreadSingleSheet Spread { get; private set; }
         protected string DialogTitle { get; set; }
-        protected IWin32Window ParenetWindw { get; set; }
+        protected IWin32Window ParentWindow { get; set; }
 
         public string ConfigurationData {get;set;}
 
@@ -75,7 +75,7 @@ namespace cyviRix.Prm.AddIns.Configuration
 
         public void Init(ListAddIn addIn, IWin32Window parentWin)
         {
-            ParenetWindw = parentWin;
+            ParentWindow = parentWin;
         }
 
         public override void LoadData()
