@@ -4,7 +4,7 @@
  * assigns Spread, InitSpread sets up one row and a delete-button last column, LoadSpread fills the
  * rows, and Modified is then cleared. The sheet keeps an empty trailing row: AddNewRow appends one
  * when the active row is the last, and the move buttons never swap it. ShowDialog calls
- * SaveConfigrurationDataAsXml only when the dialog is not cancelled.
+ * SaveConfigurationDataAsXml only when the dialog is not cancelled.
  */
 using System;
 using System.ComponentModel;
@@ -41,7 +41,7 @@ namespace cyviRix.Prm.AddIns.Configuration
 
         #region abstract
         protected abstract void LoadSpread();
-        protected abstract void SaveConfigrurationDataAsXml();
+        protected abstract void SaveConfigurationDataAsXml();
         protected abstract string SpreadColumnDefinitionName { get; }
         /// <summary>
         /// Called with the index of the row just appended, so the subclass can set up that row's
@@ -68,7 +68,7 @@ namespace cyviRix.Prm.AddIns.Configuration
                 {
                     return DialogResult.Cancel;
                 }
-                SaveConfigrurationDataAsXml();
+                SaveConfigurationDataAsXml();
                 return DialogResult.OK;
             }
         }

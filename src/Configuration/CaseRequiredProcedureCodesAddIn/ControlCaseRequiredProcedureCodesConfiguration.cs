@@ -66,7 +66,7 @@ namespace cyviRix.Prm.AddIns.Configuration.CaseRequiredProcedureCodesAddIn
             }
         }
 
-        protected override void SaveConfigrurationDataAsXml()
+        protected override void SaveConfigurationDataAsXml()
         {
             StringBuilder xml = new StringBuilder();
             foreach (Row row in Spread.Rows.Cast<Row>().Where(r => Spread.Rows[r.Index].Tag != null))
