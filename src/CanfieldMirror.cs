@@ -140,7 +140,7 @@ namespace cyviRix.Prm.AddIns
 						dataRowPatient["CanfieldId"] = hl7Map.ExternalId;
 						dataRowPatient["CanfieldDb"] = hl7Map.MapType;
 
-						CANFIELDSDKLib.CanfieldSDKPatient canfieldPatientDeux = TryLoadCanfieldPatient(this.dataRowPatient);
+						CANFIELDSDKLib.CanfieldSDKPatient canfieldPatient = TryLoadCanfieldPatient(this.dataRowPatient);
 					}
 					else
 					{
