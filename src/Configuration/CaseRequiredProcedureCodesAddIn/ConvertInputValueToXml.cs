@@ -32,7 +32,7 @@ namespace cyviRix.Prm.AddIns.Configuration.CaseRequiredProcedureCodesAddIn
                 return null;
             }
             
-            FindTextControl ftc = new FindTextControl { FindTableName = @findTableName};
+            FindTextControl ftc = new FindTextControl { FindTableName = findTableName};
             
             if (fcv.SelectedGuid != System.Guid.Empty && fcv.SelectedItems != null
                 && fcv.SelectedItems.Count > 0)
