@@ -124,7 +124,7 @@ namespace cyviRix.Prm.AddIns.NoteProcessor
         /// InitializeComponent wires both check boxes to this handler, so toggling either one marks
         /// the control modified.
         /// </summary>
-        protected void checkboxUseInsurance_CheckedChanged(object sender, EventArgs e) {
+        protected void checkboxAssign_CheckedChanged(object sender, EventArgs e) {
             Modified = true;
         }
 
@@ -166,7 +166,7 @@ namespace cyviRix.Prm.AddIns.NoteProcessor
             this.checkboxAssignICD.TabIndex = 0;
             this.checkboxAssignICD.Text = "Assign ICD";
             this.checkboxAssignICD.UseVisualStyleBackColor = true;
-            this.checkboxAssignICD.CheckedChanged += new System.EventHandler(this.checkboxUseInsurance_CheckedChanged);
+            this.checkboxAssignICD.CheckedChanged += new System.EventHandler(this.checkboxAssign_CheckedChanged);
             // 
             // checkboxAssignCPT
             // 
@@ -180,7 +180,7 @@ namespace cyviRix.Prm.AddIns.NoteProcessor
             this.checkboxAssignCPT.TabIndex = 1;
             this.checkboxAssignCPT.Text = "Assign CPT";
             this.checkboxAssignCPT.UseVisualStyleBackColor = true;
-            this.checkboxAssignCPT.CheckedChanged += new System.EventHandler(this.checkboxUseInsurance_CheckedChanged);
+            this.checkboxAssignCPT.CheckedChanged += new System.EventHandler(this.checkboxAssign_CheckedChanged);
             // 
             // radioButtonInclude
             // 
