@@ -270,14 +270,14 @@ namespace cyviRix.Prm.AddIns
 
             var reportManager = Midmark.IQconnect.EMRSDK.GetReportManager(ReportFormat.Native);
             
-            var midRes = "list";
-            var smallMidRes = "";
+            var reportId = "list";
+            var newReportId = "";
             if (deviceReports.Any())
                 foreach (var deviceReport in deviceReports)
                 {
-                    reportManager.SaveReport(deviceReport, ref midRes);
+                    reportManager.SaveReport(deviceReport, ref reportId);
                     deviceReport.ReportData = EMRSDK.ExportReport(deviceReport.ReportId, ReportFormat.Native.ToString());
-                    reportManager.SaveReport(deviceReport, ref smallMidRes);
+                    reportManager.SaveReport(deviceReport, ref newReportId);
                 }
 
             byte[] buffer = null;
