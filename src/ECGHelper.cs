@@ -74,9 +74,9 @@ namespace cyviRix.Prm.AddIns {
                 using (var file = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew(sharedMemoryId, 3072000 + 2L * System.Text.Encoding.UTF8.GetByteCount(serializedHistoricalReports))) //Create a new memory file, with room for the earlier reports going and coming back
                 {
                     done = false;
-                    using (var writer = file.CreateViewStream()) //Map some memory
+                    using (var stream = file.CreateViewStream()) //Map some memory
                     {
-                        var binaryWriter = new System.IO.BinaryWriter(writer); //Create a binary writer
+                        var binaryWriter = new System.IO.BinaryWriter(stream); //Create a binary writer
                         var serializedPatient = Newtonsoft.Json.JsonConvert.SerializeObject(patient);
                         var serializedRptInfo = Newtonsoft.Json.JsonConvert.SerializeObject(rptInfo);
                         var serializedMidmarkID = Newtonsoft.Json.JsonConvert.SerializeObject(MidmarkUtil.ecgId);
@@ -88,12 +88,12 @@ namespace cyviRix.Prm.AddIns {
                         var startstatus = newProcess.Start(); //Start the process
                         if (startstatus) {
                             newProcess.WaitForExit(); //Wait for the process to end
-                            System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(writer); //Create a binary reader
-                            string serializedDummy = binaryReader.ReadString(); //Read the serialized data written by MidmarkECG.exe
+                            System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(stream); //Create a binary reader
+                            string serializedNewReport = binaryReader.ReadString(); //Read the serialized data written by MidmarkECG.exe
                             string serializedReportData = binaryReader.ReadString(); //Read the serialized data written by MidmarkECG.exe
                             this.deviceReportList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Midmark.IQconnect.Models.DeviceReport>>(serializedReportData); //Deserialize the data into the class
-                            if (!string.IsNullOrEmpty(serializedDummy)) {
-                                Midmark.IQconnect.Models.DeviceReport testReport = Newtonsoft.Json.JsonConvert.DeserializeObject<Midmark.IQconnect.Models.DeviceReport>(serializedDummy);
+                            if (!string.IsNullOrEmpty(serializedNewReport)) {
+                                Midmark.IQconnect.Models.DeviceReport testReport = Newtonsoft.Json.JsonConvert.DeserializeObject<Midmark.IQconnect.Models.DeviceReport>(serializedNewReport);
                                 ECGReportReady(testReport);
                             }
                         }
@@ -157,9 +157,9 @@ namespace cyviRix.Prm.AddIns {
                 using (var file = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew("midmarkEcgMemFile", 3072000 + 2L * System.Text.Encoding.UTF8.GetByteCount(serializedHistoricalReports))) //Create a new memory file, with room for the earlier reports going and coming back
                 {
                     done = false;
-                    using (var writer = file.CreateViewStream()) //Map some memory
+                    using (var stream = file.CreateViewStream()) //Map some memory
                     {
-                        var binaryWriter = new System.IO.BinaryWriter(writer); //Create a binary writer
+                        var binaryWriter = new System.IO.BinaryWriter(stream); //Create a binary writer
                         var serializedpatientInfo = Newtonsoft.Json.JsonConvert.SerializeObject(patientInfo);
                         var serializedReportUid = Newtonsoft.Json.JsonConvert.SerializeObject(ReportUid);
                         binaryWriter.Write(serializedHistoricalReports);
@@ -169,12 +169,12 @@ namespace cyviRix.Prm.AddIns {
                         var startstatus = newProcess.Start(); //Start the process
                         if (startstatus) {
                             newProcess.WaitForExit(); //Wait for the process to end
-                            System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(writer); //Create a binary reader
-                            string serializedDummy = binaryReader.ReadString(); //Read the serialized data written by MidmarkECG.exe
+                            System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(stream); //Create a binary reader
+                            string serializedNewReport = binaryReader.ReadString(); //Read the serialized data written by MidmarkECG.exe
                             string serializedReportData = binaryReader.ReadString(); //Read the serialized data written by MidmarkECG.exe
                             this.deviceReportList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Midmark.IQconnect.Models.DeviceReport>>(serializedReportData); //Deserialize the data into the class
-                            if (!string.IsNullOrEmpty(serializedDummy)) {
-                                Midmark.IQconnect.Models.DeviceReport testReport = Newtonsoft.Json.JsonConvert.DeserializeObject<Midmark.IQconnect.Models.DeviceReport>(serializedDummy);
+                            if (!string.IsNullOrEmpty(serializedNewReport)) {
+                                Midmark.IQconnect.Models.DeviceReport testReport = Newtonsoft.Json.JsonConvert.DeserializeObject<Midmark.IQconnect.Models.DeviceReport>(serializedNewReport);
                                 ECGReportReady(testReport);
                             }
                         }
@@ -195,9 +195,9 @@ namespace cyviRix.Prm.AddIns {
                 using (var file = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateNew("midmarkEcgMemFile", 3072000)) //Create a new memory file
                 {
                     done = false;
-                    using (var writer = file.CreateViewStream()) //Map some memory
+                    using (var stream = file.CreateViewStream()) //Map some memory
                     {
-                        var binaryWriter = new System.IO.BinaryWriter(writer); //Create a binary writer
+                        var binaryWriter = new System.IO.BinaryWriter(stream); //Create a binary writer
                         var serializedBuffer = Convert.ToBase64String(fileBuffer);
                         binaryWriter.Write(serializedBuffer);
                         binaryWriter.Write(false);
@@ -206,12 +206,12 @@ namespace cyviRix.Prm.AddIns {
                         var startstatus = newProcess.Start(); //Start the process
                         if (startstatus) {
                             newProcess.WaitForExit(); //Wait for the process to end
-                            System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(writer); //Create a binary reader
-                            string serializedDummy = binaryReader.ReadString(); //Read the serialized data written by MidmarkECG.exe
+                            System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(stream); //Create a binary reader
+                            string serializedNewReport = binaryReader.ReadString(); //Read the serialized data written by MidmarkECG.exe
                             string serializedReportData = binaryReader.ReadString(); //Read the serialized data written by MidmarkECG.exe
                             this.deviceReportList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Midmark.IQconnect.Models.DeviceReport>>(serializedReportData); //Deserialize the data into the class
-                            if (!string.IsNullOrEmpty(serializedDummy)) {
-                                Midmark.IQconnect.Models.DeviceReport testReport = Newtonsoft.Json.JsonConvert.DeserializeObject<Midmark.IQconnect.Models.DeviceReport>(serializedDummy);
+                            if (!string.IsNullOrEmpty(serializedNewReport)) {
+                                Midmark.IQconnect.Models.DeviceReport testReport = Newtonsoft.Json.JsonConvert.DeserializeObject<Midmark.IQconnect.Models.DeviceReport>(serializedNewReport);
                                 ECGReportReady(testReport);
                             }
                         }
