@@ -197,7 +197,6 @@ namespace cyviRix.Prm.AddIns
 
             Person person = patient.Person;
 
-            #region "start of remake"
             //find and save historical data into cache
             List<DeviceReport> deviceReportsList = new List<DeviceReport>();
             using (ObjectContext objectContext = PrmApplication.ApplicationContext.CreateDefaultObjectContext())
@@ -244,7 +243,6 @@ namespace cyviRix.Prm.AddIns
 
             while (!helper.done) Application.DoEvents();
                 
-            #endregion
 
             SaveAllReports(helper);
 
