@@ -361,8 +361,8 @@ namespace cyviRix.Prm.AddIns
         #endregion
         private void ecg_ECGReportReady(object sender, System.EventArgs e)
         {
-            int status = ecg.GetECGReportLength();
-            if (status <= 0) return;
+            int length = ecg.GetECGReportLength();
+            if (length <= 0) return;
 
             IAddIn_AttachmentInfo info = new IAddIn_AttachmentInfo();
             info.filename = "ECG Report";
@@ -376,8 +376,8 @@ namespace cyviRix.Prm.AddIns
 
         private void ecg_RRReportReady(object sender, System.EventArgs e)
         {
-            int status = ecg.GetRRReportLength();
-            if (status <= 0) return;
+            int length = ecg.GetRRReportLength();
+            if (length <= 0) return;
 
             IAddIn_AttachmentInfo info = new IAddIn_AttachmentInfo();
             info.filename = "RR Report";
