@@ -369,8 +369,7 @@ namespace cyviRix.Prm.AddIns
             info.contentType = ".midmark_ecg";
             MidmarkUtil.GenerateThumbnail(MidmarkUtil.ImageIndex.ECG_DEVICE, out info.thumbnailBuffer, out info.thumbnailContentType);
 
-            Object obj = ecg.GetECGReportToMemory();
-            info.buffer = (byte[])obj;
+            info.buffer = (byte[])ecg.GetECGReportToMemory();
             attachmentInfos.Add(info);
         }
 
@@ -384,8 +383,7 @@ namespace cyviRix.Prm.AddIns
             info.contentType = ".midmark_ecg";
             MidmarkUtil.GenerateThumbnail(MidmarkUtil.ImageIndex.ERC, out info.thumbnailBuffer, out info.thumbnailContentType);
 
-            Object obj = ecg.GetRRReportToMemory();
-            info.buffer = (byte[])obj;
+            info.buffer = (byte[])ecg.GetRRReportToMemory();
             attachmentInfos.Add(info);
         }
 
