@@ -28,8 +28,8 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkVitals
             p.StartInfo.RedirectStandardError = false;
             p.StartInfo.CreateNoWindow = true;
             p.EnableRaisingEvents = true;
-            var codeBasePath = Assembly.GetExecutingAssembly().Location;
-            DirectoryInfo dirInfo = new DirectoryInfo(codeBasePath).Parent;
+            var assemblyPath = Assembly.GetExecutingAssembly().Location;
+            DirectoryInfo dirInfo = new DirectoryInfo(assemblyPath).Parent;
             p.StartInfo.WorkingDirectory = dirInfo.FullName;
             return p;
         }
