@@ -38,7 +38,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkVitals
         {
             if (System.Windows.Application.Current == null)
             {
-                System.Windows.Application app = new System.Windows.Application();
+                new System.Windows.Application();
             }
 
             try
