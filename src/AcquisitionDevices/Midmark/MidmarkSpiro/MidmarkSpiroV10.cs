@@ -29,7 +29,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
         private ListAddIn                                                               addIn = null;
         #endregion
 
-        #region public MidmarkSpiro()
+        #region public MidmarkSpiroV10()
         /// <summary>
         /// ctor
         /// </summary>
