@@ -265,7 +265,7 @@ namespace cyviRix.Prm.AddIns {
 
         private System.Diagnostics.Process CreateProcess(string memfile, string processType) {
             System.Diagnostics.Process process = new System.Diagnostics.Process();
-            //This is the target wow64 executable that is placed in the same directory as your VsmCtrl assembly.
+            //This is the target wow64 executable that is placed in the same directory as this assembly.
             process.StartInfo.FileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().CodeBase).LocalPath), "MidmarkECG.exe");
 
             //Pass the memory file name and the process type as arguments.
