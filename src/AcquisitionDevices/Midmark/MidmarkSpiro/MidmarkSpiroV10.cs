@@ -376,8 +376,8 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             DateTime startDate = DateTime.Now;
             if (visit != null)
             {
-                endDate = (DateTime)visit.VisitDate.AddDays(1);
-                startDate = (DateTime)visit.VisitDate;
+                endDate = visit.VisitDate.AddDays(1);
+                startDate = visit.VisitDate;
             }
 
             //Check if this visit has any smoking history meddata exists
