@@ -76,7 +76,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                 new System.Windows.Application();
             }
 
-            System.Windows.Application.Current.Dispatcher.Invoke((Action)(() =>
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
                 // A new GUID per run gives each test its own map name.
                 string memFile = "midmarkSpiroMemFile_" + Guid.NewGuid().ToString();
@@ -140,7 +140,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                     }
                     done = true;
                 }
-            }));
+            });
         }
 
         public void runDisplayInNewProcess(ref IAddIn_AttachmentInfo attachmentInfo, List<DeviceReport> historicalReports, PatientInfo patientInfo)
@@ -157,7 +157,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
             // quoted JSON string.
             Guid ReportUid = attachmentInfo.attachmentUid;
 
-            System.Windows.Application.Current.Dispatcher.Invoke((Action)(() =>
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
                 // Uses the fixed map name midmarkSpiroMemFile, which is also the child's first
                 // argument. The inputs are history, patient and report uid, and the outputs are
@@ -202,7 +202,7 @@ namespace cyviRix.Prm.AddIns.AcquisitionDevices.Midmark.MidmarkSpiro
                     }
                     done = true;
                 }
-            }));
+            });
         }
 
         /// <summary>
