@@ -50,7 +50,7 @@ namespace cyviRix.Prm.AddIns
 
 		private bool ver10_Import(out VitalInfo vitalInfo)
 		{
-			EMRSDK.PlugInsFolder = "C:\\Program Files (x86)\\Midmark\\IQmanager\\Plugins";
+			EMRSDK.PlugInsFolder = MidmarkUtil.PluginsDir;
 
 			var devices = EMRSDK.GetInstalledDevices(false).Select(d => d.DeviceId);
 			if (!devices.Contains(MidmarkUtil.vitalsId))
