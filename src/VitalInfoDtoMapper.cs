@@ -35,125 +35,125 @@ namespace cyviRix.Prm.AddIns
                     kvpItems.Add(attrName, node.InnerText);
             }
 
-            int it;
-            double dt;
+            int intValue;
+            double doubleValue;
 
-            if (kvpItems.ContainsKey("Systolic") && int.TryParse(kvpItems["Systolic"], out it))
+            if (kvpItems.ContainsKey("Systolic") && int.TryParse(kvpItems["Systolic"], out intValue))
             {
-                result.Systolic = it;
+                result.Systolic = intValue;
                 result.ValidBP = true;
             }
 
-            if (kvpItems.ContainsKey("Diastolic") && int.TryParse(kvpItems["Diastolic"], out it))
+            if (kvpItems.ContainsKey("Diastolic") && int.TryParse(kvpItems["Diastolic"], out intValue))
             {
-                result.Diastolic = it;
+                result.Diastolic = intValue;
                 result.ValidBP = true;
             }
 
-            if (kvpItems.ContainsKey("Pulse") && int.TryParse(kvpItems["Pulse"], out it))
+            if (kvpItems.ContainsKey("Pulse") && int.TryParse(kvpItems["Pulse"], out intValue))
             {
-                result.HeartRate = it;
+                result.HeartRate = intValue;
                 result.ValidHeartRate = true;
             }
 
-            if (kvpItems.ContainsKey("SpO2") && int.TryParse(kvpItems["SpO2"], out it))
+            if (kvpItems.ContainsKey("SpO2") && int.TryParse(kvpItems["SpO2"], out intValue))
             {
-                result.Saturation = it;
+                result.Saturation = intValue;
                 result.ValidSaturation = true;
             }
 
             // Very odd that Temperature measurements sometimes just use "Temp/TempUnits" fields.
-            if (kvpItems.ContainsKey("TempInC") && double.TryParse(kvpItems["TempInC"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
+            if (kvpItems.ContainsKey("TempInC") && double.TryParse(kvpItems["TempInC"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
             {
-                result.TemperatureC = dt;
+                result.TemperatureC = doubleValue;
                 result.ValidTemperature = true;
             }
 
-            if (kvpItems.ContainsKey("TempInF") && double.TryParse(kvpItems["TempInF"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
+            if (kvpItems.ContainsKey("TempInF") && double.TryParse(kvpItems["TempInF"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
             {
-                result.TemperatureC = (5.0 / 9.0) * (dt - 32);
+                result.TemperatureC = (5.0 / 9.0) * (doubleValue - 32);
                 result.ValidTemperature = true;
             }
 
             if (!result.ValidTemperature && kvpItems.ContainsKey("Temp") && kvpItems.ContainsKey("TempUnits")
-                    && double.TryParse(kvpItems["Temp"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
+                    && double.TryParse(kvpItems["Temp"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
             {
                 string units = kvpItems["TempUnits"].ToUpperInvariant();
 
                 switch (units)
                 {
                     case "C":
-                        result.TemperatureC = dt;
+                        result.TemperatureC = doubleValue;
                         break;
                     case "F":
-                        result.TemperatureC = (5.0 / 9.0) * (dt - 32);
+                        result.TemperatureC = (5.0 / 9.0) * (doubleValue - 32);
                         break;
                 }
                 result.ValidTemperature = units == "C" || units == "F";
             }
 
 
-            if (kvpItems.ContainsKey("WeightInKg") && double.TryParse(kvpItems["WeightInKg"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
+            if (kvpItems.ContainsKey("WeightInKg") && double.TryParse(kvpItems["WeightInKg"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
             {
-                result.WeightKgs = dt;
+                result.WeightKgs = doubleValue;
                 result.ValidWeight = true;
             }
 
-            if (kvpItems.ContainsKey("WeightInLb") && double.TryParse(kvpItems["WeightInLb"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
+            if (kvpItems.ContainsKey("WeightInLb") && double.TryParse(kvpItems["WeightInLb"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
             {
-                result.WeightKgs = dt / 2.2;
+                result.WeightKgs = doubleValue / 2.2;
                 result.ValidWeight = true;
             }
 
             if (!result.ValidWeight && kvpItems.ContainsKey("Weight") && kvpItems.ContainsKey("WeightUnits")
-                    && double.TryParse(kvpItems["Weight"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
+                    && double.TryParse(kvpItems["Weight"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
             {
                 string units = kvpItems["WeightUnits"].ToUpperInvariant();
 
                 switch (units)
                 {
                     case "KG":
-                        result.WeightKgs = dt;
+                        result.WeightKgs = doubleValue;
                         break;
                     case "LB":
-                        result.WeightKgs = dt / 2.2;
+                        result.WeightKgs = doubleValue / 2.2;
                         break;
                 }
                 result.ValidWeight = units == "KG" || units == "LB";
             }
 
-            if (kvpItems.ContainsKey("HeightInCm") && double.TryParse(kvpItems["HeightInCm"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
+            if (kvpItems.ContainsKey("HeightInCm") && double.TryParse(kvpItems["HeightInCm"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
             {
-                result.HeightCms = dt;
+                result.HeightCms = doubleValue;
                 result.ValidHeight = true;
             }
 
-            if (kvpItems.ContainsKey("HeightInInches") && double.TryParse(kvpItems["HeightInInches"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
+            if (kvpItems.ContainsKey("HeightInInches") && double.TryParse(kvpItems["HeightInInches"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
             {
-                result.HeightCms = dt * 2.54;
+                result.HeightCms = doubleValue * 2.54;
                 result.ValidHeight = true;
             }
 
             if (!result.ValidHeight && kvpItems.ContainsKey("Height") && kvpItems.ContainsKey("HeightUnits")
-                    && double.TryParse(kvpItems["Height"], NumberStyles.Float, CultureInfo.InvariantCulture, out dt))
+                    && double.TryParse(kvpItems["Height"], NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue))
             {
                 string units = kvpItems["HeightUnits"].ToUpperInvariant();
 
                 switch (units)
                 {
                     case "CM":
-                        result.HeightCms = dt;
+                        result.HeightCms = doubleValue;
                         break;
                     case "IN":
-                        result.HeightCms = dt * 2.54;
+                        result.HeightCms = doubleValue * 2.54;
                         break;
                 }
                 result.ValidHeight = units == "CM" || units == "IN";
             }
 
-            if (kvpItems.ContainsKey("RespRate") && int.TryParse(kvpItems["RespRate"], out it))
+            if (kvpItems.ContainsKey("RespRate") && int.TryParse(kvpItems["RespRate"], out intValue))
             {
-                result.Respiration = it;
+                result.Respiration = intValue;
                 result.ValidRespiration = true;
             }
 
