@@ -155,8 +155,8 @@ namespace cyviRix.Prm.AddIns {
                 MessageBox.Show("Midmark SDK Version 10 is required for holter. Please contact support to install Version 10.");
             }
             else if (MidmarkUtil.Version == MidmarkUtil.MidmarkVersion.Version10) {
-                MidmarkUtil midmarkControl = new MidmarkUtil(this.patient, this.visit, readOnly);
-                midmarkControl.Display(this.parent, ref attachmentInfo, readOnly, out modified, null);
+                MidmarkUtil util = new MidmarkUtil(this.patient, this.visit, readOnly);
+                util.Display(this.parent, ref attachmentInfo, readOnly, out modified, null);
             }
             else {
                 modified = false;

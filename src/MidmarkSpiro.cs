@@ -75,13 +75,13 @@ namespace cyviRix.Prm.AddIns
 
 		public void Display(ref IAddIn_AttachmentInfo attachmentInfo, bool readOnly, out bool modified)
 		{
-            MidmarkUtil midmarkControl = new MidmarkUtil(this.patient, this.visit, readOnly);
+            MidmarkUtil util = new MidmarkUtil(this.patient, this.visit, readOnly);
 
             if (MidmarkUtil.Version == MidmarkUtil.MidmarkVersion.Version8) {
-                midmarkControl.Display(this.parent, ref attachmentInfo, readOnly, out modified, null);
+                util.Display(this.parent, ref attachmentInfo, readOnly, out modified, null);
             }
             else {
-                midmarkControl.Display(this.parent, ref attachmentInfo, readOnly, out modified, MidmarkSpiroControl.GetPatientInfo(this.patient, this.visit));
+                util.Display(this.parent, ref attachmentInfo, readOnly, out modified, MidmarkSpiroControl.GetPatientInfo(this.patient, this.visit));
             }
             parent.FindForm().BringToFront();
 
