@@ -253,7 +253,7 @@ namespace cyviRix.Prm.AddIns
 			f.Delete();
 			return true;
 			}
-		private string SplitJoinDateorm(string sDate)
+		private string SplitJoinDateForm(string sDate)
             {
                 if ((sDate != "") && (sDate != null) && (sDate.IndexOf("1/1/0001") == -1))
                 {

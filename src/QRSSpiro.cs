@@ -256,7 +256,7 @@ namespace cyviRix.Prm.AddIns {
             return attachmentInfos != null;
         }
 
-        private string SplitJoinDateorm(string sDate)
+        private string SplitJoinDateForm(string sDate)
         {
             if (sDate != "" && sDate != null && sDate.IndexOf("1/1/0001") == -1)
             {

@@ -446,7 +446,7 @@ namespace cyviRix.Prm.AddIns
 			return tmp;
 		}
 		
-		private String SplitJoinDateorm(String sDate)
+		private String SplitJoinDateForm(String sDate)
 		{
 			if(sDate!="" && sDate!=null && sDate.IndexOf("1/1/0001")==-1)
 			{

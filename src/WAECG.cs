@@ -520,7 +520,7 @@ namespace cyviRix.Prm.AddIns
             return iVar;
         }
 
-        private string SplitJoinDateorm(string sDate)
+        private string SplitJoinDateForm(string sDate)
         {
             if (sDate != "" && sDate != null && sDate.IndexOf("1/1/0001") == -1)
             {
