@@ -33,20 +33,20 @@ namespace cyviRix.Prm.AddIns
 
                 m_HR = m_T.HeartRate;
 
-                m_P = Varse(m_T.PDuration(), 1000, NULLVAL);
-                m_PQ = Varse(m_T.PQDuration(), 1000, NULLVAL);
-                m_QRS = Varse(m_T.QRSDuration(), 1000, NULLVAL);
-                m_QT = Varse(m_T.QTDuration(), 1000, NULLVAL);
-                m_QTc = Varse(m_T.QTcDuration(m_QTcMethod), 1000, NULLVAL);
-                m_QTd = Varse(m_T.QTdDuration(m_QTdLeads, m_QTdReferencePoint), 1000, NULLVAL);
+                m_P = Scale(m_T.PDuration(), 1000, NULLVAL);
+                m_PQ = Scale(m_T.PQDuration(), 1000, NULLVAL);
+                m_QRS = Scale(m_T.QRSDuration(), 1000, NULLVAL);
+                m_QT = Scale(m_T.QTDuration(), 1000, NULLVAL);
+                m_QTc = Scale(m_T.QTcDuration(m_QTcMethod), 1000, NULLVAL);
+                m_QTd = Scale(m_T.QTdDuration(m_QTdLeads, m_QTdReferencePoint), 1000, NULLVAL);
 
-                m_PAxis = Varse(m_T.P.Axis, 1, NULLVAL);
-                m_QRSAxis = Varse(m_T.QRS.Axis, 1, NULLVAL);
-                m_TAxis = Varse(m_T.T.Axis, 1, NULLVAL);
+                m_PAxis = Scale(m_T.P.Axis, 1, NULLVAL);
+                m_QRSAxis = Scale(m_T.QRS.Axis, 1, NULLVAL);
+                m_TAxis = Scale(m_T.T.Axis, 1, NULLVAL);
             }
         }
 
-        private int Varse(int val, int factor, int nullval)
+        private int Scale(int val, int factor, int nullval)
         {
             int ret = nullval;
 

@@ -436,7 +436,7 @@ namespace cyviRix.Prm.AddIns
 			}
 		}
 		#endregion
-		private int Varse(int val,int factor,int nullval)
+		private int Scale(int val,int factor,int nullval)
 		{
 			int tmp = nullval;
 			if( val != nullval )

@@ -509,7 +509,7 @@ namespace cyviRix.Prm.AddIns
         #endregion
 
         #region Private Methods
-        private int Varse(int val, int factor, int nullval)
+        private int Scale(int val, int factor, int nullval)
         {
             int iVar;
             iVar = nullval;

@@ -624,7 +624,7 @@ namespace cyviRix.Prm.AddIns
         }
 
 
-        private int Varse(int val, int factor, int nullval)
+        private int Scale(int val, int factor, int nullval)
         {
             int result = nullval;
             if (val != nullval)
