@@ -68,15 +68,15 @@ namespace cyviRix.Prm.AddIns {
             structuredData = null;
             attachmentInfos1 = new ArrayList();
 			IAddIn_AttachmentInfo AttachmentInfo = new IAddIn_AttachmentInfo();
-			short aval;
-			UInt32 aval1;
-			UInt32 aval2;
-            string patmname;
+			short btpsTemperature;
+			UInt32 mouthpieceNumber;
+			UInt32 sampleCount;
+            string patname;
             string patnumber;
             string patgender;
             string patrace;
             string patage;
-            patmname = patient.Person.FirstName + " " + patient.Person.MiddleName + " " + patient.Person.LastName;
+            patname = patient.Person.FirstName + " " + patient.Person.MiddleName + " " + patient.Person.LastName;
             patnumber = patient.ExternalID.ToString();
             patage = patient.Age.ToString();
             if (patient.Person.Gender != null)
@@ -112,11 +112,11 @@ namespace cyviRix.Prm.AddIns {
             short flowIndex = 0;
             short volumeIndex = 0;
             short zeroStatus = 0;
-            string ss;
+            string answer;
             spiroCom = new QRSCOM2.CQRSComponentClass();
-            aval = 72;
-            aval1 = 86262291;
-            aval2 = 0;
+            btpsTemperature = 72;
+            mouthpieceNumber = 86262291;
+            sampleCount = 0;
             MessageBox.Show("Starting application", "Status", MessageBoxButtons.OK);
 
 
@@ -132,13 +132,13 @@ namespace cyviRix.Prm.AddIns {
             {
                 MessageBox.Show("Its a SpirOXCard","Status", MessageBoxButtons.OK);
             }
-            ss = MessageBox.Show("Start Spiro Test","Status",MessageBoxButtons.YesNo).ToString();
-            if (ss == "Yes")
+            answer = MessageBox.Show("Start Spiro Test","Status",MessageBoxButtons.YesNo).ToString();
+            if (answer == "Yes")
             {
                 if (spiroCom.Open_Spirometer() == 0)
                 {
-                    spiroCom.ApplyBTPSCorrection(aval);
-                    if (spiroCom.set_mpce_number(aval1))
+                    spiroCom.ApplyBTPSCorrection(btpsTemperature);
+                    if (spiroCom.set_mpce_number(mouthpieceNumber))
                     {
                         MessageBox.Show("About to Start zeoring", "Status", MessageBoxButtons.OK);
                         if (spiroCom.startZero())
@@ -156,11 +156,11 @@ namespace cyviRix.Prm.AddIns {
                                 {
                                     do
                                     {
-                                        spiroCom.maneuverVolume(ref volume, ref aval2);
+                                        spiroCom.maneuverVolume(ref volume, ref sampleCount);
                                     }
                                     while (spiroCom.maneuverOn() == 0);
-                                    spiroCom.GetFlowBuffer(ref flowIndex, ref aval2);
-                                    spiroCom.GetVolumeBuffer(ref volumeIndex, ref aval2);
+                                    spiroCom.GetFlowBuffer(ref flowIndex, ref sampleCount);
+                                    spiroCom.GetVolumeBuffer(ref volumeIndex, ref sampleCount);
                                     spiroCom.get_results(3, out results[0]);
 				                    fvc=results[0];
 				                    pef=results[1];
@@ -185,7 +185,7 @@ namespace cyviRix.Prm.AddIns {
                                     m_streamWriter.Write("Session date & Time : ");
                                     m_streamWriter.WriteLine(DateTime.Now);
                                     m_streamWriter.Write("Name         :");
-                                    m_streamWriter.WriteLine(patmname);
+                                    m_streamWriter.WriteLine(patname);
                                     m_streamWriter.Write("Number         :");
                                     m_streamWriter.WriteLine(patnumber);
                                     m_streamWriter.Write("Gender         :");
