@@ -96,7 +96,7 @@ namespace cyviRix.Prm.AddIns
 			includeInSummary = false;
 			structuredData = null;
 			attachmentInfos1 = new ArrayList();
-			string mesg;
+			string answer;
 			short[] retrieveSamples = null;
 
 			if (visit != null)
@@ -118,8 +118,8 @@ namespace cyviRix.Prm.AddIns
 				{
 					MessageBox.Show("Its a SpirOXCard", "Status", MessageBoxButtons.OK);
 				}
-				mesg = MessageBox.Show("Start OXI Test", "Status", MessageBoxButtons.YesNo).ToString();
-				if (mesg == "Yes")
+				answer = MessageBox.Show("Start OXI Test", "Status", MessageBoxButtons.YesNo).ToString();
+				if (answer == "Yes")
 				{
 					if (QRSOxiObj.OpenOximeter())
 					{ 
@@ -184,7 +184,7 @@ namespace cyviRix.Prm.AddIns
 			short Int_Obj_Oxi_spo2 = 0;
 			short Int_Obj_Oxi_pulse = 0;
 			short Int_Obj_Oxi_Status = 0;
-			string myVar = "";
+			string answer = "";
 			do
 			{
 				if ((Int_Obj_Oxi_spo2 = Convert.ToInt16(QRSOxiObj.GetSPO2())) == -1)
@@ -208,9 +208,9 @@ namespace cyviRix.Prm.AddIns
 				DialogResult dlg = MessageBox.Show("Waiting for valid oxi pulse buffer data." +
 					"This generally takes 10-15 seconds." +
 					"Continue?", "Status", MessageBoxButtons.YesNo);
-				myVar = dlg.ToString();
-			}while(myVar != "No");
-			if (myVar == "No")
+				answer = dlg.ToString();
+			}while(answer != "No");
+			if (answer == "No")
 					return false;
 			int Avg_Spo2 = Int_Obj_Oxi_spo2;
 			int pulse_Status = Int_Obj_Oxi_Status;
