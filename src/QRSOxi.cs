@@ -162,7 +162,7 @@ namespace cyviRix.Prm.AddIns
 		{
 			string name, number, gender, race, age;
 			Person personobj = patient.Person;
-			name = (patient.Person.FirstName + " " + patient.Person.MiddleName + " " + patient.Person.LastName).ToString();
+			name = patient.Person.FirstName + " " + patient.Person.MiddleName + " " + patient.Person.LastName;
 			number = (patient.ExternalID).ToString();
 			age = patient.Age.ToString();
 				if (patient.Person.Gender != null)
@@ -320,7 +320,7 @@ namespace cyviRix.Prm.AddIns
 
 		public void  Display(ref IAddIn_AttachmentInfo attachmentInfo, bool readOnly, out bool modified)
 		{
-			throw new System.NotImplementedException("The Display method has not been implemented for " + this.GetType().ToString(), (System.Exception)null);
+			throw new System.NotImplementedException("The Display method has not been implemented for " + this.GetType().ToString(), null);
 		}
 
 		#endregion
