@@ -18,7 +18,7 @@ namespace cyviRix.Prm.AddIns {
 		private string sEasyWareProExePath = "";
 		private Patient patient;
 		private Visit visit;
-		ArrayList attachmentInfos1;
+		ArrayList attachmentList;
 		int sTimeOut;
 
 		public bool Import(out IAddIn_AttachmentInfo[] attachmentInfos, ref Guid attachmentTypeUid, out bool includeInSummary, out Dictionary<string, object> structuredData) {
@@ -37,7 +37,7 @@ namespace cyviRix.Prm.AddIns {
 			sEasyWareProExePath = rootPath.SelectSingleNode("//EasyWarePro/EXEPATH").InnerText;
 			sTimeOut = Convert.ToInt32(rootPath.SelectSingleNode("//EasyWarePro/TIMEOUT").InnerText);
 			try {
-				attachmentInfos1 = new ArrayList();
+				attachmentList = new ArrayList();
 				IAddIn_AttachmentInfo attachmentInfo = new IAddIn_AttachmentInfo();
 				StringBuilder XMLSb = new StringBuilder();
 				StringWriter XMLSw = new StringWriter(XMLSb, CultureInfo.InvariantCulture);
@@ -147,8 +147,8 @@ namespace cyviRix.Prm.AddIns {
 				buffer = new byte[filestream.Length];
 				filestream.Read(buffer, 0, (int)filestream.Length);
 				attachmentInfo.buffer = buffer;
-				attachmentInfos1.Add(attachmentInfo);
-				attachmentInfos = (IAddIn_AttachmentInfo[])attachmentInfos1.ToArray(typeof(IAddIn_AttachmentInfo));
+				attachmentList.Add(attachmentInfo);
+				attachmentInfos = (IAddIn_AttachmentInfo[])attachmentList.ToArray(typeof(IAddIn_AttachmentInfo));
 				filestream.Close();
 			} catch (Exception exception) {
 				string message = "File Attachment failure - " + exception.Message;

@@ -16,7 +16,7 @@ namespace cyviRix.Prm.AddIns
 		CQRSComponent QRSOxiObj;
 		Patient patient = null;
 		Visit visit = null;
-		ArrayList attachmentInfos1;
+		ArrayList attachmentList;
 
 		public QRSOxi()
 		{
@@ -95,7 +95,7 @@ namespace cyviRix.Prm.AddIns
 			attachmentTypeUid = Guid.Empty;
 			includeInSummary = false;
 			structuredData = null;
-			attachmentInfos1 = new ArrayList();
+			attachmentList = new ArrayList();
 			string answer;
 			short[] retrieveSamples = null;
 
@@ -128,7 +128,7 @@ namespace cyviRix.Prm.AddIns
 						if (PlethBuffer() == true)
 						{
 							Oxivalues(attachmentInfo);
-							attachmentInfos = (IAddIn_AttachmentInfo[])(attachmentInfos1.ToArray(typeof(IAddIn_AttachmentInfo)));
+							attachmentInfos = (IAddIn_AttachmentInfo[])(attachmentList.ToArray(typeof(IAddIn_AttachmentInfo)));
 						}
 						MessageBox.Show("Closing Oxi test", "Status", MessageBoxButtons.OK);
 						QRSOxiObj.CloseOximeter();
@@ -248,7 +248,7 @@ namespace cyviRix.Prm.AddIns
 			BinaryReader br = new BinaryReader(fs1);
 			byte[] arraybuffer= br.ReadBytes((int)filesize);
 			attachmentInfo.buffer = arraybuffer;
-			attachmentInfos1.Add(attachmentInfo);
+			attachmentList.Add(attachmentInfo);
 			fs1.Close();
 			f.Delete();
 			return true;

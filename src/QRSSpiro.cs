@@ -16,7 +16,7 @@ namespace cyviRix.Prm.AddIns {
 
         private QRSCOM2.CQRSComponentClass spiroCom;
 
-        private ArrayList attachmentInfos1;
+        private ArrayList attachmentList;
 
 		public QRSSpiro() {
 		}
@@ -66,7 +66,7 @@ namespace cyviRix.Prm.AddIns {
 			attachmentTypeUid = Guid.Empty; 
             includeInSummary = false;
             structuredData = null;
-            attachmentInfos1 = new ArrayList();
+            attachmentList = new ArrayList();
 			IAddIn_AttachmentInfo AttachmentInfo = new IAddIn_AttachmentInfo();
 			short btpsTemperature;
 			UInt32 mouthpieceNumber;
@@ -232,8 +232,8 @@ namespace cyviRix.Prm.AddIns {
                                     BinaryReader m_binaryReader = new BinaryReader(m_fileStream);
                                     byte[] theBytes = m_binaryReader.ReadBytes((int)newFileLength);
                                     AttachmentInfo.buffer = theBytes;
-                                    attachmentInfos1.Add(AttachmentInfo);
-                                    attachmentInfos = (IAddIn_AttachmentInfo[])attachmentInfos1.ToArray(typeof(IAddIn_AttachmentInfo));
+                                    attachmentList.Add(AttachmentInfo);
+                                    attachmentInfos = (IAddIn_AttachmentInfo[])attachmentList.ToArray(typeof(IAddIn_AttachmentInfo));
                                     m_fileStream.Close();
                                     fw2.Delete();
                                 }

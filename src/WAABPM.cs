@@ -35,7 +35,7 @@ namespace cyviRix.Prm.AddIns
 		private BusinessObject.Patient patient;
 		private Visit visit;
 		private ListAddIn addIn;
-		private ArrayList attachmentInfos1;
+		private ArrayList attachmentList;
 
 		private string m_ImageFile="";
 		private string m_TestID="";
@@ -237,7 +237,7 @@ namespace cyviRix.Prm.AddIns
                 Person patientPerson = patient.Person;
 
 				//Reading the Values
-				attachmentInfos1 = new ArrayList();
+				attachmentList = new ArrayList();
 				IAddIn_AttachmentInfo attachmentInfo = new IAddIn_AttachmentInfo();
 
 				if (visit != null && visit.Vital != null)
@@ -381,8 +381,8 @@ namespace cyviRix.Prm.AddIns
 					BinaryReader br = new BinaryReader(fStream);
 					byte[] data = br.ReadBytes((int)numBytes);
 					attachmentInfo.buffer = data;
-					attachmentInfos1.Add(attachmentInfo);
-					attachmentInfos = (IAddIn_AttachmentInfo[])attachmentInfos1.ToArray(typeof(IAddIn_AttachmentInfo));
+					attachmentList.Add(attachmentInfo);
+					attachmentInfos = (IAddIn_AttachmentInfo[])attachmentList.ToArray(typeof(IAddIn_AttachmentInfo));
 					
 					
                     fStream.Close();

@@ -57,7 +57,7 @@ namespace cyviRix.Prm.AddIns
         private readonly XmlElement _root;
         private ListAddIn addIn;
 
-        private ArrayList attachmentInfos1;
+        private ArrayList attachmentList;
 
         private string m_username = "ccguest";
         private string m_password = "";
@@ -313,7 +313,7 @@ namespace cyviRix.Prm.AddIns
                 var p1 = new PatientClass();
                 Person person = patient.Person;
 
-                attachmentInfos1 = new ArrayList();
+                attachmentList = new ArrayList();
 
                 IAddIn_AttachmentInfo attachmentInfo = new IAddIn_AttachmentInfo();
 
@@ -459,9 +459,9 @@ namespace cyviRix.Prm.AddIns
                     var br = new BinaryReader(fStream);
                     byte[] buf = br.ReadBytes((int)numBytes);
                     attachmentInfo.buffer = buf;
-                    attachmentInfos1.Add(attachmentInfo);
+                    attachmentList.Add(attachmentInfo);
 
-                    attachmentInfos = (IAddIn_AttachmentInfo[])attachmentInfos1.ToArray(typeof(IAddIn_AttachmentInfo));
+                    attachmentInfos = (IAddIn_AttachmentInfo[])attachmentList.ToArray(typeof(IAddIn_AttachmentInfo));
 
                     fStream.Close();
                     file.Delete();

@@ -44,7 +44,7 @@ namespace cyviRix.Prm.AddIns
         private MDW mdwobj;
         private string m_username = "ccguest";
         private string m_password = "";
-        private System.Collections.ArrayList attachmentInfos1;
+        private System.Collections.ArrayList attachmentList;
 
         public WASpiro()
         {
@@ -349,7 +349,7 @@ namespace cyviRix.Prm.AddIns
               
                 CcBase.Patient cppatient = new PatientClass();
                 Person person = patient.Person;
-                attachmentInfos1 = new System.Collections.ArrayList();
+                attachmentList = new System.Collections.ArrayList();
                 IAddIn_AttachmentInfo attachmentInfo = new IAddIn_AttachmentInfo();
                 mdwobj.Login(m_username, m_password);
 
@@ -574,8 +574,8 @@ namespace cyviRix.Prm.AddIns
                     attachmentInfo.buffer = br.ReadBytes((int)file.Length);
                     attachmentInfo.filename = string.Format("SPIRO_{0}_{1}", patient.ExternalID, testTimeStamp.ToString("yyyyMMddHHmmss"));
                     attachmentInfo.contentType = "." + fileExtension;
-                    attachmentInfos1.Add(attachmentInfo);
-                    attachmentInfos = (IAddIn_AttachmentInfo[])attachmentInfos1.ToArray(typeof(IAddIn_AttachmentInfo));
+                    attachmentList.Add(attachmentInfo);
+                    attachmentInfos = (IAddIn_AttachmentInfo[])attachmentList.ToArray(typeof(IAddIn_AttachmentInfo));
                     fileStream.Close();
                     file.Delete();
 

@@ -362,7 +362,7 @@ namespace AddIns.Tests {
 		/// <summary>Runs the add-in's own FileAttach on the test folder after <paramref name="mdw"/> recorded the test, as its Import does; the one attachment it made.</summary>
 		IAddIn_AttachmentInfo AttachExport(object addIn, MDWClass mdw) {
 			Private(addIn, "mdwobj", mdw);
-			Private(addIn, "attachmentInfos1", new ArrayList());
+			Private(addIn, "attachmentList", new ArrayList());
 			object[] args = { null, new IAddIn_AttachmentInfo(), new DirectoryInfo(dir), "pdf" };
 			Ui.Call(addIn, "FileAttach", args);
 			return Assert.Single((IAddIn_AttachmentInfo[])args[0]);
@@ -416,7 +416,7 @@ namespace AddIns.Tests {
 
 			DateTime test = new DateTime(2024, 5, 6, 7, 8, 9);
 			foreach (string name in new[] { "SPIRO_3004_20240506070809.PDF", "SPIRO_3003_20240506070808.PDF", "SPIRO_3003_20240506070809.TIF" }) Input(name, name);
-			Private(addIn, "attachmentInfos1", new ArrayList());
+			Private(addIn, "attachmentList", new ArrayList());
 			object[] args = { null, new IAddIn_AttachmentInfo(), new DirectoryInfo(dir), test, "PDF" };
 			Assert.False((bool)Ui.Call(addIn, "FileAttached", args));
 			Input("SPIRO_3003_20240506070809.PDF", "this test");
