@@ -242,13 +242,13 @@ namespace cyviRix.Prm.AddIns
 
 				if (visit != null && visit.Vital != null)
 				{
-                    int heightCentimeters;
+                    int heightFeet;
                     int heightInches;
-                    visit.Vital.Height(out heightCentimeters, out heightInches);
+                    visit.Vital.Height(out heightFeet, out heightInches);
 
-                    int weightGrams;
                     int weightPounds;
-                    visit.Vital.Weight(out weightGrams, out weightPounds);
+                    int weightOunces;
+                    visit.Vital.Weight(out weightPounds, out weightOunces);
 				}
 
 				//Login
@@ -510,12 +510,12 @@ namespace cyviRix.Prm.AddIns
 				oDSTStartDate = oDSTStartDate.Add(new TimeSpan(1, 0, 0, 0));
 			}
 			// Find the end of DST: the last Sunday of October
-			DateTime oReverseDSTStartDate = new DateTime(iYear, 10, 31);
-			while (oReverseDSTStartDate.DayOfWeek != DayOfWeek.Sunday)
+			DateTime oDSTEndDate = new DateTime(iYear, 10, 31);
+			while (oDSTEndDate.DayOfWeek != DayOfWeek.Sunday)
 			{
-				oReverseDSTStartDate = oReverseDSTStartDate.Subtract(new TimeSpan(1, 0, 0, 0));
+				oDSTEndDate = oDSTEndDate.Subtract(new TimeSpan(1, 0, 0, 0));
 			}
-			return new DateTime[] { oDSTStartDate, oReverseDSTStartDate };
+			return new DateTime[] { oDSTStartDate, oDSTEndDate };
 		} 
     }                 
 }
