@@ -28,7 +28,7 @@ namespace cyviRix.Prm.AddIns
 {
 	public class WAABPM: IAddInAttachment, IAddInVisit, IAddInAppointment, IAddInPatient, IDisposable
 	{
-		private TFLFileFormat tt;      
+		private TFLFileFormat fileFormat;      
 		private MDW mdwobj;
 
 		private Control parent;
@@ -58,7 +58,7 @@ namespace cyviRix.Prm.AddIns
 			try
 			{
 				mdwobj = new MDWClass();  
-				tt = new TFLFileFormatClass();  
+				fileFormat = new TFLFileFormatClass();  
 				m_T = new ABPClass();
 			}
             catch (System.Exception )
@@ -87,7 +87,7 @@ namespace cyviRix.Prm.AddIns
         public void Dispose(bool disposing)
         {
             m_T = null;
-            tt = null;
+            fileFormat = null;
         }
 
 		public string ImageFile

@@ -35,7 +35,7 @@ namespace cyviRix.Prm.AddIns
         private Control parent;
         private MDW mdwobj;
 
-        private TFLFileFormat tt;
+        private TFLFileFormat fileFormat;
         
         /// <summary>
         /// The CardioPerfect test object represented in this AddIn.
@@ -89,7 +89,7 @@ namespace cyviRix.Prm.AddIns
             try
             {
                 mdwobj = new MDWClass();
-                tt = new TFLFileFormatClass();
+                fileFormat = new TFLFileFormatClass();
                 m_T = new ECGClass();
                 mdwobj.BringToFront();
             }
@@ -128,7 +128,7 @@ namespace cyviRix.Prm.AddIns
         public void Dispose(bool disposing)
         {
             m_T = null;
-            tt = null;
+            fileFormat = null;
         }
 
         public string ImageFile

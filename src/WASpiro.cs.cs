@@ -36,7 +36,7 @@ namespace cyviRix.Prm.AddIns
         private SpiroClass m_T;
         private SPROTestClass m_SPRO;
         private readonly System.Xml.XmlElement _root;
-        private TFLFileFormat tt;
+        private TFLFileFormat fileFormat;
         private Control parent;
         private Patient patient;
         private Visit visit;
@@ -72,7 +72,7 @@ namespace cyviRix.Prm.AddIns
             try
             {
                 mdwobj = new MDWClass();
-                tt = new TFLFileFormatClass();
+                fileFormat = new TFLFileFormatClass();
                 m_T = new SpiroClass();
                 mdwobj.BringToFront();
             }
@@ -106,7 +106,7 @@ namespace cyviRix.Prm.AddIns
         {
             mdwobj = null;
             m_T = null;
-            tt = null;
+            fileFormat = null;
         }
 
         #endregion
