@@ -69,11 +69,11 @@ namespace cyviRix.Prm.AddIns
         public WAECG()
         {
 
-            var fs = new XmlTextReader("Filepath.xml");
-            fs.XmlResolver = null;
+            var reader = new XmlTextReader("Filepath.xml");
+            reader.XmlResolver = null;
             XmlDocument doc = new XmlDocument();
-            doc.Load(fs);
-            fs.Close();
+            doc.Load(reader);
+            reader.Close();
             _root = doc.DocumentElement;
 
             String query = string.Format("SELECT * FROM Win32_PnPEntity WHERE DeviceID LIKE '{0}%'", _root.SelectSingleNode("//welch/ECG").InnerText);
@@ -590,10 +590,10 @@ namespace cyviRix.Prm.AddIns
         /// </summary>
         public DateTime[] GetDayLightDateRange(int iYear)
         {
-            DateTime StartDllTime = new DateTime(iYear, 4, 1);
-            while (StartDllTime.DayOfWeek != DayOfWeek.Sunday)
+            DateTime StartDstTime = new DateTime(iYear, 4, 1);
+            while (StartDstTime.DayOfWeek != DayOfWeek.Sunday)
             {
-                StartDllTime = StartDllTime.Add(new TimeSpan(1, 0, 0, 0));
+                StartDstTime = StartDstTime.Add(new TimeSpan(1, 0, 0, 0));
             }
 
             DateTime EndTime = new DateTime(iYear, 10, 31);
@@ -602,7 +602,7 @@ namespace cyviRix.Prm.AddIns
                 EndTime = EndTime.Subtract(new TimeSpan(1, 0, 0, 0));
             }
 
-            DateTime[] daylight = new DateTime[] { StartDllTime, EndTime };
+            DateTime[] daylight = new DateTime[] { StartDstTime, EndTime };
 
             return daylight;
         }
