@@ -83,7 +83,7 @@ namespace cyviRix.Prm.AddIns
                 throw new Exception("INI path/file invalid");
             }
             StringBuilder temp = new StringBuilder(255);
-            int i = GetPrivateProfileString(Section, Key, "", temp, 255, this.m_Path);
+            GetPrivateProfileString(Section, Key, "", temp, 255, this.m_Path);
             return temp.ToString();
         }
     }

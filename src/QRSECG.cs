@@ -55,7 +55,7 @@ namespace cyviRix.Prm.AddIns
 				ecg.ClearReports();
 				ecg.AddReport(filename);
                 
-				int i = ecg.PrintToFile(pdffilename);
+				ecg.PrintToFile(pdffilename);
 				
 				IAddIn_AttachmentInfo ainfo = new IAddIn_AttachmentInfo();
 				ainfo.filename = "ECG Report";
@@ -102,8 +102,7 @@ namespace cyviRix.Prm.AddIns
 			try
 			{
 			XmlDocument xdoc = new XmlDocument();
-			string path1 = "QRSECGConfig.xml";
-			xdoc.Load(path1);
+			xdoc.Load("QRSECGConfig.xml");
 				XmlNodeList xnlist = xdoc.DocumentElement.ChildNodes;
 				for (int i = 0; i < xnlist.Count; i++)
 			    {

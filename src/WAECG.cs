@@ -602,9 +602,7 @@ namespace cyviRix.Prm.AddIns
                 EndTime = EndTime.Subtract(new TimeSpan(1, 0, 0, 0));
             }
 
-            DateTime[] daylight = new DateTime[] { StartDstTime, EndTime };
-
-            return daylight;
+            return new DateTime[] { StartDstTime, EndTime };
         }
         #endregion
     }
