@@ -226,8 +226,8 @@ namespace cyviRix.Prm.AddIns {
                                     fs.Close();
                                     AttachmentInfo.filename = "Spiro_Report";
                                     AttachmentInfo.contentType = "QRS_Spiro";
-                                    FileInfo fw2 = new FileInfo(Path.Combine(Path.GetTempPath(), "Spirometer.txt"));
-                                    long newFileLength = fw2.Length;
+                                    FileInfo reportFile = new FileInfo(Path.Combine(Path.GetTempPath(), "Spirometer.txt"));
+                                    long newFileLength = reportFile.Length;
                                     FileStream m_fileStream = new FileStream(Path.Combine(Path.GetTempPath(), "Spirometer.txt"), FileMode.Open, FileAccess.Read);
                                     BinaryReader m_binaryReader = new BinaryReader(m_fileStream);
                                     byte[] theBytes = m_binaryReader.ReadBytes((int)newFileLength);
@@ -235,7 +235,7 @@ namespace cyviRix.Prm.AddIns {
                                     attachmentList.Add(AttachmentInfo);
                                     attachmentInfos = (IAddIn_AttachmentInfo[])attachmentList.ToArray(typeof(IAddIn_AttachmentInfo));
                                     m_fileStream.Close();
-                                    fw2.Delete();
+                                    reportFile.Delete();
                                 }
                             }
                             else

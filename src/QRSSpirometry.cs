@@ -99,7 +99,7 @@ namespace cyviRix.Prm.AddIns {
             string command_filename = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Diagnostic Test Data\command.txt"; 
             string session_filename = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Diagnostic Test Data\Spiro\Session.txt"; 
 			string report_filename = Application.StartupPath + @"\" + string.Format("{0}_SPIRO_REPORT_{1:MM_dd_yyyy}.pdf", patient.ExternalID, System.DateTime.Now);
-			string asd_path = LM.OpenSubKey(@"QRS Diagnostic\Cardioview 32").GetValue("ApplicationLocation").ToString() + @"\Office Medic.exe";
+			string office_medic_path = LM.OpenSubKey(@"QRS Diagnostic\Cardioview 32").GetValue("ApplicationLocation").ToString() + @"\Office Medic.exe";
 			DateTime final_time = new DateTime();	// the final time of the measure
 
 			// first, delete any previous reports because we don't want to accidentally pick it up if the test is unsuccessful
@@ -139,20 +139,20 @@ namespace cyviRix.Prm.AddIns {
 	
 			// Well, the general theory is to ask QRS to display our client, and then go back and look for the reports.
 
-			QRSUtility.ExecuteQRS(asd_path);
+			QRSUtility.ExecuteQRS(office_medic_path);
 
 			// now wait for this to complete and then collect the report -- we should only try to collect a report
 			// if it has been generated after we opened the application in this session; otherwise we risk slurping in old reports
 
-			string ss = "";
+			string session_time = "";
 
-			if (QRSUtility.GetSessionTime(session_filename, final_time, out ss))
+			if (QRSUtility.GetSessionTime(session_filename, final_time, out session_time))
 			{
 				// good we got our report!
-				QRSUtility.PrepareExportCommand(command_filename, ss, patient.ExternalID, patient.Person.FirstName, patient.Person.LastName, report_filename);
+				QRSUtility.PrepareExportCommand(command_filename, session_time, patient.ExternalID, patient.Person.FirstName, patient.Person.LastName, report_filename);
 
 				// load the commands file again
-				QRSUtility.ExecuteQRS(asd_path);
+				QRSUtility.ExecuteQRS(office_medic_path);
 				
 				IAddIn_AttachmentInfo AttachmentInfo = new IAddIn_AttachmentInfo();
 				AttachmentInfo.filename =  "Spiro Report";
@@ -161,10 +161,10 @@ namespace cyviRix.Prm.AddIns {
 
 				QRSUtility.GenerateThumbnail(QRSUtility.ImageIndex.SPIRO, out AttachmentInfo.thumbnailBuffer, out AttachmentInfo.thumbnailContentType);
 
-				FileInfo fw2 = new FileInfo(report_filename);
-				if (fw2.Exists)
+				FileInfo reportFile = new FileInfo(report_filename);
+				if (reportFile.Exists)
 				{
-					long newFileLength = fw2.Length;
+					long newFileLength = reportFile.Length;
 					using (FileStream m_fileStream = new FileStream(report_filename, FileMode.Open, FileAccess.Read))
 					{
                         using (BinaryReader m_binaryReader = new BinaryReader(m_fileStream))
@@ -174,8 +174,8 @@ namespace cyviRix.Prm.AddIns {
                         }
                         m_fileStream.Close();
 					}
-					fw2.Delete();
-					fw2 = null;
+					reportFile.Delete();
+					reportFile = null;
 				}
 				else
 				{
