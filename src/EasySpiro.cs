@@ -19,7 +19,7 @@ namespace cyviRix.Prm.AddIns {
 		private Patient patient;
 		private Visit visit;
 		ArrayList attachmentList;
-		int sTimeOut;
+		int timeOut;
 
 		public bool Import(out IAddIn_AttachmentInfo[] attachmentInfos, ref Guid attachmentTypeUid, out bool includeInSummary, out Dictionary<string, object> structuredData) {
 			attachmentInfos = null;
@@ -35,7 +35,7 @@ namespace cyviRix.Prm.AddIns {
 			XmlNode rootPath = XmlDoc.DocumentElement.LastChild;
 			sFilePath = rootPath.SelectSingleNode("//EasyWarePro/FILEPATH").InnerText;
 			sEasyWareProExePath = rootPath.SelectSingleNode("//EasyWarePro/EXEPATH").InnerText;
-			sTimeOut = Convert.ToInt32(rootPath.SelectSingleNode("//EasyWarePro/TIMEOUT").InnerText);
+			timeOut = Convert.ToInt32(rootPath.SelectSingleNode("//EasyWarePro/TIMEOUT").InnerText);
 			try {
 				attachmentList = new ArrayList();
 				IAddIn_AttachmentInfo attachmentInfo = new IAddIn_AttachmentInfo();
@@ -69,7 +69,7 @@ namespace cyviRix.Prm.AddIns {
 					proc.StartInfo.ErrorDialog = true;
 					proc.StartInfo.FileName = sEasyWareProExePath;
 					proc.Start();
-					Thread.Sleep(sTimeOut);
+					Thread.Sleep(timeOut);
 					if (proc.Responding) {
 						proc.WaitForExit();
 						proc.Close();
