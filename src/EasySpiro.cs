@@ -114,7 +114,7 @@ namespace cyviRix.Prm.AddIns {
 					vinfo.Weight(out wt);
 				}
 			}
-			ht = ht / Convert.ToDouble(100);
+			ht = ht / 100.0;
 			xmlWriter.WriteStartElement("Patient");
 			if (!String.IsNullOrEmpty(extId))
 				xmlWriter.WriteAttributeString("ID", extId);
