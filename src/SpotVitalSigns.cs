@@ -47,7 +47,7 @@ namespace cyviRix.Prm.AddIns
             vitalInfo = null;
             return false;
         }
-        #region IAdIn Members
+        #region IAddIn Members
 
         public void Init(ListAddIn addIn, System.Windows.Forms.IWin32Window parent)
         {

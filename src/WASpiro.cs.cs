@@ -231,7 +231,7 @@ namespace cyviRix.Prm.AddIns
             }
         }
 
-        #region IAddInAppointment Members
+        #region IAddIn Members
 
 
         public void Init(ListAddIn addIn, IWin32Window parent)
