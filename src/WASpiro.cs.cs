@@ -480,9 +480,9 @@ namespace cyviRix.Prm.AddIns
                     System.Windows.Forms.Application.DoEvents();
 
 
-                    XmlNode cpwaath = _root.SelectSingleNode("//welch/WAPATH");
+                    XmlNode cpwapath = _root.SelectSingleNode("//welch/WAPATH");
                     //The directory where the Welch Allyn CPWKS user (field user %CCWKSu) data is saved used by the WA software. 
-                    DirectoryInfo d = new DirectoryInfo(cpwaath.FirstChild.Value);
+                    DirectoryInfo d = new DirectoryInfo(cpwapath.FirstChild.Value);
 
                     if (!d.Exists)
                     {
