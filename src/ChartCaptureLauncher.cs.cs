@@ -24,10 +24,8 @@ namespace cyviRix.Prm.AddIns
 
         private void OpenBrowserWindow(string base64SAMLResponse)
         {
-            string[] textArray1 = new string[] { "SAMLResponse=", HttpUtility.UrlEncode(base64SAMLResponse) };
-            string postData = string.Concat(textArray1);
-            string[] textArray2 = new string[] { "Content-Type: application/x-www-form-urlencoded", Environment.NewLine };
-            string additionalHeaders = string.Concat(textArray2);
+            string postData = "SAMLResponse=" + HttpUtility.UrlEncode(base64SAMLResponse);
+            string additionalHeaders = "Content-Type: application/x-www-form-urlencoded" + Environment.NewLine;
             this.webBrowser1 = new WebBrowser();
             this.webBrowser1.Navigate(this.addIn.Data, "_blank", System.Text.Encoding.UTF8.GetBytes(postData), additionalHeaders);
         }
