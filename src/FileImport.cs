@@ -51,7 +51,7 @@ namespace cyviRix.Prm.AddIns {
 
             // Get the maximum import attachment size.  Default to 20 MB if MaxImportDocumentSize is not an integer.
             XmlElement xmlSettings = PrmApplication.ApplicationContext.CurrentUser.GetElement("practicesettings/MaxImportDocumentSize", false);
-            int maxSizeMB = XmlUtil.GetElementValue(xmlSettings, Convert.ToInt32(20));
+            int maxSizeMB = XmlUtil.GetElementValue(xmlSettings, 20);
 
             using (PrmOpenFileDialog ofd = new PrmOpenFileDialog()) {
                 ofd.Title = "Attach a file";
