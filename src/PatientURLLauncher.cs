@@ -27,7 +27,7 @@ namespace cyviRix.Prm.AddIns
         {
             if (string.IsNullOrEmpty(addIn.Data)) { MessageBox.Show(parent, "You must fill in the Data field of the Patient URL Launcher Add In with the desired URL."); return; }
 
-            string url = addIn.Data.ToString();
+            string url = addIn.Data;
 
             if (patient != null)
             {

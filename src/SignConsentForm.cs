@@ -53,7 +53,7 @@ namespace cyviRix.Prm.AddIns
                 DialogResult result = form.ShowDialog(parent);
                 if (result == DialogResult.Cancel) return false;
 
-                Patient patient = ((IAddInPatient)this).Patient;
+                Patient patient = this.Patient;
                 attachmentInfos = SignatureConsentDocument.ProcessSignatureConsentDocument(parent, patient.Context, form.ControlFind.SelectedGuid, patient.PersonUid);
                 
                 if (attachmentInfos != null && attachmentInfos.Length > 0)
