@@ -17,8 +17,8 @@ namespace cyviRix.Prm.AddIns
 		private ListAddIn addIn;
 		public void Show(Guid fromAddInTypeUid)
 		{
-			FormDICOMViewer p = new FormDICOMViewer(this.Patient, this.Visit);
-			p.Show();
+			FormDICOMViewer viewer = new FormDICOMViewer(this.Patient, this.Visit);
+			viewer.Show();
 		}
 
 		void SyncTaskManagerClient_CommunicationExceptionEvent(object sender, Neo.Core.Util.RetryEventArgs e)
