@@ -24,7 +24,7 @@ namespace cyviRix.Prm.AddIns
 				attachmentInfo.buffer = new byte[iFileLength];
 				attachmentInfo.filename = filename;
   
-				int retFileLength = fileStream.Read(attachmentInfo.buffer,0,iFileLength);
+				fileStream.Read(attachmentInfo.buffer,0,iFileLength);
 				fileStream.Close();
 
 				// remove the file if desired
