@@ -383,7 +383,7 @@ namespace cyviRix.Prm.AddIns
                     // The width is derived from the height at 360:220, so a height of 660 gives a
                     // width of 1080. Side A keeps its left part of that width and side B keeps its
                     // right part.
-                    Size newDimensions = new Size((Int16)Convert.ToInt16(imageSideA.Height * ((360.0) / (220.0))), imageSideA.Height);
+                    Size newDimensions = new Size(Convert.ToInt16(imageSideA.Height * ((360.0) / (220.0))), imageSideA.Height);
                     Rectangle DestinationRectangle = new Rectangle(0, 0, newDimensions.Width, newDimensions.Height);
                     imageSideA = CropImage(imageSideA, DestinationRectangle);
                     DestinationRectangle = new Rectangle(imageSideB.Width - newDimensions.Width, 0,
@@ -394,7 +394,7 @@ namespace cyviRix.Prm.AddIns
                 {
                     // Vertical images keep their full width and only the top 900 pixels of both
                     // sides.
-                    Size newDimensions = new Size(imageSideA.Width, (Int16)Convert.ToInt16(900.0));
+                    Size newDimensions = new Size(imageSideA.Width, Convert.ToInt16(900.0));
                     Rectangle DestinationRectangle = new Rectangle(0, 0, newDimensions.Width, newDimensions.Height);
                     imageSideA = CropImage(imageSideA, DestinationRectangle);
                     DestinationRectangle = new Rectangle(0, 0,
