@@ -87,13 +87,13 @@ namespace cyviRix.Prm.AddIns
                 // per workstation by appending Environment.MachineName to its key.
                 isCloud = scannerList.GetProperty("scan").Equals("remote");
                 string attachmenttype = scannerList.GetProperty("attachmenttypeuid");
-                string scannerP = scannerList.GetProperty("scannername" + Environment.MachineName);
+                string machineScannerName = scannerList.GetProperty("scannername" + Environment.MachineName);
                 autoScan = scannerList.GetProperty("autoscan").Equals("true");
                 forceTwain = scannerList.GetProperty("forcetwain").Equals("true");
                 currentAddInData = scannerList.AddInData;
                 // Automatic scanning needs both a stored attachment type and a scanner name for
                 // this machine; without either, the picker is shown even when autoscan is on.
-                if (string.IsNullOrEmpty(attachmenttype) || string.IsNullOrEmpty(scannerP))
+                if (string.IsNullOrEmpty(attachmenttype) || string.IsNullOrEmpty(machineScannerName))
                 {
                     autoScan = false;
                 }
@@ -103,7 +103,7 @@ namespace cyviRix.Prm.AddIns
                     // new Guid throws on a malformed stored value, which the catch below reports
                     // before returning false.
                     scannerList.AttachmentTypeUid = new Guid(attachmenttype);
-                    scannerName = scannerP;
+                    scannerName = machineScannerName;
                     scannerList.SaveConfigData();
                 }
                 else
