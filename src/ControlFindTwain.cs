@@ -33,8 +33,7 @@ namespace cyviRix.Prm.AddIns
 
             if (name == "Uid")
             {
-                Guid dummyUid = Guid.Empty;
-                return dummyUid.ToString();
+                return Guid.Empty.ToString();
             }
             else if (string.Compare(name, "Name", true) == 0)
             {
