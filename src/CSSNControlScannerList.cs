@@ -53,11 +53,11 @@ namespace cyviRix.Prm.AddIns {
         private PrmRadioButton rbConfigCustom;
         private PrmGroupBox groupBoxConfig;
         private PrmSplitContainer splitContainer;
-        private bool dl;
+        private bool isDriverLicense;
         private bool defaultConfig;
         private int heightDelta;
         private int parentFormHeight;
-        private int panel21Height;
+        private int panel2Height;
         private PrmRadioButton rbCardSizeFoldOutVertical;
         private PrmCheckBox cbImageOnly;
         private PrmRadioButton rbScanOrientationAutoDetect;
@@ -668,7 +668,7 @@ namespace cyviRix.Prm.AddIns {
             Point panelPosition = PointToScreen(panelConfig.Location);
             heightDelta = panelPosition.Y;
             parentFormHeight = ParentForm.Size.Height;
-            panel21Height = splitContainer.Panel2.Height;
+            panel2Height = splitContainer.Panel2.Height;
             splitContainerHeight = splitContainer.Size.Height;
         }
 
@@ -721,7 +721,7 @@ namespace cyviRix.Prm.AddIns {
                 ListAddIn listAddIn = new ListAddInFactory(objectContext).FindObject(listAddInGuid);
                 AddInData = new CSSNAddInData(listAddIn.Data);
                 origAddInConfig = new CSSNAddInData(listAddIn.Data);
-                dl = listAddIn.Name.ToLower().Contains("license");
+                isDriverLicense = listAddIn.Name.ToLower().Contains("license");
                 listAddIn = null;
             }
             return result;
@@ -816,7 +816,7 @@ namespace cyviRix.Prm.AddIns {
             SetAutoCrop();
             SetCloud();
             SetColor();
-            cbImageOnly.ToolTipText = dl ? "Image will be partially parsed to extract user photo." : "Image will not be parsed to speed scanning process.";
+            cbImageOnly.ToolTipText = isDriverLicense ? "Image will be partially parsed to extract user photo." : "Image will not be parsed to speed scanning process.";
         }
         
         private void SetConfigDefault() {
@@ -882,8 +882,8 @@ namespace cyviRix.Prm.AddIns {
                 ParentForm.MinimumSize = new Size(splitContainer.Panel1.Width + 20, parentFormHeight);
                 ParentForm.Height = parentFormHeight;
             } else {
-                ParentForm.MinimumSize = new Size(splitContainer.Panel1.Width + 20, panel21Height);
-                ParentForm.Height = ParentForm.Height - panel21Height;
+                ParentForm.MinimumSize = new Size(splitContainer.Panel1.Width + 20, panel2Height);
+                ParentForm.Height = ParentForm.Height - panel2Height;
             }
         }
         private void SetConfig(string config) {
@@ -969,7 +969,7 @@ namespace cyviRix.Prm.AddIns {
             if(string.IsNullOrEmpty(cardSize) || !"default foldouthorizontal foldoutvertical custom".Contains(cardSize)) {
                 cardSize = "default";
             }
-            if(dl) {
+            if(isDriverLicense) {
                 rbCardSizeFoldOutHorizontal.Enabled = false;
                 rbCardSizeFoldOutVertical.Enabled = false;
                 if("foldouthorizontal foldoutvertical".Contains(cardSize)) {
@@ -1023,11 +1023,11 @@ namespace cyviRix.Prm.AddIns {
             }
             string dpi;
             if(resolution.Equals("low")) {
-                dpi = dl ? (150).ToString() : (150).ToString();
+                dpi = isDriverLicense ? (150).ToString() : (150).ToString();
             } else if(resolution.Equals("medium")) {
-                dpi = dl ? (300).ToString() : (300).ToString();
+                dpi = isDriverLicense ? (300).ToString() : (300).ToString();
             } else{
-                dpi = dl ? (600).ToString() : (600).ToString();
+                dpi = isDriverLicense ? (600).ToString() : (600).ToString();
             }
             rbResolutionLow.Checked = resolution.Equals("low");
             rbResolutionMedium.Checked = resolution.Equals("medium");
