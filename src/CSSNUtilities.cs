@@ -111,9 +111,7 @@ namespace cyviRix.Prm.AddIns
                 }
 
                 // The stream stays open: the image reads from it for as long as it lives.
-                MemoryStream testStream = new MemoryStream(byteArr);
-                System.Drawing.Image img = System.Drawing.Image.FromStream(testStream);
-                return img;
+                return System.Drawing.Image.FromStream(new MemoryStream(byteArr));
             }
             else
                 return null;
@@ -136,8 +134,7 @@ namespace cyviRix.Prm.AddIns
                     byteArr[i] = (byte)charArr[i];
                 }
 
-                MemoryStream testStream = new MemoryStream(byteArr);
-                return testStream;
+                return new MemoryStream(byteArr);
             }
             else
                 return null;
