@@ -69,7 +69,7 @@ namespace cyviRix.Prm.AddIns
 			mediaEventEx = graphBuilder as IMediaEventEx;
 			videoWindow = graphBuilder as IVideoWindow;
 			// Makes the capture builder add and connect filters inside graphBuilder.
-			int hr = captureGraphBuilder.SetFiltergraph((IGraphBuilder)graphBuilder);
+			int hr = captureGraphBuilder.SetFiltergraph(graphBuilder);
 			DsError.ThrowExceptionForHR(hr);
 		}
 
@@ -186,8 +186,7 @@ namespace cyviRix.Prm.AddIns
 
 				// Stride is bytes per row: 640x480 RGB24 has ImageSize 921600, giving 921600 / 480
 				// = 1920.
-				int r = header.BmiHeader.ImageSize;
-				stride = r / height;
+				stride = header.BmiHeader.ImageSize / height;
 			}
 			finally
 			{
