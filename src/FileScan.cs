@@ -38,7 +38,7 @@ namespace cyviRix.Prm.AddIns
                 
                 using (DeviceManager deviceManager = new DeviceManager())
                 {
-                    if (!OpenDeviceMananger(deviceManager))
+                    if (!OpenDeviceManager(deviceManager))
                     {
                         return false;
                     }
@@ -55,7 +55,7 @@ namespace cyviRix.Prm.AddIns
             return true;
         }
 
-        private static bool OpenDeviceMananger(DeviceManager deviceManager)
+        private static bool OpenDeviceManager(DeviceManager deviceManager)
         {
             if (deviceManager.IsTwainAvailable)
             {
