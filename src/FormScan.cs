@@ -372,23 +372,23 @@ namespace cyviRix.Prm.AddIns
 
       base.OnLoad(e);
       XmlDoc configDoc = GetConfiguration();
-      string guid;
+      string setting;
 
-      guid = configDoc.GetSetting("FormScan", "TwainDevice");
-      if (!Uty.IsStringEmpty(guid))
-        this.findTwainDevice.LoadData(null, guid);
+      setting = configDoc.GetSetting("FormScan", "TwainDevice");
+      if (!Uty.IsStringEmpty(setting))
+        this.findTwainDevice.LoadData(null, setting);
       
-      guid = configDoc.GetSetting("FormScan", "ImageFormat");
-      if (!Uty.IsStringEmpty(guid))
+      setting = configDoc.GetSetting("FormScan", "ImageFormat");
+      if (!Uty.IsStringEmpty(setting))
       {
-        Guid guidItem = new Guid(guid);
+        Guid guidItem = new Guid(setting);
         this.findImageFormat.LoadData(guidItem);
       }
 
-      guid = configDoc.GetSetting("FormScan", "AttachmentTypeUid");
-      if (!Uty.IsStringEmpty(guid))
+      setting = configDoc.GetSetting("FormScan", "AttachmentTypeUid");
+      if (!Uty.IsStringEmpty(setting))
       {
-        Guid guidItem = new Guid(guid);
+        Guid guidItem = new Guid(setting);
         this.findAttachmentType.LoadData(guidItem);
 
         string filename = this.findAttachmentType.SelectedName;
