@@ -59,8 +59,7 @@ namespace cyviRix.Prm.AddIns
             try
             {
                 // Create an SLibEx object. 
-                SLibExClass objNetScan = new SLibExClass();
-                return objNetScan;
+                return new SLibExClass();
             }
             catch (System.Exception e)
             {
@@ -119,11 +118,11 @@ namespace cyviRix.Prm.AddIns
                     {
                         ListScannerFactory scannerFactory = new ListScannerFactory(objContext);
 
-                        IEnumerable<ListScanner> dyncObjs = (IEnumerable<ListScanner>)scannerFactory.FindAllObjects();
+                        IEnumerable<ListScanner> scanners = (IEnumerable<ListScanner>)scannerFactory.FindAllObjects();
 
-                        foreach (ListScanner scann in dyncObjs)
-                            if (String.IsNullOrEmpty(scann.MachineName) || (!installedScanners.Contains(scann.Name) && scann.MachineName.Equals(Environment.MachineName)))
-                                ((GeneralObject)scann).Delete();
+                        foreach (ListScanner scanner in scanners)
+                            if (String.IsNullOrEmpty(scanner.MachineName) || (!installedScanners.Contains(scanner.Name) && scanner.MachineName.Equals(Environment.MachineName)))
+                                ((GeneralObject)scanner).Delete();
 
 						foreach (String installedName in installedScanners)
 						{
